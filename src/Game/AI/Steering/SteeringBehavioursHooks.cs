@@ -1,0 +1,53 @@
+using LitJson;
+using UnityEngine;
+using Vexe.Runtime.Types;
+using Zenject;
+
+using Assets.QuaneRio.Extensions;
+using Assets.Game.Core;
+using Assets.Game.Data.Attributes;
+using Assets.Game.Data.Schema;
+using Assets.Game.Data;
+using Assets.Game.Entities;
+using Assets.Game.UI.Combat.Status;
+
+
+namespace Assets.Game.AI.Steering
+{
+    [RequireComponent(typeof(Actor))]
+    public class SteeringBehavioursHooks : MonoBehaviour
+    {
+        public SteeringBehaviours Steering;
+
+        public Actor Actor
+        {
+            get { return actor; }
+        }
+
+        Actor actor;
+
+        void Awake()
+        {
+            actor = GetComponent<Actor>();
+
+            // Keeps the instance deserialized by Unity, so inspector-set MaxForce and MaxTurnRate
+            // survive; only creates a new one when none exists.
+            if (Steering == null)
+            {
+                Steering = new SteeringBehaviours();
+            }
+
+            Steering.Initialize(this);
+        }
+
+        void OnDrawGizmos()
+        {
+            if (Steering == null)
+            {
+                return;
+            }
+
+            Steering.OnGizmoDraw(actor, actor.Transform, actor.PhysicsComponent);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+using Assets.Game.Core;
+using Assets.QuaneRio;
+namespace Assets.Game.Installers.Sounds {
+  internal class VoiceClip_GeneralFlailKnight_Installer : VoiceClip_Base_Installer {
+    [AssetName( "IG_Unit_Initiate_GF.wav" )]
+    public AudioClip startmove;
+
+    [AssetName( "IG_Unit_Attack_GF_A.wav" )]
+    public AudioClip attack_a;
+    [AssetName( "IG_Unit_Attack_GF_B.wav" )]
+    public AudioClip attack_b;
+
+    [AssetName( "IG_Unit_Dead_GF.wav" )]
+    public AudioClip die;
+
+    public override TroopVoiceClipAssets GetClips() {
+      // Registered under Opponent_GeneralFlailKnight, and null attack clips are dropped.
+      return new TroopVoiceClipAssets {
+        startmove = startmove,
+        attacks = CreateClipArray( attack_a, attack_b ),
+        die = die
+      };
+    }
+
+    public override TroopAudioType AudioType => TroopAudioType.Opponent_GeneralFlailKnight;
+  }
+}

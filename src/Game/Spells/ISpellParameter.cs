@@ -1,0 +1,21 @@
+using UnityEngine;
+using Assets.Game.Core;
+using Assets.Game.Entities.TroopStates;
+
+namespace Assets.Game.Spells
+{
+    public interface ISpellParameter
+    {
+        void ModifyLevel(SpellDataEntry entry, int lv);
+        /// <summary>
+        /// The target team is computed from the given player's team.
+        /// </summary>
+        Team GetTargetTeam(Team player);
+        bool IsApplyable(Actor actor);
+
+        float DisplayRadius
+        {
+            get;
+        }
+    }
+}

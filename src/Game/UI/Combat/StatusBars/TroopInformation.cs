@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.Game.Core;
+using Assets.QuaneRio.Extensions;
+using Zenject;
+
+namespace Assets.Game.UI.Combat.StatusBars
+{
+	/// <summary>
+	/// No members of its own; everything comes from BaseActorInformation.
+	/// </summary>
+	public class TroopInformation : BaseActorInformation
+	{
+	}
+}

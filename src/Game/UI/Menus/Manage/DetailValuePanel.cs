@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Vexe.Runtime.Types;
+
+namespace Assets.Game.UI.Menus.Manage
+{
+    public class DetailValuePanel : BaseBehaviour
+    {
+        [SerializeField]
+        RectTransform rectTransform;
+
+        int _maxValue;
+        int _currentValue;
+
+        void Awake()
+        {
+            rectTransform = GetComponent<RectTransform>();
+        }
+
+        public int MaxValue
+        {
+            get { return _maxValue; }
+            set { _maxValue = value; UpdatePanel(); }
+        }
+
+        public int CurrentValue
+        {
+            get { return _currentValue; }
+            set { _currentValue = value; UpdatePanel(); }
+        }
+
+        void UpdatePanel()
+        {
+            // Setters can run before Awake; the change is then logged and skipped, not replayed
+            // later.
+            if (rectTransform == null)
+            {
+                Debug.LogError("There is no RectTransform on this game object.");
+                return;
+            }
+
+            // Integer division by a zero maximum would throw, so the bar keeps its previous width
+            // until a nonzero maximum is set.
+            if (_maxValue == 0)
+            {
+                return;
+            }
+
+            rectTransform.sizeDelta = new Vector2(_currentValue / _maxValue, rectTransform.sizeDelta.y);
+        }
+    }
+}

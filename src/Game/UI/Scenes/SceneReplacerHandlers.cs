@@ -1,0 +1,6 @@
+using Assets.Game.Stages;
+
+namespace Assets.Game.UI.Scenes
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sheet asset holding TowerUpgradeDataEntry rows.
+/// </summary>
+public class TowerUpgradeData : GSheetData<TowerUpgradeDataEntry>
+{
+}

@@ -1,7 +1,5 @@
 using Assets.QuaneRio;
 using Assets.Game.Arena;
-using Assets.Game.Data.Attributes;
-using Assets.Game.Data.Schema;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.UI.Combat.Pieces;

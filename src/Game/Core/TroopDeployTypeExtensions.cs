@@ -1,7 +1,6 @@
 using Assets.Game.Commands;
 using Assets.QuaneRio;
 using Assets.Game.Installers;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Utils;
 using UnityEngine;
 

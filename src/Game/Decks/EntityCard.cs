@@ -6,7 +6,6 @@ using System.Text;
 
 namespace Assets.Game.Decks
 {
-	using C5;
 	using Game.Core;
 
 	[Serializable]

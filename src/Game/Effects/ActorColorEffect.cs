@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Utils;
 using Assets.Game;
 using UnityEngine;

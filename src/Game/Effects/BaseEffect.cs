@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Vexe.Runtime.Types;
 using Assets.QuaneRio.Extensions;
-using Assets.QuaneRio.Pools;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 namespace Assets.Game.Effects
 {
-  using Assets.QuaneRio.Extensions;
 
   using Zenject;
 

@@ -2,7 +2,6 @@ namespace Assets.Game.Entities
 {
   using System;
 
-  using Assets.QuaneRio.Extensions;
   using Assets.QuaneRio.Service;
   using Assets.QuaneRio.Utils;
   using Assets.Game.AI.Steering;

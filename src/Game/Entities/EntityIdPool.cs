@@ -1,6 +1,5 @@
 namespace Assets.Game.Entities
 {
-  using Assets.QuaneRio.Extensions;
   using Assets.QuaneRio.Utils;
   using Assets.Game.Core;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 using System.Collections;
-using Assets.QuaneRio.Def;
 using Assets.Game.Core;
 
 namespace Assets.Game.Entities

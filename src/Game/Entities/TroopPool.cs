@@ -1,4 +1,3 @@
-using Assets.QuaneRio.Def;
 using Assets.Game.Core;
 using Assets.Game.Stages;
 using ObralinUtils;

@@ -1,6 +1,5 @@
 using Assets.QuaneRio.Utils;
 using Assets.Game.Core;
-using Assets.Game.Logics;
 using UnityEngine;
 using Zenject;
 namespace Assets.Game.Entities

@@ -7,7 +7,6 @@ using Assets.QuaneRio.Sphere2D;
 using Assets.Game.Core;
 using Assets.Game.Entities;
 using Assets.Game.Main;
-using Assets.Game.Scenario.Message;
 using Assets.Game.Sounds;
 using Assets.Game.Spells;
 using Assets.Game.Stages;

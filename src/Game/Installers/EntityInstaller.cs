@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Zenject;
 
 using Assets.QuaneRio;
-using Assets.QuaneRio.Service;
 
 using Assets.Game.Core;
 using Assets.Game.Entities;

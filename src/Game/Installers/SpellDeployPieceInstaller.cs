@@ -1,5 +1,4 @@
 using Assets.QuaneRio;
-using Assets.Game.Common;
 using Assets.Game.Decks.DeployRegion;
 using Assets.Game.Installers.Combat.CombatInstaller.Settings;
 using Assets.Game.UI.Combat.Pieces;

@@ -1,5 +1,4 @@
 using Assets.QuaneRio;
-using Assets.Game.Common;
 using Assets.Game.Decks.DeployRegion;
 using Assets.Game.UI.Combat.Pieces;
 using UnityEngine;
@@ -7,7 +6,6 @@ using Zenject;
 
 namespace Assets.Game.Installers
 {
-    using Assets.Game.UI.Combat.Cameras;
 
     /// <summary>
     /// Registers troop piece prefabs by the string form of their Type, with one group each for

@@ -1,7 +1,6 @@
 using System;
 using Assets.QuaneRio;
 using Assets.QuaneRio.Utils;
-using Assets.QuaneRio.VR;
 using Vexe.Runtime.Types;
 
 namespace Assets.Game.Launcher

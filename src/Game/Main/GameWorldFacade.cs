@@ -1,7 +1,6 @@
 using Assets.QuaneRio;
 using Assets.QuaneRio.UI;
 using Assets.Game.Core;
-using Assets.Game.UI.EffectViewer;
 using UnityEngine;
 using Zenject;
 

@@ -4,19 +4,13 @@ using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Combat.Panels;
-using Assets.Game.UI.Combat.InGameMenu;
 using Assets.Game.UI.Combat.DeployBoards;
 using UnityEngine;
 using Zenject;
 using Assets.Game.Sounds;
 using Assets.Game.Effects;
 using Assets.Game.Util;
-using Assets.Game.Players.Ai;
-using Assets.Game.Players.Ai.Conditions;
 using Assets.Game.UI;
-using Assets.Game.UI.Combat.Panels.API;
-using Assets.Game.UI.Combat.Panels.PP;
-using ObralinCore;
 using Assets.QuaneRio.Heartbeat;
 
 namespace Assets.Game.Main

@@ -1,20 +1,13 @@
-using Assets.QuaneRio.Extensions;
-using Assets.Game.Cores.Texts;
 using Assets.Game.Entities;
 using Assets.Game.Core;
 using Assets.Game.Main;
 using Assets.Game.Players;
-using Assets.Game.Players.Decks;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Combat.Panels;
 using UnityEngine;
 using Zenject;
 using Vexe.Runtime.Types;
-using Assets.Game.Players.Ai;
-using Assets.Game.Databases;
 using Assets.Game.Arena;
-using ObralinCore;
-using Assets.Game.Databases.Storables;
 
 namespace Assets.Game.Misc
 {

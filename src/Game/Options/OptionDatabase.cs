@@ -1,6 +1,4 @@
 using Assets.QuaneRio.Storages;
-using Assets.Game.Databases;
-using Assets.Game.Databases.Storables;
 using UnityEngine;
 
 namespace Assets.Game.Options

@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.QuaneRio.FixedPoint;
-using Assets.Game.Cards;
 using Assets.Game.Commands;
 using Assets.Game.Core;
 using Assets.Game.Entities;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Assets.QuaneRio.Storages;
-using Assets.QuaneRio.Util;
 using Assets.Game.Stages;
 using UnityEngine;
 

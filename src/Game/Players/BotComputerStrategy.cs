@@ -8,9 +8,7 @@ using Assets.Game.Main;
 using Assets.Game.Stages;
 using Assets.QuaneRio.Heartbeat;
 using Assets.QuaneRio;
-using ClientSim;
 using UnityEngine;
-using QuaneRio;
 
 namespace Assets.Game.Players
 {

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using Assets.Game.Core;
-using UniRx;
 using Assets.Game.Decks;
 using Assets.Game.Entities;
 using Zenject;
-using QuaneRio.Entities;
 
 namespace Assets.Game.Players
 {

@@ -1,4 +1,3 @@
-using Assets.Game.Wires;
 using Assets.Game.Core;
 using Assets.Game.Entities;
 using Assets.QuaneRio.Heartbeat;

@@ -3,8 +3,6 @@ using Assets.Game.Core;
 using UnityEngine;
 using Assets.QuaneRio.Heartbeat;
 using Assets.Game.Entities;
-using Assets.Game.Configs;
-using QuaneRio.Entities;
 
 namespace Assets.Game.Players
 {

@@ -1,4 +1,3 @@
-using QuaneRio.Utils;
 using Assets.Game.Stages;
 using LitJson;
 using UnityEngine;

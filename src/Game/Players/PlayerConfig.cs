@@ -3,7 +3,6 @@ using Assets.Game.Decks;
 using Assets.Game.Entities;
 using Assets.Game.Stages;
 using System.Collections.Generic;
-using QuaneRio.Entities;
 
 namespace Assets.Game.Players
 {

@@ -1,6 +1,5 @@
 using Assets.Game.DataSheets;
 using Assets.Game.Core;
-using Assets.Game.Localization;
 using Assets.Game.Util;
 using Assets.Game.Entities;
 

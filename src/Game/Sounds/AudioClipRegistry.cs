@@ -1,7 +1,6 @@
 using Assets.QuaneRio;
 using Assets.Game.Core;
 using Assets.Game.Installers.Sounds;
-using Assets.Game.UI.Stacks;
 using UnityEngine;
 
 namespace Assets.Game.Sounds

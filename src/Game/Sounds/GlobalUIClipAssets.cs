@@ -1,5 +1,4 @@
 using Assets.QuaneRio;
-using Assets.QuaneRio.Extensions;
 using System;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Vexe.Runtime.Types;
 using Assets.Game.Sounds.Channels;
 using Zenject;
 using GameAnalyticsSDK;
-using Assets.QuaneRio.Extensions;
 
 namespace Assets.Game.Sounds
 {

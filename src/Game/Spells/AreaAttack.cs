@@ -1,6 +1,5 @@
 using Assets.Game.Core;
 using Assets.Game.Effects;
-using Assets.QuaneRio.Interfaces;
 using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Entities;

@@ -2,7 +2,6 @@ using Assets.Game.Core;
 using Assets.Game.Decks;
 using Assets.Game.Main;
 using Assets.Game.Players;
-using Assets.Game.UI.World;
 using System.Collections;
 using UnityEngine;
 using Zenject;

@@ -4,7 +4,6 @@ using System.Collections;
 using Assets.Game.Core;
 using Assets.Game.Entities;
 using Assets.Game.Effects;
-using Assets.Game.UI.World;
 using Assets.Game.Main;
 
 namespace Assets.Game.Spells

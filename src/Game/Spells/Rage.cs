@@ -2,8 +2,6 @@ using Assets.Game.Core;
 using Assets.Game.Effects;
 using Assets.Game.Entities;
 using Assets.Game.Players;
-using Assets.Game.Templates;
-using Assets.Game.UI.Combat.Bars;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Assets.Game.Core;
 using Assets.Game.Decks.DeployRegion;
 using Assets.Game.Effects;
 using Assets.Game.Entities;
-using Assets.Game.Placeholder;
 using Assets.Game.Players;
 using Assets.Game.Util;
 using UnityEngine;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.MathLib;
 using Common;
 using UnityEngine;

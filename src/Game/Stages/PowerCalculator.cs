@@ -2,11 +2,9 @@ using UnityEngine;
 
 using Vexe.Runtime.Types;
 
-using Assets.QuaneRio.DataSheets;
 using Assets.QuaneRio.Utils;
 using Assets.Game.DataSheets;
 using Assets.Game.Core;
-using Assets.Game.BalanceSheet;
 
 namespace Assets.Game.Stages
 {

@@ -3,7 +3,6 @@ using Assets.QuaneRio.DataSheets;
 using Assets.QuaneRio.Utils;
 using Assets.Game.DataSheets;
 using Assets.Game.Core;
-using Assets.Game.BalanceSheet;
 using Assets.QuaneRio.Csv;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Game.Configs;
 
 namespace Assets.Game.Stages
 {

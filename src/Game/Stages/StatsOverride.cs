@@ -2,7 +2,6 @@ using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Storages;
 using Assets.Game.Core;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Vexe.Runtime.Extensions;
 using Vexe.Runtime.Types;
 using Zenject;

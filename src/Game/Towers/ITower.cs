@@ -2,7 +2,6 @@ using Assets.Game.Arena;
 using Assets.Game.Entities;
 using Assets.Game.Core;
 using Assets.Game.Effects;
-using QuaneRio.Utils;
 using UnityEngine;
 
 namespace Assets.Game.Towers

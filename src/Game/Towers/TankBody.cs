@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.QuaneRio;
 using QuaneRio.Extensions;
 using UnityEngine;
-using Vexe.Runtime;
 using Vexe.Runtime.Types;
 using Assets.QuaneRio.MathLib;
 

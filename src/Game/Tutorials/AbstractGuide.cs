@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.UI;
 using Assets.QuaneRio.UI.Devices;
 using Assets.Game.Main;
@@ -10,11 +9,9 @@ using TMPro;
 using UnityEngine;
 using Vexe.Runtime.Types;
 using Zenject;
-using QuaneRio.UI;
 using Assets.QuaneRio.Heartbeat;
 using UnityEngine.UI;
 using System.Diagnostics;
-using Assets.Game.Databases;
 using Assets.Game.Players;
 
 namespace Assets.Game.Tutorials

@@ -1,5 +1,4 @@
 using Assets.QuaneRio;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.UI;
 using Assets.Game.Main;
 using Assets.Game.UI;

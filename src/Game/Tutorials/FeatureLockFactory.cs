@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Game.Players;
 using Assets.Game.Stages;
-using Assets.Game.Databases;
 
 
 namespace Assets.Game.Tutorials

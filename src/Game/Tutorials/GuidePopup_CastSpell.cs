@@ -1,18 +1,14 @@
 using System;
 using System.Collections;
-using Ditto.Fsm;
 using Assets.QuaneRio.Extensions;
 using Assets.Game.Core;
 using Assets.Game.Decks;
 using Assets.Game.Entities;
 using Assets.Game.Installers.Tutorials;
 using Assets.Game.Players;
-using Assets.Game.UI.Menus.Tutorial;
-using RSG;
 using UnityEngine;
 using Zenject;
 using Assets.Game.UI.Combat;
-using Assets.Game.Tutorials.Guides;
 
 namespace Assets.Game.Tutorials
 {

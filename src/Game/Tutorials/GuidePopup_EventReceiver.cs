@@ -1,5 +1,4 @@
 using Assets.Game.Main;
-using RSG;
 using UnityEngine;
 
 namespace Assets.Game.Tutorials

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Decks;
 using Assets.Game.Players;
 using Assets.Game.UI.Combat;

@@ -1,12 +1,10 @@
 using System.Collections;
 using Assets.Game.Entities;
 using UnityEngine;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Core;
 using Assets.Game.Installers.Tutorials;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI;
-using Assets.Game.Actors;
 using Assets.QuaneRio.Heartbeat;
 using Assets.Game.Main;
 

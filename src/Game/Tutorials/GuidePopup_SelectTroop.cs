@@ -1,5 +1,4 @@
 using System.Collections;
-using RSG;
 using UnityEngine;
 
 namespace Assets.Game.Tutorials

@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.QuaneRio.Extensions;
 using Assets.Game.Installers.Tutorials;
-using RSG;
 using UnityEngine;
 using UnityEngine.UI;
 using Vexe.Runtime.Types;

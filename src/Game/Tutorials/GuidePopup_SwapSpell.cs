@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.UI.Menus;
 using Assets.Game.UI.Menus.Manage;
 using UnityEngine;

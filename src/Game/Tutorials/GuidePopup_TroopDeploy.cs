@@ -3,7 +3,6 @@ using Assets.Game.Decks;
 using Assets.Game.Entities;
 using Assets.Game.Players;
 using Assets.Game.UI.Combat;
-using Ditto.Fsm;
 using UnityEngine;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.Game.Main;
 using Assets.Game.Stages;
-using Assets.Game.Tutorials.Guides;
 using UnityEngine;
 using Zenject;
 

@@ -5,7 +5,6 @@ using Assets.Game.Decks;
 using Assets.Game.Main;
 using Assets.Game.Players;
 using Assets.Game.Stages;
-using Assets.Game.Tutorials.Guides;
 using UnityEngine;
 using Zenject;
 

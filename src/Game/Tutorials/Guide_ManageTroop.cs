@@ -11,7 +11,6 @@ using Assets.Game.UI.Menus;
 using Assets.Game.UI.Menus.Manage;
 using Assets.Game.Core;
 using Assets.Game.Stages;
-using Assets.Game.UI.Components;
 
 namespace Assets.Game.Tutorials
 {

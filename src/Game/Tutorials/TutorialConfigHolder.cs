@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Assets.QuaneRio.Utils;
 
-using C5;
 
 namespace Assets.Game.Tutorials
 {

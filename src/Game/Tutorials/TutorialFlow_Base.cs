@@ -20,7 +20,6 @@ using Assets.Game.UI;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Combat.Pieces;
 using Assets.Game.UI.Cursors;
-using Assets.Game.Actions.Attendant;
 using Assets.Game.Util;
 
 namespace Assets.Game.Tutorials

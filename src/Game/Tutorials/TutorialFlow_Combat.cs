@@ -6,14 +6,9 @@ using Assets.Game.UI;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Combat.Pieces;
 using Assets.Game.Main;
-using Assets.Game.Canvases;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Entities;
-using Assets.Game.Common;
 using Assets.Game.Players;
 using Assets.Game.Core;
-using Assets.Game.AI.FSM.FMTransition;
-using Game.Logics;
 using Assets.QuaneRio.Storages;
 using Assets.Game.UI.Cursors;
 

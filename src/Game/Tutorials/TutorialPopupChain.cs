@@ -5,7 +5,6 @@ using UnityEngine;
 using Vexe.Runtime.Types;
 
 using Assets.QuaneRio.UI;
-using Assets.QuaneRio.Extensions;
 
 namespace Assets.Game.Tutorials
 {

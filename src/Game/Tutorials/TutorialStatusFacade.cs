@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Assets.QuaneRio.Storages;
-using Assets.QuaneRio.Extensions;
 using Vexe.Runtime.Types;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Assets.Game.Battles;
 using UnityEngine;
 using UnityEngine.UI;
 

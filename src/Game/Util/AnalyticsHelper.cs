@@ -9,7 +9,6 @@ using System.Text;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using UnityEngine;
-using Holoville.HOTween;
 
 //
 // 우리 게임에서 GameAnalytics 를 이용해서 빅데이터 수집하는 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using Holoville.HOTween;
 
 namespace Assets.Game.Util {
   class FixedPositionConstrain : MonoBehaviour {

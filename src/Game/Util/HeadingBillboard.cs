@@ -1,6 +1,5 @@
 using Assets.Game.UI.Cameras;
 using Debug = UnityEngine.Debug;
-using Holoville.HOTween;
 using UnityEngine;
 using Vexe.Runtime.Extensions;
 

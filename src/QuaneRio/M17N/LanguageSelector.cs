@@ -1,4 +1,3 @@
-using Assets.QuaneRio.Locator.TagGetter;
 using Assets.Game;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.QuaneRio.Locator.TagGetter;
 using Assets.Game.DataSheets;
 using System;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.QuaneRio.Lang;
 using Assets.Game.DataSheets;
 using TMPro;
 using UnityEngine;

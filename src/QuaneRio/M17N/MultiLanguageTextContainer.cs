@@ -1,11 +1,8 @@
-using Assets.QuaneRio.Lang;
-using Assets.QuaneRio.Locator.TagGetter;
 using Assets.Game.DataSheets;
 using Assets.Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using UnityEngine.Assertions;
 using Vexe.Runtime.Types;
 using Zenject;
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System;
 using UnityEngine.UI;
 using System.Reflection;
-using C5;
 
 namespace Assets.QuaneRio.UI
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace Assets.QuaneRio.Utils
 {
-    using Assets.QuaneRio.Meshes;
-    using Vexe.Runtime.Helpers;
     using Vexe.Runtime.Types;
 
     /// <summary>

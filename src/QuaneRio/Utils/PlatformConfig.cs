@@ -5,8 +5,6 @@ using UnityEngine.VR;
 
 namespace Assets.QuaneRio.Utils
 {
-    using Assets.Game.DemoScene;
-    using Vexe.Runtime;
     using Vexe.Runtime.Types;
     using DeviceService = Assets.QuaneRio.UI.Devices.DeviceButtonServiceLocator;
 

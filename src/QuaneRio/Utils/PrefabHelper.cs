@@ -1,6 +1,4 @@
-using Assets.QuaneRio.Extensions;
 using Vexe.Runtime.Extensions;
-using Vexe.Runtime.Helpers;
 using Vexe.Runtime.Types;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ namespace Assets.Game.AI.Actors
 	using Assets.Game.Core;
 	using Assets.Game.Entities;
 	using Assets.Game.Util;
-	using Assets.StateMachine;
 	using UnityEngine;
 	class AttackStateUtility
 	{

@@ -2,7 +2,6 @@ namespace Assets.Game.AI.Actors
 {
 	using Assets.Game.Core;
 	using Assets.QuaneRio.Utils;
-	using Assets.QuaneRio.Pools;
 	using Assets.Game.Util;
 	using UnityEngine;
 

@@ -5,8 +5,6 @@ namespace Assets.Game.AI.Actors
 	using System.Collections.Generic;
 	using Assets.Game.Core;
 	using Assets.Game.Entities;
-	using Assets.Game.WorldSceneSystem;
-	using Assets.Game.AI.Checker;
 	using Assets.Game.Util;
 	/// <summary>
 	/// Debug-only drawer of splash circles that expire after a set time. Start destroys it outside

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
-using Assets.QuaneRio.Pools;
 using Assets.Game.Core;
 
 namespace Assets.Game.AI.Actors

@@ -1,5 +1,4 @@
 using System;
-using Assets.QuaneRio.Pools;
 using Assets.Game.Entities;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Game.Entities;
-using Assets.Game.Managers;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
 

@@ -3,13 +3,8 @@ using Vexe.Runtime.Types;
 
 using Zenject;
 
-using Assets.QuaneRio.Extensions;
-using Assets.QuaneRio.Logging;
 using Assets.Game.Core;
 using Assets.Game.Entities;
-using Assets.Game.Data.Schema;
-using Assets.Game.Data;
-using Assets.Game.Actors;
 
 using System.Collections;
 using System.Collections.Generic;

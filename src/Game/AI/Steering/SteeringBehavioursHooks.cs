@@ -3,13 +3,8 @@ using UnityEngine;
 using Vexe.Runtime.Types;
 using Zenject;
 
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Core;
-using Assets.Game.Data.Attributes;
-using Assets.Game.Data.Schema;
-using Assets.Game.Data;
 using Assets.Game.Entities;
-using Assets.Game.UI.Combat.Status;
 
 
 namespace Assets.Game.AI.Steering

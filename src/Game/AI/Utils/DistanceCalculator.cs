@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.Game.Core;
 using Assets.Game.Arena;
 using Assets.Game.Entities;
-using Assets.Game.Data.Attributes;
 
 
 namespace Assets.Game.AI.Utils

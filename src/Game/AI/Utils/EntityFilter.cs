@@ -1,8 +1,5 @@
 using Assets.Game.Core;
-using Assets.Game.Data;
 using Assets.Game.Arena;
-using Assets.Game.Data.Attributes;
-using Assets.Game.Data.Schema;
 using Assets.Game.Entities;
 using Assets.Game.UI.Combat.Pieces;
 

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using Zenject;
 
-using Assets.Game.Scenes;
 
 namespace Assets.Game.Installers.Scenes {
   internal abstract class AbstractSceneInstaller : MonoInstaller {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Vexe.Runtime;
 using Vexe.Runtime.Extensions;
 using Zenject;
 using Assets.QuaneRio.Utils;

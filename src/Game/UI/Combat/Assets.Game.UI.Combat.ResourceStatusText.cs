@@ -1,6 +1,5 @@
 using Assets.Game.Main;
 using TMPro;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Vexe.Runtime.Types;

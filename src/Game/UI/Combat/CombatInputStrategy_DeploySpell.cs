@@ -6,7 +6,6 @@ using Assets.Game.UI.Combat.Pieces;
 using System.Reflection;
 using Assets.Game.Players;
 using Assets.Game.Entities;
-using Assets.Game.UI.GUIGame.Common;
 using Zenject;
 using Assets.Game.Core;
 using Assets.Game.Sounds;
@@ -18,7 +17,6 @@ using System.Linq;
 using Assets.Game.Spells;
 using Assets.Game.Util;
 using Assets.Game.Decks;
-using MLog;
 namespace Assets.Game.UI.Combat
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Arena;
 using Assets.Game.Core;

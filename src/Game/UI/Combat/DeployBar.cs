@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.MathLib;
 using Assets.QuaneRio.Utils;
 using Vexe.Runtime.Types;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Entities;
 using Assets.Game.Core;
 using Assets.Game.Sounds;

@@ -1,4 +1,3 @@
-using Assets.Game.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Vexe.Runtime.Types;

@@ -1,5 +1,4 @@
 using Assets.Game.Arena;
-using Assets.Game.ArenaUnits;
 using Assets.Game.Players;
 using Assets.Game.UI.Cameras;
 using UnityEngine;

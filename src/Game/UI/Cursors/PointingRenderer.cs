@@ -1,6 +1,5 @@
 namespace Assets.Game.UI.Cursors {
     using Assets.QuaneRio;
-    using Assets.QuaneRio.Extensions;
     using UnityEngine;
     using UnityEngine.UI;
     using Vexe.Runtime.Types;

@@ -1,7 +1,6 @@
 namespace Assets.Game.UI.Loadings {
     using System.Collections.Generic;
     using Assets.QuaneRio;
-    using FMLib.Extensions;
     using UnityEngine;
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;

@@ -1,10 +1,7 @@
-using FM_VR.Characters;
 using Vexe.Runtime.Types;
 using UnityEngine;
 using Assets.Game.Core;
 using Assets.Game.Players;
-using Assets.Game.Data.Factory;
-using Assets.Game.Core.Descriptor;
 
 namespace Assets.Game.UI.Menus
 {

@@ -1,12 +1,8 @@
-using FM_VR.Core.EntityObjects;
 using Vexe.Runtime.Types;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.QuaneRio.UI;
-using Assets.Scripts;
-using Assets.Game.Core.Descriptor;
 using Assets.Game.Entities;
-using Assets.Game.Data.Factory;
 
 namespace Assets.Game.UI.Popups
 {

@@ -1,4 +1,3 @@
-using FM.EngineSound;
 using Vexe.Runtime.Types;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using FM.EngineSound;
-using FM_VR.Animations.MimicAnimatorState;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using Vexe.Runtime.Types;
 using Assets.QuaneRio.Extensions;
-using Assets.QuaneRio.Patterns;
 
 namespace Assets.Game.UI.Combat.DeployBoards
 {

@@ -4,8 +4,6 @@ using Assets.Game.Stages;
 using Assets.Game.UI.Cursors;
 using Assets.Game.UI.Menus;
 using Assets.Game.UI.Scenes;
-using Assets.Game.UI.TextIndicator;
-using Assets.Game.Units;
 using Assets.Game.Tutorials;
 
 using System.Collections;

@@ -1,7 +1,6 @@
 using Assets.QuaneRio.M17N;
 using Assets.Game.DataSheets;
 using Assets.Game.Main;
-using Assets.Game.Main.Game.Managers;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.Tutorials;

@@ -1,4 +1,3 @@
-using AssetBundles;
 using Assets.QuaneRio;
 using Assets.Game.DataSheets;
 using Assets.Game.Main;

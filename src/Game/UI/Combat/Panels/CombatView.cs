@@ -6,7 +6,6 @@ using Assets.Game.Effects;
 using Assets.Game.Entities;
 using Assets.Game.Players;
 using Assets.Game.UI.Combat.DeployBoards;
-using C5;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +13,6 @@ using System.Text;
  
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Assets.Game.UI.Combat.Panels

@@ -1,7 +1,4 @@
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Arena;
-using Assets.Game.Hud;
-using Assets.Game.Hud.Tooltip;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Cursors;
 using UnityEngine;

@@ -3,8 +3,6 @@ using Assets.Game.Decks.DeployRegion;
 using Assets.Game.Entities;
 using Assets.Game.Spells;
 using Assets.Game.UI.Cursors;
-using Assets.ServerSync.Services.Spell;
-using Holoville.HOTween;
 using System.Collections;
 using UnityEngine;
 using Vexe.Runtime.Types;

@@ -4,18 +4,13 @@ using Assets.QuaneRio.Utils;
 using Assets.Game.Arena;
 using Assets.Game.Core;
 using Assets.Game.Entities;
-using Assets.Game.Hud;
-using Assets.Game.Hud.Tooltip;
 using Assets.Game.Spells;
 using Assets.Game.UI.Cursors;
-using Assets.ServerSync.Services.Spell;
-using Holoville.HOTween;
 using System.Collections;
 using UnityEngine;
 using Vexe.Runtime.Types;
 using Zenject;
 using Assets.Game.Players;
-using UnityEngine.Profiling;
 using Assets.Game.Installers;
 using Assets.Game.Effects;
 

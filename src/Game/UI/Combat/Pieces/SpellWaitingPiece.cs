@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.QuaneRio.Testing;
 using UnityEngine;
 using Zenject;
 using Vexe.Runtime.Types;

@@ -6,14 +6,11 @@ using Assets.Game.Installers;
 using Assets.Game.Players;
 using Assets.Game.UI.Cursors;
 using Assets.QuaneRio.Extensions;
-using Assets.QuaneRio.Testing;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Sounds;
 using UnityEngine;
 using Zenject;
 using Vexe.Runtime.Types;
-using Assets.Game.UI.Controls;
-using Assets.Game.Vehicle.Sound;
 
 namespace Assets.Game.UI.Combat.Pieces
 {

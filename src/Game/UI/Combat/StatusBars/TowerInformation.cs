@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Game.Core;
-using Assets.QuaneRio.Extensions;
 using Zenject;
 
 namespace Assets.Game.UI.Combat.StatusBars

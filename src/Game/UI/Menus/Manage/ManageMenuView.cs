@@ -18,7 +18,6 @@ using Assets.Game.Main;
 using Assets.Game.Entities;
 using Assets.Game.Players;
 using Assets.Game.Sounds;
-using Assets.Game.Core.Scenarios;
 
 namespace Assets.Game.UI.Menus.Manage
 {

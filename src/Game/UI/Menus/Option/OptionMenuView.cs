@@ -1,6 +1,5 @@
 using System;
 using Assets.QuaneRio.M17N;
-using Assets.QuaneRio.TextureAsset;
 using Assets.QuaneRio.UI;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Options;

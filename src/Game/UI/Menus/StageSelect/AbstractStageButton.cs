@@ -4,7 +4,6 @@ using Assets.Game.Stages;
 using System.Collections;
 using System.Text;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Vexe.Runtime.Types;
 

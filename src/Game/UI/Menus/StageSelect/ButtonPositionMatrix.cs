@@ -1,6 +1,5 @@
 namespace Assets.Game.UI.Menus.StageSelect
 {
-    using Assets.Game.Draggers3D;
     using UnityEngine;
 
     /// <summary>

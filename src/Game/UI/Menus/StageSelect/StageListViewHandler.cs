@@ -7,7 +7,6 @@ namespace Assets.Game.UI.Menus.StageSelect
   using QuaneRio.Extensions;
   using Game.Players;
   using Game.Stages;
-  using C5;
   using QuaneRio;
   using QuaneRio.Utils;
   using Vexe.Runtime.Types;

@@ -4,7 +4,6 @@ namespace Assets.Game.UI.Menus.StageSelect
   using UnityEngine;
   using UnityEngine.UI;
 
-  using C5;
   using QuaneRio.Extensions;
   using Game.Players;
   using Game.Sounds;

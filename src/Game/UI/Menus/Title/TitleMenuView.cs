@@ -1,7 +1,4 @@
 using UnityEngine;
-using FM_VR.Characters.Player;
-using FM_VR.Animations.MimicAnimatorState;
-using FM_VR.Engine;
 using Assets.QuaneRio.UI;
 using Assets.QuaneRio.UI.Devices;
 using System.Collections;

@@ -1,7 +1,5 @@
 using Assets.QuaneRio;
-using Assets.QuaneRio.Extensions;
 using Assets.Game.Core;
-using Assets.Game.Core.Internal;
 using Assets.Game.DataSheets;
 using System;
 using TMPro;

@@ -1,5 +1,4 @@
 using Assets.QuaneRio.M17N;
-using Assets.Game.Core.Internal;
 using Assets.Game.DataSheets;
 using TMPro;
 using UnityEngine;

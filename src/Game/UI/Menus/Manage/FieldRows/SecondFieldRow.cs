@@ -1,6 +1,4 @@
-using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.M17N;
-using Assets.Game.Core.Internal;
 using Assets.Game.DataSheets;
 using System.Text;
 using TMPro;

@@ -3,8 +3,6 @@ using Assets.Game.Core;
 using Assets.Game.Entities;
 using UnityEngine;
 using LitJson;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 namespace Assets.Game.Commands
 {
@@ -29,7 +27,7 @@ namespace Assets.Game.Commands
         public float Height { get; set; }
         public int Lv { get; set; }
 
-        public override bool Equals(Object obj)
+        public override bool Equals(object obj)
         {
             //Check for null and compare run-time types.
             if ((obj == null))

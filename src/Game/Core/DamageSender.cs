@@ -58,7 +58,7 @@ namespace Assets.Game.Core
 			// A zero delay means the damage message is sent immediately. The extension carries the
 			// sender's type, team and category so the receiver can react without looking up the
 			// sender.
-			messageQueue.DispatchMessage(0.0f, owner.UniqueID, target.UniqueID, TelegramType.Damage, ext, extra);
+			messageQueue.DispatchMessage(0, owner.UniqueID, target.UniqueID, TelegramType.Damage, ext, extra);
 
 		}
 

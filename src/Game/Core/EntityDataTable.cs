@@ -4,6 +4,7 @@ using Assets.Game.Decks.DeployRegion;
 using Vexe.Runtime.Extensions;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Assets.Game.Core
 {

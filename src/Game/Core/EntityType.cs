@@ -3,6 +3,78 @@ using Assets.Game.DataSheets;
 using Assets.Game.Decks;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
+
+namespace Assets.Game.Core
+{
+    /// <summary>
+    /// Every kind of entity. Each category is a contiguous block [Xxx01, XxxEndOfEnum): the
+    /// EndOfEnum member is the value right after the block's last member, and EntityDictionary
+    /// sizes its ranges with it. Troops start at 1 (None is 0), spells at 2001
+    /// (EntityTypeHolder and SpellPieceFacade rely on both). Every real member's name starts with
+    /// its category name (Troop, Tower, Spell, Projectile), which EntityTypeExtensions and
+    /// EntityCategoryTable read. __NONE__ is the other name of None (value 0). The runtime picks
+    /// which of two names a shared value prints by a search over the sorted values; with this
+    /// order None.ToString() gives "None", which EntityCategoryTable and the name tables need.
+    /// </summary>
+    public enum EntityType
+    {
+        __NONE__ = 0,
+        None = __NONE__,
+
+        TroopBase01 = 1,
+        TroopBase02,
+        TroopBase03,
+        TroopBase04,
+        TroopBase05,
+        TroopBase06,
+        TroopBaseEndOfEnum,
+
+        TroopOpponentMinion01 = 101,
+        TroopOpponentMinion02,
+        TroopOpponentMinion03,
+        TroopOpponentMinion04,
+        TroopOpponentMinionEndOfEnum,
+
+        TroopOpponentBoss01 = 201,
+        TroopOpponentBoss02,
+        TroopOpponentBoss03,
+        TroopOpponentBoss04,
+        TroopOpponentBossEndOfEnum,
+
+        TroopOpponentBossReal01 = 301,
+        TroopOpponentBossReal02,
+        TroopOpponentBossRealEndOfEnum,
+
+        Tower01 = 1001,
+        TowerEndOfEnum,
+
+        TowerOpponent01 = 1101,
+        TowerOpponent02,
+        TowerOpponent03,
+        TowerOpponentEndOfEnum,
+
+        Spell01 = 2001,
+        Spell02,
+        Spell03,
+        Spell04,
+        Spell05,
+        Spell06,
+        SpellEndOfEnum,
+
+        Projectile01 = 3001,
+        Projectile02,
+        Projectile03,
+        Projectile04,
+        Projectile05,
+        Projectile06,
+        Projectile07,
+        Projectile08,
+        Projectile09,
+        Projectile10,
+        ProjectileEndOfEnum,
+    }
+}
 
 namespace Assets.Game.Core
 {

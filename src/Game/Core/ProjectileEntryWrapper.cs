@@ -1,4 +1,5 @@
 using Assets.Game.DataSheets;
+using UnityEngine;
 
 namespace Assets.Game.Core
 {

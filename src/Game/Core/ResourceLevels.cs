@@ -1,6 +1,7 @@
 using System;
 using Assets.Game.DataSheets;
 using Assets.Game.Decks;
+using UnityEngine;
 
 namespace Assets.Game.Core
 {

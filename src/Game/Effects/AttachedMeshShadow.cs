@@ -7,6 +7,7 @@ namespace Assets.Game.Effects
 	interface IShadow
 	{
 		void SetShadowVisible(bool visible);
+		void Refresh();
 	}
 
 	[RequireComponent(typeof(MeshRenderer))]

@@ -4,6 +4,7 @@ namespace Assets.Game.Effects
   using Zenject;
 
   using Object = UnityEngine.Object;
+  using Debug = UnityEngine.Debug;
 
   /// <summary>
   /// This is the one interface effect pool, reached through the static Instance. Only one may exist

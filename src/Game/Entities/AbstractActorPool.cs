@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.Game.Core;
-using ObralinUtils;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,7 @@
 namespace Assets.Game.Entities
 {
   using Assets.Game.Core;
+  using UnityEngine;
 
   /// <summary>
   /// Holds each team's main tower. A team has only one slot, so registering a second tower for the

@@ -2,6 +2,7 @@ namespace Assets.Game.Entities
 {
   using Assets.QuaneRio.Utils;
   using Assets.Game.Core;
+  using UnityEngine;
 
   using Zenject;
 

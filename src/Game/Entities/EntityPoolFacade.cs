@@ -5,7 +5,6 @@ using Assets.Game.Installers.Combat;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.Util;
-using ObralinUtils;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

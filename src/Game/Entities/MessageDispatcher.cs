@@ -87,7 +87,7 @@ namespace Assets.Game.Entities
                 }
             }
         }
-        public void DispatchBroadcastMessage(int delay, int sender, TelegramType msgtype, MessageExtension ext, object extra)
+        public void DispatchBroadcastMessage(int delay, int sender, TelegramType msgtype, MessageExtension ext = default(MessageExtension), object extra = null)
         {
             // Broadcasts skip the sender check; receiver -1 (AllReceiver) makes the queue route it
             // to every entity.
@@ -110,7 +110,7 @@ namespace Assets.Game.Entities
                 broadcastqueue.Add(telegram);
             }
         }
-        public void DispatchMessage(int delay, int sender, int receiver, TelegramType msgtype, MessageExtension ext, object extra)
+        public void DispatchMessage(int delay, int sender, int receiver, TelegramType msgtype, MessageExtension ext = default(MessageExtension), object extra = null)
         {
             DispatchMulticastMessage(delay, sender, new int[] { receiver }, msgtype, ext, extra);
         }

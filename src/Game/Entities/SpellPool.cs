@@ -1,5 +1,4 @@
 using Pool = Assets.QuaneRio.Pools.GameObjectPool;
-using Pools = Assets.QuaneRio.Pools.Pools<Assets.Game.Core.EntityType>;
 
 using UnityEngine;
 

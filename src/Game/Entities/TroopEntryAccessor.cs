@@ -1,5 +1,6 @@
 using Assets.Game.AI.Actors;
 using Assets.Game.Core;
+using UnityEngine;
 namespace Assets.Game.Entities
 {
     /// <summary>

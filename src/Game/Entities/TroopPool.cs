@@ -1,6 +1,5 @@
 using Assets.Game.Core;
 using Assets.Game.Stages;
-using ObralinUtils;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using Assets.QuaneRio;
 using Assets.Game.Decks.DeployRegion;
-using Assets.Game.Installers.Combat.CombatInstaller.Settings;
 using Assets.Game.UI.Combat.Pieces;
 using UnityEngine;
 using Zenject;

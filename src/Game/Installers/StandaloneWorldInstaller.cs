@@ -4,7 +4,7 @@ using Assets.QuaneRio;
 
 namespace Assets.Game.Installers
 {
-    using Game.Installers.Combat.CombatInstaller.Settings;
+    using static Game.Installers.Combat.CombatInstaller.Settings;
 
     /// <summary>
     /// Binds one stage config named STANDALONE so scenes can run without another installer

@@ -174,7 +174,7 @@ namespace Assets.Game.Main
             this.SetInitialState(this.settings.State);
 
             var uimgr = UIManager.Instance;
-            uimgr.AddModaless(this);
+            uimgr.AddModaless(this, 0);
         }
 
         public void Tick()

@@ -37,7 +37,7 @@ namespace Assets.Game.Main
         private IEnumerator BeginDelayedPlayClip(AudioClip clip, float delay)
         {
             yield return new WaitForSeconds(delay);
-            SFXServiceLocator.GetService().PlayUI(clip);
+            SFXServiceLocator.GetService().PlayUI(clip, Vector3.zero);
         }
         
         /// <summary>
@@ -46,7 +46,7 @@ namespace Assets.Game.Main
         private IEnumerator BeginPlaySalute(AudioClip clip, float delay)
         {
             yield return new WaitForSeconds(delay);
-            SFXServiceLocator.GetService().PlayUI(clip);
+            SFXServiceLocator.GetService().PlayUI(clip, Vector3.zero);
             SaluteLauncher.Instance.Play();
         }
         
@@ -56,7 +56,7 @@ namespace Assets.Game.Main
         /// </summary>
         private IEnumerator HideDeckPanelAndShowFinishPanel_Win(MonoBehaviour runner)
         {
-            var clip_win = AudioClipRegistry.Instance.UI.ingame_pop_stageWin;
+            var clip_win = AudioClipRegistry.Instance.UI.get_ingame_pop_stageWin();
             float delayForWinSalute = main.settings.finish_delayForWinSalute;
             runner.StartCoroutine(BeginPlaySalute(clip_win, delayForWinSalute));
 
@@ -66,7 +66,7 @@ namespace Assets.Game.Main
         }
         private IEnumerator HideDeckPanelAndShowFinishPanel_Lose(MonoBehaviour runner)
         {
-            var clip_lose = AudioClipRegistry.Instance.UI.ingame_pop_stageLose;
+            var clip_lose = AudioClipRegistry.Instance.UI.get_ingame_pop_stageLose();
             float delayForWinSalute = main.settings.finish_delayForWinSalute;
             runner.StartCoroutine(BeginDelayedPlayClip(clip_lose, delayForWinSalute));
 

@@ -4,6 +4,7 @@ using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.UI.Combat;
 using Assets.Game.UI.Combat.Panels;
+using CombatUIStateType = Assets.Game.UI.Combat.Panels.CombatUIStateType;
 using Assets.Game.UI.Combat.DeployBoards;
 using UnityEngine;
 using Zenject;

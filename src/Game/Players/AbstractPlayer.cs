@@ -112,7 +112,7 @@ namespace Assets.Game.Players
             main.FlushCommand();
         }
 
-        void PushCommand(CombatCommand cmd)
+        protected void PushCommand(CombatCommand cmd)
         {
             // Asserts only in development builds; when main is missing elsewhere the call below
             // throws a null reference.

@@ -2,6 +2,7 @@ using System;
 
 using Assets.Game.DataSheets;
 using Assets.Game.Core;
+using UnityEngine;
 
 namespace Assets.Game.Players {
 	public class PlayerSpellFacade : IPlayerCardFacade {

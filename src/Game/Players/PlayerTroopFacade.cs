@@ -4,6 +4,7 @@ using Assets.Game.DataSheets;
 using Assets.Game.Core;
 using Assets.Game.Entities;
 using Assets.Game.Decks;
+using UnityEngine;
 
 namespace Assets.Game.Players {
 	public class PlayerTroopFacade : IPlayerCardFacade {

@@ -3,6 +3,7 @@ using Assets.Game.DataSheets;
 using Assets.Game.Core;
 
 using System.Xml.Serialization;
+using UnityEngine;
 
 namespace Assets.Game.Players {
 	[System.Serializable]

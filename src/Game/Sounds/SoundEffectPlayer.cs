@@ -114,8 +114,8 @@ namespace Assets.Game.Sounds
                 clips[(int)TowerClipType.Player_Dead] = this.playerTower_dead;
                 clips[(int)TowerClipType.Opponent_Shoot] = this.opponentTower_shoot;
                 clips[(int)TowerClipType.Opponent_Bomb] = this.opponentTower_bomb;
-                clips[(int)TowerClipType.Opponent_Dead_1] = this.opponentTower_dead;
-                clips[(int)TowerClipType.Opponent_Dead_2] = this.opponentTower_dead_2;
+                clips[(int)TowerClipType.Opponent_Dead] = this.opponentTower_dead;
+                clips[(int)TowerClipType.Opponent_Dead2] = this.opponentTower_dead_2;
             }
 
             // The enum's integer value is used directly as the slot index, so the enum order must

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using Vexe.Runtime.Types;
 using Zenject;
 using UnityEngine;

@@ -3,6 +3,7 @@ using Assets.Game.Effects;
 using Assets.QuaneRio.Extensions;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Entities;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.Game.Spells
 {

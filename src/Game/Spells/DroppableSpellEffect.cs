@@ -4,6 +4,7 @@ using Assets.QuaneRio.Pools;
 using Assets.QuaneRio.Utils;
 using Assets.QuaneRio.Extensions;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using Zenject;
 using UnityEngine;
 

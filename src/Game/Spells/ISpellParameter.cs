@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Game.Core;
-using Assets.Game.Entities.TroopStates;
 
 namespace Assets.Game.Spells
 {

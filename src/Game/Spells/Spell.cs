@@ -354,7 +354,7 @@ namespace Assets.Game.Spells
         }
 
         /// <summary>
-        /// Pop and Drop spells with DeployType.Deploy keep the marker visible until Execute
+        /// Head and Drop spells with DeployType.Deploy keep the marker visible until Execute
         /// finishes. Every other spell hides the marker first and then runs. In both cases the
         /// spell removes itself from the World at the end.
         /// </summary>
@@ -362,7 +362,7 @@ namespace Assets.Game.Spells
         {
             var isMoveEffect = false;
 
-            if (StartMode == SpellStartMode.Pop && deployType == DeployType.Deploy)
+            if (StartMode == SpellStartMode.Head && deployType == DeployType.Deploy)
             {
                 isMoveEffect = true;
             }

@@ -1,6 +1,7 @@
 using System;
 using Assets.QuaneRio.Utils;
 using Assets.Game.Effects;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.Game.Spells
 {

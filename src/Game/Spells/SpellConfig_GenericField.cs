@@ -18,8 +18,6 @@ using Random = UnityEngine.Random;
 
 // used interface alias
 using Color = UnityEngine.Color;
-using AssetPath = Assets.QuaneRio.Utils.AssetPath;
-using PhysicsUtility = Assets.Game.Util.PhysicsUtility;
 
 namespace Assets.Game.Spells
 {

@@ -1,5 +1,6 @@
 using System;
 using Assets.QuaneRio.Utils;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.Game.Spells
 {

@@ -1,5 +1,6 @@
 using System;
 using Assets.Game.Core;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.Game.Spells
 {

@@ -8,5 +8,9 @@ namespace Assets.Game.Stages
         Always,
         Manual,
         TutorialOnly,
+        /// <summary>
+        /// No start trigger: the combat starts as soon as the scene is ready.
+        /// </summary>
+        Nothing,
     }
 }

@@ -5,6 +5,7 @@ using Assets.Game.Sounds;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using UnityEngine;
 
 namespace Assets.Game.Stages
 {

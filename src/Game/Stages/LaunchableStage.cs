@@ -1,6 +1,7 @@
 using Assets.Game.Players;
 using Assets.Game.Core;
 using Assets.Game.DataSheets;
+using UnityEngine;
 
 namespace Assets.Game.Stages
 {
@@ -40,7 +41,6 @@ namespace Assets.Game.Stages
         public LaunchableStage(StageModel stage, StageKey stageKey,
             OverrideConfig overrideConfig, ConfigModel config)
         {
-            // The assert requires an override config, yet DefaultValue passes null.
             Debug.Assert(stage != null);
             Debug.Assert(overrideConfig != null);
             Debug.Assert(config != null);
@@ -120,7 +120,7 @@ namespace Assets.Game.Stages
                 var s = StageDatabase.Instance.GetDefault();
                 var key = StageKey.None;
                 var cfg = new ConfigModel();
-                OverrideConfig oc = null;
+                OverrideConfig oc = OverrideConfig.Create(key);
                 return new LaunchableStage(s, key, oc, cfg);
             }
         }

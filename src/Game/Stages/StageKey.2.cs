@@ -19,6 +19,14 @@ namespace Assets.Game.Stages
             return StageCategory == Category.WorldStage;
         }
 
+        /// <summary>
+        /// The stage type the key itself tells: Challenge for a challenge key, else Normal.
+        /// </summary>
+        public StageType stype
+        {
+            get { return IsChallenge() ? StageType.Challenge : StageType.Normal; }
+        }
+
         /// load stage setting and override setting. 
         public bool LoadModel(out StageModel stage, out ConfigModel config, out OverrideConfig overrideConfig, out string err)
         {

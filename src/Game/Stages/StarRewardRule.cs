@@ -1,4 +1,5 @@
 using Assets.Game.Core;
+using UnityEngine;
 
 namespace Assets.Game.Stages
 {

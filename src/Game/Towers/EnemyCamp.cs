@@ -9,17 +9,6 @@ using Vexe.Runtime.Types;
 using Zenject;
 
 namespace Assets.Game.Towers {
-    public interface ITower {
-        BuildEffect GetBuildEffect();
-        void Clear();
-
-        void PlayDestroyEffect();
-        void SetMainTarget(Entity ent);
-
-        void SetEnable_ColorEffect(ActorColorType type, bool b);
-        void OnDamaged();
-    }
-
     internal class EnemyCamp : BaseBehaviour, ITower {
         BeamTurret turret;
         TowerDestroyedModelSwapper destroyedModelSwapper;
@@ -122,7 +111,7 @@ namespace Assets.Game.Towers {
 
             if( b ) {
                 // Highest priority, so this colour overrides a hit blink.
-                BlinkEffect.Add(type, priority: int.MaxValue);
+                BlinkEffect.Add(type, loopcount: int.MaxValue);
             }
             else {
                 BlinkEffect.Remove(type);
@@ -134,7 +123,7 @@ namespace Assets.Game.Towers {
 
             // Low priority, so the hit blink yields to colours enabled through
             // SetEnable_ColorEffect.
-            BlinkEffect.Add(ActorColorType.OpponentTowerHitBlink, priority: 1);
+            BlinkEffect.Add(ActorColorType.OpponentTowerHitBlink, loopcount: 1);
         }
     }
 }

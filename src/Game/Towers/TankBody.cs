@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.QuaneRio;
-using QuaneRio.Extensions;
 using UnityEngine;
 using Vexe.Runtime.Types;
 using Assets.QuaneRio.MathLib;

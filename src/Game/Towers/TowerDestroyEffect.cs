@@ -1,7 +1,6 @@
 using System;
 using Assets.QuaneRio;
 using Assets.QuaneRio.Extensions;
-using QuaneRio.Extensions;
 using UnityEngine;
 using Zenject;
 using Vexe.Runtime.Types;

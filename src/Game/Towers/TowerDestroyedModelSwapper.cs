@@ -1,4 +1,3 @@
-using QuaneRio.Extensions;
 using UnityEngine;
 using Vexe.Runtime.Types;
 

@@ -5,7 +5,6 @@ using Calc = Assets.QuaneRio.MathLib.BallisticTrajectoryCalculator;
 using UnityEngine;
 using Vexe.Runtime.Types;
 
-using TransformExtensions = QuaneRio.Extensions.TransformExtensions;
 
 namespace Assets.Game.Towers
 {

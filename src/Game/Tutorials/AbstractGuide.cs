@@ -4,7 +4,6 @@ using Assets.QuaneRio.UI;
 using Assets.QuaneRio.UI.Devices;
 using Assets.Game.Main;
 using Assets.Game.Stages;
-using QuaneRio.Extensions;
 using TMPro;
 using UnityEngine;
 using Vexe.Runtime.Types;
@@ -12,6 +11,7 @@ using Zenject;
 using Assets.QuaneRio.Heartbeat;
 using UnityEngine.UI;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using Assets.Game.Players;
 
 namespace Assets.Game.Tutorials

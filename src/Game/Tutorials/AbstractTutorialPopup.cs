@@ -2,7 +2,6 @@ using Assets.QuaneRio;
 using Assets.QuaneRio.UI;
 using Assets.Game.Main;
 using Assets.Game.UI;
-using QuaneRio.Extensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

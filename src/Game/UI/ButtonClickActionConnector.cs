@@ -60,8 +60,8 @@ namespace Assets.Game.UI
 				}
 				else
 				{
-					// Throws, and never logs, if the path finds nothing.
-					button = parent.FindByPath(targetName).GetComponent<Button>();
+					// Logs the failed path and then throws if the path finds nothing.
+					button = ObjectUtil.FindByPath(parent, targetName).GetComponent<Button>();
 				}
 				if (button == null)
 				{

@@ -238,7 +238,7 @@ namespace Assets.Game.Util {
       return sb.ToString();
     }
 
-    class WinLoseTypeExtensions : FMLib.EnumExtensions<WinLoseType> {
+    class WinLoseTypeExtensions : Assets.QuaneRio.EnumExtensions<WinLoseType> {
       public static GameAnalyticsSDK.GAProgressionStatus ToProgressionStatus(WinLoseType t) {
         switch (t) {
           case WinLoseType.Win:

@@ -24,8 +24,7 @@ namespace Assets.QuaneRio.Heartbeat
 		#region IClock 멤버
 		
 		/// <summary>
-		/// Nothing in this class changes current, so this stays 0 unless it is set through
-		/// serialization.
+		/// Milliseconds of fixed ticks run so far.
 		/// </summary>
 		public int CurrentMillisecond
 		{
@@ -38,6 +37,7 @@ namespace Assets.QuaneRio.Heartbeat
 		/// </summary>
 		public void FixedTick( float dt )
 		{
+			current += Mathf.RoundToInt( dt * 1000f );
 			for(int i = 0; i < secTimers.Count;++i )
 			{
 				SecondTimer timer = secTimers[i];

@@ -1,5 +1,6 @@
 using System;
 using Assets.QuaneRio.FixedPoint;
+using UnityEngine;
 
 namespace Assets.QuaneRio.MathLib
 {

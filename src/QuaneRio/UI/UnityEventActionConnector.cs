@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using System.Diagnostics;
 using System;
 using UnityEngine.UI;
 using System.Reflection;

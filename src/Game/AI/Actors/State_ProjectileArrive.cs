@@ -61,7 +61,7 @@ namespace Assets.Game.AI.Actors
                 pos = currPos,
             };
             world.MessageQueue.DispatchMessage(
-                0.0F, sID, tID, TelegramType.Knockback, ext, msgEx
+                0, sID, tID, TelegramType.Knockback, ext, msgEx
             );
         }
 

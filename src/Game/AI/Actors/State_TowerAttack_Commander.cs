@@ -77,7 +77,7 @@ namespace Assets.Game.AI.Actors
                 {
                     // 지대공 : 유도탄.
                     var firepos = commander.FireSubTurret();
-                    EntityType projType = owner.GetProjectile(index: 1);
+                    EntityType projType = owner.GetProjectile(idx: 1);
 
                     var proj = AttackStateUtility.FireProjectile(
                         owner,

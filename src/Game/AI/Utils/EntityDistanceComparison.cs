@@ -3,7 +3,6 @@ using Assets.Game.Core;
 using Assets.Game.Entities;
 using System.Collections.Generic;
 using UnityEngine;
-using Constant = Assets.Game.Data.Constant;
 
 namespace Assets.Game.AI.Utils
 {

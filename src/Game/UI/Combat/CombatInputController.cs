@@ -170,7 +170,7 @@ namespace Assets.Game.UI.Combat
                 UpgradeGear = this;
             }
 
-            this.clip_deployFail = uiClips.button_3d_deployFailure;
+            this.clip_deployFail = uiClips.get_button_3d_deployFailure();
             this.clip_pick = uiClips.button_3d_grab;
         }
 

@@ -153,7 +153,7 @@ namespace Assets.Game.UI.Menus
 
 		public void PlayBackButtonClip(Vector3 pos)
 		{
-			SFXService ss = SFXServiceLocator.GetService();
+			ISoundEffectService ss = SFXServiceLocator.GetService();
 			ss.Play_BackButton(pos);
 		}
 		

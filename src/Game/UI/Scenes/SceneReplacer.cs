@@ -134,9 +134,9 @@ namespace Assets.Game.UI.Scenes
         {
             // Sized to the enum count; any BackgroundType not assigned below stays null.
             string[] backgrounds = new string[EnumExtensions<BackgroundType>.TotalCount];
-            backgrounds[(int)BackgroundType.Normal_Basic] = "Mobile_Background_Combat_Basic";
-            backgrounds[(int)BackgroundType.Normal_Castle] = "Mobile_Background_Combat_Castle";
-            backgrounds[(int)BackgroundType.Hard_Volcano] = "Mobile_Background_Combat_Volcano";
+            backgrounds[(int)BackgroundType.Basic] = "Mobile_Background_Combat_Basic";
+            backgrounds[(int)BackgroundType.Castle] = "Mobile_Background_Combat_Castle";
+            backgrounds[(int)BackgroundType.Volcano] = "Mobile_Background_Combat_Volcano";
 
             SceneNameGroup g = new SceneNameGroup()
             {

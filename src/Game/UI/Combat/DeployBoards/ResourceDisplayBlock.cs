@@ -146,7 +146,7 @@ namespace Assets.Game.UI.Combat.DeployBoards
     class ResourceMeshMerger : Vexe.Runtime.Types.BaseBehaviour
     {
         public MeshRenderer[] renderers;
-        FMLib.Meshes.MeshCombiner combiner = new FMLib.Meshes.MeshCombiner();
+        Assets.QuaneRio.Meshes.MeshCombiner combiner = new Assets.QuaneRio.Meshes.MeshCombiner();
 
         [Vexe.Runtime.Types.Show]
         public GameObject Merge()

@@ -13,6 +13,7 @@ using Assets.Game.Core;
 using Zenject;
 using TMPro;
 using UnityEngine.UI;
+using Vexe.Runtime.Types;
 
 using Assets.QuaneRio.M17N;
 using Assets.Game.DataSheets;

@@ -55,10 +55,33 @@ namespace Assets.Game.UI.Menus.Manage
 
         public override void OnLevelDownClicked(Transform tr)
         {
+            PlayerPersistentModel m = PlayerPersistentDatabase.Instance.Model;
+            PlayerUpgradeFacade upgrade = m.CreateUpgradeFacade(EntityType);
+
+            upgrade.Downgrade();
+
+            int nextLv = upgrade.CardStatus.Level;
+            RefreshUpgradeView(nextLv);
+
+            Parent.UpdateCurrentResourceDisplay();
+            Parent.UpdatePieceGroupVisual();
         }
 
         public override void OnLevelUpClicked(Transform tr)
         {
+            PlayerPersistentModel m = PlayerPersistentDatabase.Instance.Model;
+            PlayerSpellUnlockFacade unlock = m.CreateSpellUnlockFacade(EntityType);
+            PlayerUpgradeFacade upgrade = m.CreateUpgradeFacade(EntityType);
+
+            if (unlock.IsUnlocked) {
+                OnUpgrade(tr, unlock, upgrade);
+            }
+            else {
+                OnUnlock(tr, unlock, upgrade);
+            }
+
+            Parent.UpdateCurrentResourceDisplay();
+            Parent.UpdatePieceGroupVisual();
         }
 
         private void OnUnlock(Transform tr, PlayerSpellUnlockFacade unlock, PlayerUpgradeFacade upgrade)

@@ -245,7 +245,7 @@ namespace Assets.Game.UI.Menus.Manage
         private void UpdateAttackTypeField()
         {
             // Attack type is fixed and does not depend on level.
-            attackTypeRow.Value = FieldRows.AttackType.VeryLongRange;
+            attackTypeRow.Value = Assets.Game.UI.Menus.Manage.FieldRows.AttackType.VeryLongRange;
         }
 
         private float attackDamage_max;

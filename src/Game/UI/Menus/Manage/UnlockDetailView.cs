@@ -40,7 +40,7 @@ namespace Assets.Game.UI.Menus.Manage
 			// reapply the offsets and refresh it.
 			if (multiLangText_desc == null) {
 				TMPro.TMP_Text tmp = this.transform.FindDeepChild("UnlockDescText").GetComponent<TMPro.TMP_Text>();
-				MultiLanguageText.GetOrCreate(tmp, "menu_unlock_require", FontAssetType.Normal, out multiLangText_desc);
+				MultiLanguageText.GetOrCreate(tmp, "menu_unlock_require", FontAssetType.Normal, ref multiLangText_desc);
 			}
 
 			LocalizationOffsetSettings locSettings = LocalizationOffsetSettings.CurrentConfig;

@@ -38,7 +38,7 @@ namespace Assets.Game.UI.Menus.Option
             {
                 // The array is sized by the enum's total count, so a language value at or beyond
                 // that count throws here.
-                var sprites = new Sprite[FMLib.EnumExtensions<LanguageType>.TotalCount];
+                var sprites = new Sprite[Assets.QuaneRio.EnumExtensions<LanguageType>.TotalCount];
                 sprites[1] = english;
                 sprites[2] = korean;
                 sprites[3] = spanish;

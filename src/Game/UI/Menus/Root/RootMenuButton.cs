@@ -8,7 +8,7 @@ namespace Assets.Game.UI.Menus.Root
     /// <summary>
     /// Exposes the enum helpers for RootMenuButtonType.
     /// </summary>
-    public class RootMenuButtonTypeExtensions : FMLib.EnumExtensions<RootMenuButtonType>
+    public class RootMenuButtonTypeExtensions : Assets.QuaneRio.EnumExtensions<RootMenuButtonType>
     {
 
     }

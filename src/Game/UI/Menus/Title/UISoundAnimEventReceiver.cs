@@ -56,7 +56,7 @@ namespace Assets.Game.UI.Menus.Title
         }
         public void Play_Hover()
         {
-            var clip = Clips.button_rollover;
+            var clip = Clips.get_button_rollover();
             SFXServiceLocator.GetService().PlayUI(clip, transform.position);
         }
 
@@ -74,7 +74,7 @@ namespace Assets.Game.UI.Menus.Title
 
     public void Play_New_Unit ()
     {
-        AudioClip clip = Clips.ingame_pop_newUnit;
+        AudioClip clip = Clips.get_ingame_pop_newUnit();
             SFXServiceLocator.GetService ().PlayUI (clip, transform.position);
     }
 

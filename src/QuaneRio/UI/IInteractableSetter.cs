@@ -1,0 +1,7 @@
+namespace Assets.QuaneRio.UI
+{
+    public interface IInteractableSetter
+    {
+        void SetInteractable(bool b);
+    }
+}

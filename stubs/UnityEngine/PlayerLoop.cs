@@ -91,6 +91,10 @@ namespace UnityEngine
         /// asset in Unity); Instantiate clones it into the active scene.</summary>
         public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
 
+        /// <summary>Makes Resources.Load(path) return this asset (a prefab built in code stands in for an unshipped
+        /// one) until Reset.</summary>
+        public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
+
         /// <summary>Destroys every object, forgets scenes (a fresh initial scene is created), resets Time, Resources'
         /// cache, the quit flag and the settable Application values. The engine state is static: tests that run
         /// frames must not run in parallel.</summary>

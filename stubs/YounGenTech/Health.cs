@@ -41,12 +41,11 @@ namespace YounGenTech.HealthScript
         [SerializeField]
         bool invincible = false;
 
-        /// <summary>Raised with the new value whenever it changes (listeners are per instance: not copied to clones).</summary>
-        [NonSerialized]
+        /// <summary>Raised with the new value whenever it changes (serialized: a prefab's persistent listeners are copied
+        /// to its clones, runtime listeners are not).</summary>
         public HealthChangedEvent OnChangedHealth = new HealthChangedEvent();
 
-        /// <summary>Raised when the value drops to 0.</summary>
-        [NonSerialized]
+        /// <summary>Raised when the value drops to 0 (serialized, as OnChangedHealth).</summary>
         public HealthEventEvent OnDeath = new HealthEventEvent();
 
         public bool Invincible { get { return invincible; } set { invincible = value; } }

@@ -21,6 +21,12 @@ namespace Zenject
             Info.Condition = c => c.ObjectType != null && typeof(T).IsAssignableFrom(c.ObjectType);
             return this;
         }
+
+        /// <summary>The instance is created when the container starts (SceneContext.Run), not on first resolve.</summary>
+        public void NonLazy()
+        {
+            Info.NonLazy = true;
+        }
     }
 
     public class ScopeArgConditionCopyNonLazyBinder : ConditionCopyNonLazyBinder

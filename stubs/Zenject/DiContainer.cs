@@ -29,6 +29,7 @@ namespace Zenject
         public string ResourcePath;
         public ScopeKind Scope = ScopeKind.Unset;
         public BindingCondition Condition;
+        public bool NonLazy;
 
         public BindInfo(DiContainer owner, Type contract)
         {
@@ -219,6 +220,14 @@ namespace Zenject
             if (!localOnly && parent != null)
                 result.AddRange(parent.ResolveAllInternal(ctx, false));
             return result;
+        }
+
+        /// <summary>Creates the instances of this container's NonLazy bindings.</summary>
+        internal void ResolveNonLazy()
+        {
+            FlushBindings();
+            foreach (var b in bindings.Values.SelectMany(l => l).Where(b => b.NonLazy).ToList())
+                GetInstance(b, new InjectContext(this, b.Contract, b.Id));
         }
 
         public object Resolve(InjectContext ctx)

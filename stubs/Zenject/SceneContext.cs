@@ -66,6 +66,7 @@ namespace Zenject
                 .ToList();
             foreach (var mb in targets)
                 Container.Inject(mb);
+            Container.ResolveNonLazy();
 
             foreach (var initializable in Resolve<IInitializable>())
                 initializable.Initialize();

@@ -38,6 +38,7 @@ namespace Game.Tests
         /// </summary>
         protected static void InstallDataSheets()
         {
+            DataSheetScene.InstallLevelUpSettings(); // the project context installs the level-up settings with the sheets
             if (sheetsInstalled) return;
             var go = new GameObject("DataSheetInstaller");
             var installer = go.AddComponent<DataSheetInstaller>();

@@ -85,7 +85,7 @@ namespace Assets.Game.Installers.Combat
 
       Container.Bind<CooltimeManager>()
         .FromComponentInNewPrefab(settings.Prefabs.cooltimeManager)
-        .AsSingle();
+        .AsSingle().NonLazy();
       
       Container.Bind<Shelf>()
         .FromInstance(settings.shelf);

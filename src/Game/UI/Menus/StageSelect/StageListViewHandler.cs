@@ -332,17 +332,16 @@ namespace Assets.Game.UI.Menus.StageSelect
       // StageKey takes a 0-based world index, so WorldNum 1 becomes index 0.
       var worldNum = WorldNum - 1;
       var skey = new StageKey(StageKey.Category.WorldStage, worldNum, buttonIdx);
-      var configModel = StageMappingTable.Normal.GetPreloadedConfig(skey.ToString());
+      var keySet = StageKeyList.WorldStage;
+      // A slot past the world's listed stages has no config: it takes a normal button and is hidden below.
+      var configModel = keySet.Contains(skey) ? StageMappingTable.Normal.GetPreloadedConfig(skey.ToString()) : new ConfigModel();
 
       var btn = SpawnAvailableButton(configModel.stage);
       btn.Key = skey;
       btn.UpdatePlayHistory();
 
-      var keySet = StageKeyList.WorldStage;
-      
-
       if (!btn.IsUnlocked) {
-        PushAvailableButton(btn);
+        PushButtonToPool(btn, GetButtonPool(configModel.stage));
         btn = SpawnLockButton(configModel.stage);
         btn.Key = skey;
       }

@@ -1,0 +1,140 @@
+using Assets.Game.Commands;
+using Assets.Game.Core;
+using Assets.Game.Entities;
+using Assets.Game.Main;
+using Assets.Game.Players;
+using Assets.Game.Stages;
+using Assets.Game.UI.Combat.DeployBoards;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J8/J10: the human player's troop deck on stage 1-1 (its _Player override: Rascal unlocked, 3 food at level 1), played
+    /// through a MainController that queues its commands.
+    /// </summary>
+    public class PlayerTests : EngineTest
+    {
+        readonly MainController main;
+        readonly StandalonePlayer player;
+
+        public PlayerTests()
+        {
+            InstallDataSheets();
+            LaunchableStageRegistry.Register(LaunchableStage.Create("Normal_0101"));
+
+            var go = new GameObject("StandalonePlayer");
+            go.SetActive(false);
+            player = go.AddComponent<StandalonePlayer>();
+            SetSerialized(player, "team", Team.Alpha);
+            go.SetActive(true);
+            var opponent = new GameObject("ComputerPlayer").AddComponent<ComputerPlayer>();
+            var hooks = new GameObject("MainControllerHooks").AddComponent<MainControllerHooks>();
+            var shelf = new GameObject("Shelf").AddComponent<Shelf>();
+            shelf.gameObject.AddComponent<SkinnedMeshRenderer>();
+            main = new MainController(new DiContainer(), hooks, new MainController.Settings(), null, player, opponent, null, shelf, null);
+        }
+
+        [Fact]
+        public void DeployingATroopCardSpendsFoodAndQueuesThePlacement()
+        {
+            Assert.True(player.UseTroopCard(EntityType.TroopBase01, new Vector3(1f, 0.5f, 2f)));
+
+            Assert.Equal(1, player.troopDeck.AvailableResource); // 3 - Rascal's cost 2
+            Assert.Equal(1, main.CmdQueue.Count);
+            var cmd = main.CmdQueue.Pop();
+            Assert.Equal(new CombatCommand
+            {
+                CmdType = CombatCommandType.PlaceTroop, Team = Team.Alpha, UnitType = EntityType.TroopBase01, X = 1f, Y = 2f, Lv = 1
+            }, cmd);
+            Assert.Equal(1, player.GetUsedCount(EntityType.TroopBase01));
+        }
+
+        [Fact]
+        public void ACardThatCannotBePaidOrIsLockedIsRefusedUntilFoodRecovers()
+        {
+            Assert.True(player.UseTroopCard(EntityType.TroopBase01, Vector3.zero));
+            main.CmdQueue.Clear();
+
+            Assert.False(player.UseTroopCard(EntityType.TroopBase01, Vector3.zero)); // 1 food left
+            Assert.False(player.UseTroopCard(EntityType.TroopBase02, Vector3.zero)); // level 0 in this stage
+            Assert.True(main.CmdQueue.IsEmpty);
+            Assert.Equal(1, player.troopDeck.AvailableResource);
+
+            player.FixedTick(1f); // level 1 recovers one food per 1000 ms
+            Assert.True(player.UseTroopCard(EntityType.TroopBase01, Vector3.zero));
+        }
+
+        [Fact]
+        public void UpgradingTheFoodResourcePaysTheCurrentLevelsCost()
+        {
+            var deck = player.troopDeck;
+
+            Assert.True(deck.Upgrade()); // level 1 upgrade costs 2
+
+            Assert.Equal(2, deck.CurrentLevel);
+            Assert.Equal(1, deck.AvailableResource);
+            Assert.Equal(ResourceLevels.Food[2].Max, deck.MaxResource);
+            Assert.Equal(4, deck.UpgradeCost);
+            Assert.False(deck.Upgrade()); // 1 < 4
+            Assert.Equal(2, deck.CurrentLevel);
+        }
+    }
+
+    /// <summary>J8/J10 in the combat scene: the queued placement reaches the world, and a placed troop is picked and
+    /// relocated.</summary>
+    public class PlayerCombatTests : EngineTest
+    {
+        const string WaitsForCombatScene = "Support/CombatScene does not reach Playing yet (the towers are not built)";
+        readonly CombatScene scene;
+
+        public PlayerCombatTests()
+        {
+            InstallDataSheets();
+            scene = CombatScene.Load("w1/Normal_0101", PlayerType.Dummy);
+            EngineHost.Frame();
+            scene.FireBackgroundStartEvent();
+            Assert.True(scene.RunUntilState(GameStates.Playing, 600));
+        }
+
+        Actor DeployRascal()
+        {
+            Assert.True(scene.Player.UseTroopCard(EntityType.TroopBase01, new Vector3(1f, 0f, -3f)));
+            EngineHost.Frame();
+            Assert.Equal(1, scene.World.GetTroopCount(Team.Alpha));
+            return (Actor)scene.World.GetTroops(Team.Alpha)[0];
+        }
+
+        [Fact(Skip = WaitsForCombatScene)]
+        public void TheQueuedPlacementIsDispatchedIntoTheWorld()
+        {
+            var troop = DeployRascal();
+
+            Assert.True(scene.Main.CmdQueue.IsEmpty);
+            Assert.Equal(EntityType.TroopBase01, troop.EntityType);
+            Assert.Equal(1f, troop.transform.position.x, 0.01f);
+            Assert.Equal(-3f, troop.transform.position.z, 0.01f);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact(Skip = WaitsForCombatScene)]
+        public void APickedTroopIsLiftedAndDeployedAgainWhenRelocated()
+        {
+            var troop = DeployRascal();
+            EngineHost.Run(5);
+
+            scene.World.Pick(troop);
+            EngineHost.Frame();
+            Assert.False(troop.IsPickable);
+            Assert.False(troop.IsHittable);
+
+            scene.World.Relocate(troop, true);
+            EngineHost.Frame();
+            Assert.True(troop.IsPickable);
+            Assert.True(troop.IsHittable);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    }
+}

@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.Game.AI.Actors;
+using Assets.Game.AI.Steering;
+using Assets.Game.Arena;
+using Assets.Game.Core;
+using Assets.Game.Effects;
+using Assets.Game.Entities;
+using Assets.Game.Installers;
+using Assets.Game.Installers.Combat;
+using Assets.Game.Installers.Sounds;
+using Assets.Game.Main;
+using Assets.Game.Sounds;
+using Assets.Game.Players;
+using Assets.Game.Stages;
+using Assets.Game.Towers;
+using Assets.Game.UI.Combat.DeployBoards;
+using Assets.Game.UI.Combat.Panels;
+using Assets.Game.Util;
+using UnityEditor.Events;
+using UnityEngine;
+using Xunit;
+using YounGenTech.HealthScript;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The objects the combat scene (Mobile_Combat) holds, built in code: prefab placeholders carrying the
+    /// components each binding needs, the Alpha/Bravo spawn region groups, the shelf, the combat UI views and the
+    /// scene's own installers, run through a SceneContext. The shared objects (coroutine runner, UI manager, system
+    /// events) come from Shared_DontDestroy in the game and are created here as scene objects.
+    /// Usage: <c>var scene = CombatScene.Load("w1/Normal_0101");</c> after <c>EngineTest.InstallDataSheets()</c>.
+    /// </summary>
+    public sealed class CombatScene
+    {
+        public SceneContext Context;
+        public DiContainer Container { get { return Context.Container; } }
+        public MainController Main { get { return MainController.Instance; } }
+        public WorldModel World { get { return WorldModel.Instance; } }
+        public StandalonePlayer Player { get { return StandalonePlayer.Instance; } }
+        public ComputerPlayer Computer { get { return ComputerPlayer.Instance; } }
+        public SpawnRegionGroup Alpha, Bravo;
+
+        /// <summary>Registers the stage as the stage select does (StageKey.LoadModel → LaunchableStageRegistry) and
+        /// builds and runs the combat scene. stageName is a path under Resources/Stages (e.g. "w1/Normal_0101").
+        /// computer: the ComputerPlayer's strategy (Bot plays the stage's waves, Dummy does nothing).</summary>
+        public static CombatScene Load(string stageName, PlayerType computer = PlayerType.Bot)
+        {
+            RegisterStage(stageName);
+            var scene = new CombatScene();
+            scene.Build(stageName, computer);
+            return scene;
+        }
+
+        public static void RegisterStage(string stageName)
+        {
+            var key = StageKey.FromName(stageName);
+            StageModel model; ConfigModel config; OverrideConfig over; string err;
+            Assert.True(key.LoadModel(out model, out config, out over, out err), err);
+            LaunchableStageRegistry.Register(new LaunchableStage(model, key, over, config));
+        }
+
+        /// <summary>Fires the combat background's fold animation event (FoldableField.OnStartCombat), which starts
+        /// stages whose autoStart is not Nothing.</summary>
+        public void FireBackgroundStartEvent()
+        {
+            var field = new GameObject("Background_Field").AddComponent<Assets.Game.UI.Backgrounds.FoldableField>();
+            // An animation event calls the method by name.
+            typeof(Assets.Game.UI.Backgrounds.FoldableField).GetMethod("OnStartCombat", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(field, null);
+        }
+
+        /// <summary>Runs frames until the combat is in the given state (false when it never gets there).</summary>
+        public bool RunUntilState(GameStates state, int maxFrames = 3000)
+        {
+            return EngineHost.RunUntil(() => Main.settings.State == state, maxFrames);
+        }
+
+        void Build(string stageName, PlayerType computer)
+        {
+            // Shared_DontDestroy's objects the combat loop calls (loaded, hence awake, before the combat scene).
+            new GameObject("CoroutineRunner").AddComponent(typeof(CoroutineRunner));
+            MenuScene.Shared();
+            new GameObject("SystemEventDispatcher").AddComponent<SystemEventDispatcher>();
+            MenuScene.LoadDatabases();
+            var music = new GameObject("MusicManager");
+            music.SetActive(false);
+            var musicSources = new[] { music.AddComponent<AudioSource>(), music.AddComponent<AudioSource>() };
+            music.AddComponent<Assets.Game.Sounds.MusicManager>().sources = musicSources;
+            music.SetActive(true);
+            Scene("SaluteLauncher").AddComponent<SaluteLauncher>();
+
+            // The arena: both teams' spawn region groups with their tower place and troop points.
+            Alpha = Region(Team.Alpha, -6f);
+            Bravo = Region(Team.Bravo, 6f);
+
+            var shelf = Scene("Shelf");
+            Box(shelf, 4f);
+            Serialized(shelf.AddComponent<BuildEffect>(), "elemType", BuildEffect.ElemType.Shelf).fogTrs = new Transform[0];
+            shelf.AddComponent<Shelf>();
+            for (int i = 0; i < 6; i++)
+                Child(shelf, "Cylinder_" + (i + 1)).AddComponent<ShelfCylinder>();
+
+            var gameWorldFacade = Scene("GameWorldFacade").AddComponent<GameWorldFacade>();
+
+            // The combat UI: the manager with its in-scene combat view; the other views come from installers.
+            var ui = Scene("CombatUIManager");
+            var combatView = Child(ui, "CombatView").AddComponent<CombatView>();
+            CostPanel(combatView, shelf.GetComponent<Shelf>());
+            Serialized(ui.AddComponent<CombatUIManager>(), "combat", combatView).inputControllers = new Assets.Game.UI.Combat.CombatInputController[0];
+
+            // The scene's installers.
+            var installers = Scene("Installers");
+            var combat = installers.AddComponent<CombatInstaller>();
+            combat.settings = new CombatInstaller.Settings
+            {
+                Stage = new CombatInstaller.Settings.StageConfig { StageName = stageName },
+                MainController = new CombatInstaller.Settings.MainControllerConfig
+                {
+                    Prefab = Prefab("MainControllerHooks", typeof(MainControllerHooks)),
+                    Settings = new MainController.Settings { State = GameStates.WaitingToStart },
+                },
+                Prefabs = new CombatInstaller.Settings.PrefabConfig
+                {
+                    singleRangeDeployPoint = Prefab("SingleRangeDeployPoint", typeof(Assets.Game.Decks.DeployRegion.SingleRangeDeployPoint)).GetComponent<Assets.Game.Decks.DeployRegion.SingleRangeDeployPoint>(),
+                    multiRangeDeployPoint = Prefab("MultiRangeDeployPoint", typeof(Assets.Game.Decks.DeployRegion.MultiRangeDeployPoint)).GetComponent<Assets.Game.Decks.DeployRegion.MultiRangeDeployPoint>(),
+                    playerAlpha = Player_(typeof(StandalonePlayer), Team.Alpha) as StandalonePlayer,
+                    playerBravo = Player_(typeof(ComputerPlayer), Team.Bravo) as ComputerPlayer,
+                    cooltimeManager = Prefab("CooltimeManager", typeof(CooltimeManager)).GetComponent<CooltimeManager>(),
+                },
+                computerPlayerSettings = new ComputerPlayerSettings { playerMode = computer },
+                gameWorldFacade = gameWorldFacade,
+                shelf = shelf.GetComponent<Shelf>(),
+            };
+            installers.AddComponent<GameInstaller>().worldPrefab = Prefab("World", typeof(WorldFacade)).GetComponent<WorldFacade>();
+            installers.AddComponent<WorldInstaller>().entityPoolPrefab = Prefab("EntityPool", typeof(EntityPoolFacade)).GetComponent<EntityPoolFacade>();
+            installers.AddComponent<EntityPoolInstaller>().prefabs = new EntityPoolInstaller.PrefabConfig();
+            EntityPrefabs(installers.AddComponent<EntityInstaller>());
+            var effects = installers.AddComponent<EffectPoolInstaller>();
+            var effectPools = new List<GameObject>();
+            var combatEffects = Prefab("CombatEffectPool", typeof(CombatEffectPool)).GetComponent<CombatEffectPool>();
+            foreach (var slot in new[] { "troopDeadSmoke", "actorHit", "killReward", "healthBarHit", "cylinderCloseEffect", "resourceUpgradeEffect", "starEffect" })
+                Serialized(combatEffects, slot, EffectPoolPrefab(slot, effectPools));
+            var backgrounds = Enum.GetValues(typeof(BackgroundType)).Length;
+            Serialized(combatEffects, "towerBuildFogEffects", new GameObject[backgrounds]);
+            Serialized(combatEffects, "shelfBuildFogEffects", new GameObject[backgrounds]);
+            effects.effectPoolGroupPrefab = Prefab("EffectPoolGroup", typeof(EffectPoolGroup)).GetComponent<EffectPoolGroup>();
+            effects.effectPoolGroupPrefab.predefinedPoolPrefabs = effectPools.ToArray();
+            effects.combatEffectPool = combatEffects;
+            effects.uiEffectPool = Prefab("UIEffectPool", typeof(UIEffectPool)).GetComponent<UIEffectPool>();
+            installers.AddComponent<CombatEffectInstaller>();
+            var views = installers.AddComponent<CombatInterfaceInstaller>();
+            views.readyViewPrefab = Prefab("CombatReadyView", typeof(CombatReadyView)).GetComponent<CombatReadyView>();
+            views.winViewPrefab = FinishView<CombatWinView>();
+            views.loseViewPrefab = FinishView<CombatLoseView>();
+            views.ingameMenuViewPrefab = Prefab("InGameMenuView", typeof(InGameMenuView)).GetComponent<InGameMenuView>();
+            // Project-wide settings the scene's objects are injected with.
+            var settings = installers.AddComponent<DefaultSettingsInstaller>();
+            settings.entityInformationSettings = new EntityInformationSettings { showTowerstatus = false, showTroopStatus = false };
+            settings.troopShelfSettings = new TroopShelfSettings();
+            installers.AddComponent<CommonInstaller>().settings = new CommonSettings();
+            var clips = installers.AddComponent<AudioClipInstaller>();
+            clips.soundEffectAssets = new SoundEffectAssets();
+            clips.uiClipAssets = new UIClipAssets();
+            clips.characterAssets = new CharacterClipAssets();
+
+            Context = installers.AddComponent<SceneContext>();
+            Context.autoRun = false;
+            foreach (var installer in installers.GetComponents<MonoInstaller>())
+                Context.Installers.Add(installer);
+            Context.Run();
+            foreach (var go in built) go.SetActive(true);
+        }
+
+        readonly List<GameObject> built = new List<GameObject>();
+
+        GameObject Scene(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            built.Add(go);
+            return go;
+        }
+
+        /// <summary>An effect prefab (a BaseEffect) and the pool prefab of the same name the effect pool group
+        /// holds for it; returns the effect prefab.</summary>
+        static GameObject EffectPoolPrefab(string name, List<GameObject> pools)
+        {
+            var effect = Prefab(name, typeof(BaseEffect));
+            var pool = Prefab(name);
+            Serialized(pool.AddComponent<EffectPool>(), "prefab", effect);
+            Serialized(pool.GetComponent<EffectPool>(), "size", 1);
+            pools.Add(pool);
+            return effect;
+        }
+
+        /// <summary>The combat view's cost panel: a cost text, cost mesh and cooldown slider per player troop.</summary>
+        static void CostPanel(CombatView view, Shelf shelf)
+        {
+            var troops = EntityTypeExtensions.PlayerTroopUnitTypes;
+            var texts = new TMPro.TMP_Text[troops.Length];
+            var meshes = new MeshFilter[troops.Length];
+            var sliders = new UnityEngine.UI.Slider[troops.Length];
+            for (int i = 0; i < troops.Length; i++)
+            {
+                texts[i] = Typed<TMPro.TextMeshPro>(view.gameObject, "Cost_" + troops[i], troops[i]);
+                meshes[i] = Typed<MeshFilter>(view.gameObject, "CostMesh_" + troops[i], troops[i]);
+                meshes[i].gameObject.AddComponent<MeshRenderer>();
+                sliders[i] = Typed<UnityEngine.UI.Slider>(view.gameObject, "Cooldown_" + troops[i], troops[i]);
+            }
+            Serialized(view, "UnitCostTexts", texts);
+            Serialized(view, "UnitCostMeshFilters", meshes);
+            Serialized(view, "UnitCooldownSliders", sliders);
+            Serialized(view, "unitCostActivePrefab", Prefab("CostActive"));
+            Serialized(view, "unitCostNormalPrefab", Prefab("CostNormal"));
+            Serialized(view, "unitShelf", shelf);
+        }
+
+        static T Typed<T>(GameObject parent, string name, EntityType type) where T : Component
+        {
+            var go = Child(parent, name);
+            Serialized(go.AddComponent<EntityTypeHolder>(), "entityType", type);
+            return go.AddComponent<T>();
+        }
+
+        static T FinishView<T>() where T : Component
+        {
+            var prefab = Prefab(typeof(T).Name);
+            Child(prefab, "BackgroundImage").AddComponent<Animation>();
+            return prefab.AddComponent<T>();
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static GameObject Prefab(string name, params Type[] components)
+        {
+            var go = EngineHost.CreatePrefab(name);
+            foreach (var c in components) go.AddComponent(c);
+            return go;
+        }
+
+        static T Serialized<T>(T target, string field, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) { f.SetValue(target, value); return target; }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>A skinned mesh whose bounds give the object its height (towers and the shelf rise by it).</summary>
+        static void Box(GameObject go, float height)
+        {
+            var smr = go.AddComponent<SkinnedMeshRenderer>();
+            smr.sharedMesh = new Mesh { bounds = new Bounds(new Vector3(0, height / 2, 0), new Vector3(1, height, 1)) };
+        }
+
+        SpawnRegionGroup Region(Team team, float z)
+        {
+            // Active from the start (plain markers with no injection), so scene searches find them while the
+            // context runs, as in the loaded scene.
+            var go = new GameObject("SpawnRegionGroup_" + team);
+            var group = go.AddComponent<SpawnRegionGroup>();
+            group.team = team;
+            group.tower = Child(go, "Tower").transform;
+            group.tower.position = new Vector3(0, 0, z);
+            var point = Child(go, "TroopPoint").transform;
+            point.position = new Vector3(0, 0, z * 0.5f);
+            group.troopPoints = new[] { point };
+            foreach (SpawnRegionCategory category in Enum.GetValues(typeof(SpawnRegionCategory)))
+                Child(go, category.ToString()).AddComponent<SpawnRegion>().category = category;
+            return group;
+        }
+
+        static AbstractPlayer Player_(Type type, Team team)
+        {
+            var prefab = Prefab("Player_" + team, type);
+            var player = (AbstractPlayer)prefab.GetComponent(type);
+            Serialized(player, "team", team);
+            return player;
+        }
+
+        /// <summary>One prefab per EntityInstaller field (named after its EntityType), registered as a resource
+        /// under Prefabs/Entities/&lt;type&gt; and carrying the components its category needs, with Health.OnDeath
+        /// wired to Entity.OnDeath as the prefabs' inspector did.</summary>
+        static void EntityPrefabs(EntityInstaller installer)
+        {
+            foreach (var field in typeof(EntityInstaller).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (field.FieldType != typeof(EntityInstaller.EntityConfig)) continue;
+                EntityType type;
+                if (!Enum.TryParse(field.Name, out type))
+                {
+                    field.SetValue(installer, new EntityInstaller.EntityConfig()); // a slot left empty in the inspector
+                    continue;
+                }
+                var path = "Prefabs/Entities/" + type;
+                field.SetValue(installer, new EntityInstaller.EntityConfig { EntityType = type, prefabPath = path });
+                EngineHost.RegisterResource(path, EntityPrefab(type));
+            }
+        }
+
+        public static GameObject EntityPrefab(EntityType type)
+        {
+            var go = EngineHost.CreatePrefab(type.ToString());
+            var category = EntityCategoryTable.Get(type);
+            Entity entity;
+            if (category == EntityCategory.Spell)
+            {
+                entity = (Entity)go.AddComponent(SpellClass(type));
+            }
+            else
+            {
+                var health = go.AddComponent<Health>();
+                go.AddComponent<ActorStateMachineHolder>();
+                var actor = go.AddComponent<Actor>();
+                entity = actor;
+                if (category == EntityCategory.Troop)
+                {
+                    go.AddComponent<SteeringBehavioursHooks>();
+                    go.AddComponent<Animator>();
+                }
+                else if (category == EntityCategory.Tower)
+                {
+                    Box(go, 3f);
+                    go.AddComponent<Animator>();
+                    go.AddComponent<BuildEffect>().fogTrs = new Transform[0];
+                    var swapper = go.AddComponent<TowerDestroyedModelSwapper>();
+                    Serialized(swapper, "model_normal", Child(go, "Model"));
+                    Serialized(swapper, "model_destroyed", Child(go, "Model_Destroyed"));
+                    go.AddComponent<TowerDestroyEffect>().settings = new TowerDestroyEffect.Settings[0];
+                    go.AddComponent<ActorColorEffect>().comp_renderers = new Renderer[] { go.GetComponent<SkinnedMeshRenderer>() };
+                    if (EntityTypeExtensions.PlayerTowerUnitTypeSet.Contains(type))
+                    {
+                        var tower = go.AddComponent<CommanderTower>();
+                        tower.mainTurretSettings = Turret(go, "MainTurret");
+                        tower.subTurretSettings = Turret(go, "SubTurret");
+                    }
+                    else
+                    {
+                        var turret = go.AddComponent<BeamTurret>();
+                        Serialized(turret, "neckTr", Child(go, "Neck").transform);
+                        Serialized(turret, "neckForwardTr", Child(go, "NeckForward").transform);
+                        go.AddComponent(typeof(EnemyCamp));
+                    }
+                }
+                // Troops and towers die through their health: the prefab's Health.OnDeath calls Entity.OnDeath.
+                if (category == EntityCategory.Troop || category == EntityCategory.Tower)
+                    UnityEventTools.AddVoidPersistentListener(health.OnDeath, actor.OnDeath);
+            }
+            entity.EntityType = type;
+            return go;
+        }
+
+        static TurretSettings Turret(GameObject tower, string name)
+        {
+            var s = new TurretSettings();
+            s.panningTr = Child(tower, name).transform;
+            s.tiltTr = s.panningTr;
+            s.fireTr = Child(s.panningTr.gameObject, "Fire").transform;
+            s.fireTr.localPosition = new Vector3(0, 1, 1);
+            s.barrelSettings = new BarrelSetting[0];
+            return s;
+        }
+
+        static Type SpellClass(EntityType type)
+        {
+            return typeof(Assets.Game.Spells.Spell);
+        }
+    }
+}

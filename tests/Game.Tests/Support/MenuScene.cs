@@ -1,0 +1,158 @@
+using Assets.Game.Options;
+using Assets.Game.Players;
+using Assets.Game.Tutorials;
+using Assets.Game.UI.Popups;
+using Assets.QuaneRio.M17N;
+using Assets.QuaneRio.UI;
+using Assets.QuaneRio.UI.Devices;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The objects the shared and menu scenes hold for the menus: the saved databases loaded as their facades do, the
+    /// device buttons, the UI manager with its popup factory, the camera and the language selector.
+    /// </summary>
+    static class MenuScene
+    {
+        public static void LoadDatabases()
+        {
+            HistoryDatabase.Instance.Load();
+            PlayerPersistentDatabase.Instance.Load();
+            TutorialDatabase.Instance.Load();
+            OptionDatabase.Instance.Load();
+        }
+
+        /// <summary>Device buttons, UIManager (+ PopupFactory with a modal popup prefab), main camera, language selector.</summary>
+        public static UIManager Shared()
+        {
+            LoadDatabases();
+            if (Assets.QuaneRio.Utils.PlatformConfig.Instance == null) // the launcher's PlatformSelector sets it
+                Assets.QuaneRio.Utils.PlatformConfig.Instance = new Assets.QuaneRio.Utils.PlatformConfig();
+            var cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+
+            var root = new GameObject("Shared");
+            root.SetActive(false);
+            root.AddComponent<DeviceBackButton>();
+            root.AddComponent<DevicePauseButton>();
+            root.AddComponent<DeviceSubmitButton>();
+            var languages = root.AddComponent<LanguageSelector>();
+            root.AddComponent<FontSelector>().langsel = languages;
+            var factory = root.AddComponent<PopupFactory>();
+            EngineTestAccess.Set(factory, "modalPrefab", ModalPopupPrefab());
+            var ui = root.AddComponent<UIManager>();
+            root.SetActive(true);
+            return ui;
+        }
+
+        static GameObject ModalPopupPrefab()
+        {
+            var prefab = EngineHost.CreatePrefab("ModalPopup");
+            var popup = prefab.AddComponent<ModalPopup>();
+            EngineTestAccess.Set(popup, "buttonText", Child<Text>(prefab, "ButtonText"));
+            EngineTestAccess.Set(popup, "messageText", Child<Text>(prefab, "MessageText"));
+            EngineTestAccess.Set(popup, "closeButton", Child<Button>(prefab, "CloseButton"));
+            return prefab;
+        }
+
+        public static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>A button with a label child, as the menu prefabs lay them out.</summary>
+        public static Button LabelledButton(GameObject parent, string name)
+        {
+            var button = Child<Button>(parent, name);
+            Child<Text>(button.gameObject, "Text");
+            return button;
+        }
+    }
+
+    /// <summary>
+    /// The stage select panel of Mobile_MainMenu: its MainMenuInstaller holds the stage list prefab (handler, view,
+    /// a 2x5 button matrix and the six stage button prefabs); the project container holds the UI clips and the
+    /// history facade.
+    /// </summary>
+    static class StageSelectScene
+    {
+        public static Assets.Game.UI.Menus.StageSelect.StageSelectMenuView Build()
+        {
+            var project = new GameObject("ProjectContext");
+            var clips = project.AddComponent<Assets.Game.Installers.Sounds.AudioClipInstaller>();
+            clips.uiClipAssets = new Assets.Game.Sounds.UIClipAssets();
+            clips.soundEffectAssets = new Assets.Game.Installers.Sounds.SoundEffectAssets();
+            var shared = project.AddComponent<Assets.Game.Installers.Scenes.SharedPrefabInstaller>();
+            shared.dbPrefab_history = EngineHost.CreatePrefab("DB_History").AddComponent<Assets.Game.DataSheets.DatabaseFacade_History>();
+            var projectContext = project.AddComponent<Zenject.SceneContext>();
+            projectContext.Installers.Add(clips);
+            projectContext.Installers.Add(shared);
+            projectContext.Run();
+            Zenject.SceneContext.ParentContainer = projectContext.Container;
+
+            var scene = new GameObject("MainMenu");
+            scene.SetActive(false);
+            scene.AddComponent<Assets.Game.Util.CoroutineRunner>();
+            var installer = scene.AddComponent<Assets.Game.Installers.MainMenuInstaller>();
+            installer.stageListPrefab = StageListPrefab().GetComponent<Assets.Game.UI.Menus.StageSelect.StageListViewHandler>();
+            installer.stageListComingSoonPrefab = StageListViewPrefab("StageListView_ComingSoon");
+            var panel = MenuScene.Child<Assets.Game.UI.Menus.StageSelect.StageSelectMenuView>(scene, "StageSelect");
+            var ctx = scene.AddComponent<Zenject.SceneContext>();
+            ctx.Installers.Add(installer);
+            scene.SetActive(true);
+            return panel;
+        }
+
+        static Assets.Game.UI.Menus.StageSelect.StageListView StageListViewPrefab(string name)
+        {
+            var prefab = EngineHost.CreatePrefab(name);
+            var view = prefab.AddComponent<Assets.Game.UI.Menus.StageSelect.StageListView>();
+            view.elem_nextImage = MenuScene.Child<Image>(prefab, "NextImage");
+            view.elem_prevImage = MenuScene.Child<Image>(prefab, "PrevImage");
+            view.elem_gearText = MenuScene.Child<TMPro.TextMeshPro>(prefab, "GearText");
+            view.elem_titleText = MenuScene.Child<TMPro.TextMeshPro>(prefab, "TitleText");
+            view.elem_closeButton = MenuScene.Child<Button>(prefab, "Close");
+            view.elem_nextButton = MenuScene.Child<Button>(prefab, "Next");
+            view.elem_nextButton.gameObject.AddComponent<Image>();
+            view.elem_prevButton = MenuScene.Child<Button>(prefab, "Prev");
+            view.elem_prevButton.gameObject.AddComponent<Image>();
+            return view;
+        }
+
+        static GameObject StageListPrefab()
+        {
+            var view = StageListViewPrefab("StageListView");
+            var handler = view.gameObject.AddComponent<Assets.Game.UI.Menus.StageSelect.StageListViewHandler>();
+            handler.normal_buttonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageButton>("NormalStageButton");
+            handler.normal_lockButtonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageLockButton>("NormalStageLockButton");
+            handler.challenge_buttonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageButton>("ChallengeStageButton");
+            handler.challenge_lockButtonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageLockButton>("ChallengeStageLockButton");
+            handler.boss_buttonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageButton>("BossStageButton");
+            handler.boss_lockButtonPrefab = StageButton<Assets.Game.UI.Menus.StageSelect.NormalStageLockButton>("BossStageLockButton");
+            EngineTestAccess.Set(handler, "_positionMatrix", MenuScene.Child<Assets.Game.UI.Menus.StageSelect.ButtonPositionMatrix>(view.gameObject, "Matrix"));
+            return view.gameObject;
+        }
+
+        static GameObject StageButton<T>(string name) where T : Assets.Game.UI.Menus.StageSelect.AbstractStageButton
+        {
+            var prefab = EngineHost.CreatePrefab(name);
+            var button = prefab.AddComponent<T>();
+            EngineTestAccess.Set(button, "button", prefab.AddComponent<Button>());
+            EngineTestAccess.Set(button, "nameText", MenuScene.Child<Text>(prefab, "Name"));
+            EngineTestAccess.Set(button, "gears", new[] { MenuScene.Child<Image>(prefab, "Gear1"), MenuScene.Child<Image>(prefab, "Gear2"), MenuScene.Child<Image>(prefab, "Gear3") });
+            return prefab;
+        }
+    }
+
+    /// <summary>The engine's serialized-field setter for helpers outside EngineTest.</summary>
+    class EngineTestAccess : EngineTest
+    {
+        public static void Set(object target, string field, object value) { SetSerialized(target, field, value); }
+        public static T Get<T>(object target, string field) { return GetSerialized<T>(target, field); }
+    }
+}

@@ -106,7 +106,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            foreach (var go in SelfAndDescendants(includeInactive))
+            foreach (var go in SelfAndSearchedChildren(includeInactive))
             {
                 var c = go.GetComponent(typeof(T));
                 if (c != null) return (T)(object)c;
@@ -118,7 +118,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
+            return SelfAndSearchedChildren(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -130,6 +130,17 @@ namespace UnityEngine
                 if (c != null) return (T)(object)c;
             }
             return default(T);
+        }
+
+        // The Get...InChildren search: the object the call is made on is always searched (active or not), its children
+        // as SelfAndDescendants walks them.
+        IEnumerable<GameObject> SelfAndSearchedChildren(bool includeInactive)
+        {
+            if (m_destroyed) yield break;
+            yield return this;
+            foreach (var child in m_transform.m_children.ToArray())
+                foreach (var go in child.gameObject.SelfAndDescendants(includeInactive))
+                    yield return go;
         }
 
         // Pre-order walk of this object and its children; inactive branches are skipped unless includeInactive.

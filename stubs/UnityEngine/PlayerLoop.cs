@@ -62,6 +62,9 @@ namespace UnityEngine
         /// <summary>Exceptions the engine caught and logged (from messages, coroutines, invokes), oldest first.</summary>
         public static readonly List<Exception> LoggedExceptions = new List<Exception>();
 
+        /// <summary>Keyboard keys held down, read by Input.GetKey/GetKeyDown/GetKeyUp (none unless a test adds them).</summary>
+        public static readonly PressedKeySet PressedKeys = new PressedKeySet();
+
         public static void Frame() { PlayerLoop.RunFrame(); }
 
         /// <summary>Runs frames until Application.Quit() is called or maxFrames ran; returns the number of frames run.</summary>
@@ -113,6 +116,7 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManager.Reset();
             LoggedExceptions.Clear();
+            PressedKeys.Clear();
         }
     }
 

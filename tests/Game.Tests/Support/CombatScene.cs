@@ -104,12 +104,23 @@ namespace Game.Tests
             for (int i = 0; i < 6; i++)
                 Child(shelf, "Cylinder_" + (i + 1)).AddComponent<ShelfCylinder>();
 
+            Scene("SteeringBehaviourManager").AddComponent(typeof(Assets.Game.AI.Steering.SteeringBehaviourManager));
             var gameWorldFacade = Scene("GameWorldFacade").AddComponent<GameWorldFacade>();
 
             // The combat UI: the manager with its in-scene combat view; the other views come from installers.
             var ui = Scene("CombatUIManager");
             var combatView = Child(ui, "CombatView").AddComponent<CombatView>();
             CostPanel(combatView, shelf.GetComponent<Shelf>());
+            // The wave bar tells the computer when its random waves may be planned.
+            var waveBar = Child(combatView.gameObject, "EnemyWaveBar");
+            waveBar.SetActive(false);
+            var bar = waveBar.AddComponent<Assets.Game.UI.Combat.EnemyWaveBar>();
+            bar.WaveTooltip = Child(waveBar, "WaveTooltip").AddComponent<Assets.Game.UI.Combat.WaveAlarmTooltip>();
+            Serialized(bar, "endPointIcon", Child(waveBar, "EndPointIcon").AddComponent<UnityEngine.UI.Image>());
+            Serialized(bar, "endPointIconSprites", new Sprite[Enum.GetValues(typeof(BackgroundType)).Length]);
+            foreach (var wave in new[] { "bossWavePrefab", "normalWavePrefab", "randomUnitWavePrefab" })
+                Serialized(bar, wave, Prefab(wave, typeof(RectTransform)));
+            waveBar.SetActive(true);
             Serialized(ui.AddComponent<CombatUIManager>(), "combat", combatView).inputControllers = new Assets.Game.UI.Combat.CombatInputController[0];
 
             // The scene's installers.
@@ -217,6 +228,7 @@ namespace Game.Tests
             Serialized(view, "unitCostActivePrefab", Prefab("CostActive"));
             Serialized(view, "unitCostNormalPrefab", Prefab("CostNormal"));
             Serialized(view, "unitShelf", shelf);
+            Serialized(view, "playTimeText", Child(view.gameObject, "PlayTime").AddComponent<TMPro.TextMeshPro>());
         }
 
         static T Typed<T>(GameObject parent, string name, EntityType type) where T : Component
@@ -230,6 +242,24 @@ namespace Game.Tests
         {
             var prefab = Prefab(typeof(T).Name);
             Child(prefab, "BackgroundImage").AddComponent<Animation>();
+            if (typeof(T) == typeof(CombatLoseView))
+                Child(prefab, "InfoPanel").AddComponent<Animation>();
+            else
+            {
+                // The parts CombatWinView.AutoConnect looks up by name.
+                foreach (var text in new[] { "HeaderText_Troop", "HeaderText_Skill", "HeaderText_Congratulations", "Text_Name", "Text_Perfect",
+                                             "text_title", "totalStarNumText", "PerfectStarText", "NextUnlockText" })
+                    Child(prefab, text).AddComponent<TMPro.TextMeshPro>();
+                foreach (var image in new[] { "Image_Perfect", "circle_gauge" })
+                    Child(prefab, image).AddComponent<UnityEngine.UI.Image>();
+                foreach (var images in new[] { "Images", "Images_small" })
+                    Child(Child(prefab, images), "Card").AddComponent<UnityEngine.UI.Image>();
+                foreach (var panel in new[] { "AdditionalPanel", "TotalStarPanel", "NewPanel", "unlock_effect" })
+                    Child(prefab, panel);
+                for (int i = 1; i <= 3; i++)
+                    foreach (var star in new[] { "star_{0}_on", "star_{0}_ghost", "star_effect_{0}", "new_star_effect_{0}", "new_star_effect_bang_{0}", "star_{0}_desc", "NewStarEffect_move0{0}" })
+                        Child(prefab, string.Format(star, i));
+            }
             return prefab.AddComponent<T>();
         }
 
@@ -326,17 +356,27 @@ namespace Game.Tests
                 entity = actor;
                 if (category == EntityCategory.Troop)
                 {
+                    go.AddComponent<SphereCollider>().radius = 0.5f;
+                    // As the prefabs' Configure As Troop set them up (Actor.AddComponentsForTroop).
+                    var rb = go.AddComponent<Rigidbody>();
+                    rb.mass = 1f; rb.drag = 1f; rb.angularDrag = 1f;
+                    rb.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
                     go.AddComponent<SteeringBehavioursHooks>();
-                    go.AddComponent<Animator>();
+                    TroopAnimator(go.AddComponent<Animator>());
+                    go.AddComponent<TroopEventReceiver>();
+                    Child(go, "Shadow").AddComponent<TroopShadow>();
                 }
                 else if (category == EntityCategory.Tower)
                 {
                     Box(go, 3f);
+                    go.AddComponent<SphereCollider>().radius = 0.5f;
                     go.AddComponent<Animator>();
                     go.AddComponent<BuildEffect>().fogTrs = new Transform[0];
                     var swapper = go.AddComponent<TowerDestroyedModelSwapper>();
                     Serialized(swapper, "model_normal", Child(go, "Model"));
-                    Serialized(swapper, "model_destroyed", Child(go, "Model_Destroyed"));
+                    var destroyed = Child(go, "Model_Destroyed");
+                    destroyed.AddComponent<Animator>();
+                    Serialized(swapper, "model_destroyed", destroyed);
                     go.AddComponent<TowerDestroyEffect>().settings = new TowerDestroyEffect.Settings[0];
                     go.AddComponent<ActorColorEffect>().comp_renderers = new Renderer[] { go.GetComponent<SkinnedMeshRenderer>() };
                     if (EntityTypeExtensions.PlayerTowerUnitTypeSet.Contains(type))
@@ -359,6 +399,21 @@ namespace Game.Tests
             }
             entity.EntityType = type;
             return go;
+        }
+
+        /// <summary>What a troop's animator controller and clips carry: the attack clip's events (called by name on
+        /// the object's scripts) and the state machine behaviours of the attack and walk states.</summary>
+        static void TroopAnimator(Animator animator)
+        {
+            animator.AddAnimationEvent("Attack", 0.1f, "OnAttackMotionBegin");
+            animator.AddAnimationEvent("Attack", 0.1f, "OnAttackSfx");
+            animator.AddAnimationEvent("Attack", 0.5f, "OnAttack");
+            animator.AddAnimationEvent("Attack", 0.5f, "OnAttackEffect");
+            animator.AddAnimationEvent("Attack", 0.9f, "OnAttackMotionEnd");
+            animator.AddAnimationEvent("Attack", 0.95f, "OnAttackEnd");
+            animator.AddAnimationEvent("isDead", 0.1f, "OnDeadSfx");
+            animator.AddStateBehaviour("Attack", ScriptableObject.CreateInstance<TroopAttackStateMachineBehaviour>());
+            animator.AddStateBehaviour("Walk", ScriptableObject.CreateInstance<TroopMoveStateMachineBehaviour>());
         }
 
         static TurretSettings Turret(GameObject tower, string name)

@@ -81,7 +81,8 @@ namespace Game.Tests
     /// </summary>
     static class StageSelectScene
     {
-        public static Assets.Game.UI.Menus.StageSelect.StageSelectMenuView Build()
+        /// <param name="addToScene">fills the rest of the (still inactive) scene, returning its further installers</param>
+        public static Assets.Game.UI.Menus.StageSelect.StageSelectMenuView Build(System.Func<GameObject, Zenject.MonoInstaller[]> addToScene = null)
         {
             var project = new GameObject("ProjectContext");
             var clips = project.AddComponent<Assets.Game.Installers.Sounds.AudioClipInstaller>();
@@ -104,6 +105,7 @@ namespace Game.Tests
             var panel = MenuScene.Child<Assets.Game.UI.Menus.StageSelect.StageSelectMenuView>(scene, "StageSelect");
             var ctx = scene.AddComponent<Zenject.SceneContext>();
             ctx.Installers.Add(installer);
+            if (addToScene != null) ctx.Installers.AddRange(addToScene(scene));
             scene.SetActive(true);
             return panel;
         }

@@ -30,8 +30,8 @@ namespace Game.Tests
 
         const string Stage = "w1/Normal_0101";
 
-        /// <summary>Loads the combat with the six spells (GearBoost first, so it has a shelf side) at level 1, then
-        /// runs until the entity pools are filled.</summary>
+        /// <summary>Loads the combat (a computer that does nothing) with the six spells at level 1 (GearBoost first, so
+        /// it has a shelf side), then starts it.</summary>
         public static SpellScene Load()
         {
             var over = Resources.Load<PlayerOverrideContainer>("Stages/" + Stage + "_Player").GetModel();
@@ -44,12 +44,16 @@ namespace Game.Tests
                 if (marker.GetComponent<FixedPositionConstrain>() == null) marker.gameObject.AddComponent<FixedPositionConstrain>();
             foreach (var type in EntityTypeExtensions.SpellUnitTypes)
                 Dress(Resources.Load<GameObject>("Prefabs/Entities/" + type), type);
+            foreach (var type in new[] { EntityType.TroopBase01, EntityType.TroopOpponentMinion01 })
+                DressTroop(Resources.Load<GameObject>("Prefabs/Entities/" + type));
             var destination = new GameObject("GearBoostDestination");
             destination.tag = "GearBoostDestination";
             destination.transform.position = new Vector3(0, 1, -8);
 
-            // The pools fill one object per frame from the end of the first frame.
+            // The pools fill while the background unfolds; the combat start raises both towers.
             EngineHost.Step(2f);
+            scene.Combat.FireBackgroundStartEvent();
+            Assert.True(scene.Combat.RunUntilState(GameStates.Playing, 600));
             return scene;
         }
 
@@ -60,22 +64,25 @@ namespace Game.Tests
             {
                 case SpellType.Food:
                     var food = prefab.AddComponent<FoodSpellEffect>();
-                    food.movePrefab = Effect("Spell_GearBoost_Move");
-                    food.triggerPrefab = Effect("Spell_GearBoost_Trigger");
+                    food.movePrefab = PooledEffect("Spell_GearBoost_Move");
+                    food.triggerPrefab = PooledEffect("Spell_GearBoost_Trigger");
                     food.left_offsetCurve = food.right_offsetCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
-                    prefab.AddComponent<SpellConfigHolder_Food>();
+                    Set(prefab.AddComponent<SpellConfigHolder_Food>(), "_config", new SpellConfig_Food());
                     return;
                 case SpellType.Pick:
-                    prefab.AddComponent<SpellConfigHolder_Pick>();
+                    Set(prefab.AddComponent<SpellConfigHolder_Pick>(), "_config", new SpellConfig_Pick());
                     return;
                 case SpellType.Meteor:
-                    prefab.AddComponent<SpellConfigHolder_Meteor>();
+                    Set(prefab.AddComponent<SpellConfigHolder_Meteor>(), "_config", new SpellConfig_Meteor());
                     break;
                 case SpellType.AreaAttack:
-                    prefab.AddComponent<SpellConfigHolder_AreaAttack>();
+                    Set(prefab.AddComponent<SpellConfigHolder_AreaAttack>(), "_config", new SpellConfig_AreaAttack());
                     break;
                 default: // Heal and Rage open a field
-                    prefab.AddComponent<SpellConfigHolder_GenericField>().config = new SpellConfig_GenericField();
+                    var field = new SpellConfig_GenericField();
+                    foreach (var f in typeof(SpellConfig_GenericField).GetFields().Where(f => f.FieldType == typeof(AnimationCurve)))
+                        f.SetValue(field, new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)));
+                    prefab.AddComponent<SpellConfigHolder_GenericField>().config = field;
                     break;
             }
             var effect = prefab.AddComponent<DroppableSpellEffect>();
@@ -88,6 +95,38 @@ namespace Game.Tests
             var prefab = EngineHost.CreatePrefab(name);
             prefab.AddComponent<BaseEffect>();
             return prefab;
+        }
+
+        /// <summary>An effect prefab with a pool of its name in the scene's effect pool group, as the group's
+        /// prefab holds one for every effect it serves.</summary>
+        static GameObject PooledEffect(string name)
+        {
+            var prefab = Effect(name);
+            var group = EffectPoolGroup.Instance;
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.SetParent(group.transform, false);
+            var pool = go.AddComponent<EffectPool>();
+            Set(pool, "prefab", prefab);
+            Set(pool, "size", 1);
+            go.SetActive(true);
+            var table = typeof(BaseEffectPoolGroup).GetField("table", BindingFlags.Instance | BindingFlags.NonPublic);
+            ((Dictionary<string, EffectPool>)table.GetValue(group))[pool.Identifier] = pool;
+            return prefab;
+        }
+
+        /// <summary>A troop model as the Actor's "configure as troop" inspector step leaves it: a shadow the drop
+        /// deploy detaches, and a body that moves only on the floor.</summary>
+        static void DressTroop(GameObject troop)
+        {
+            if (troop.GetComponentInChildren<TroopShadow>(true) == null)
+            {
+                var shadow = new GameObject("Shadow").AddComponent<TroopShadow>();
+                shadow.transform.SetParent(troop.transform, false);
+                shadow.leftFootTr = shadow.rightFootTr = shadow.bodyTr = shadow.transform;
+            }
+            var body = troop.GetComponent<Rigidbody>();
+            if (body != null) body.constraints |= RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
         }
 
         /// <summary>Deploys a troop of the team at the floor point (x, z) through its combat command.</summary>
@@ -112,7 +151,9 @@ namespace Game.Tests
 
         static void Set(object target, string field, object value)
         {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+            var t = target.GetType();
+            while (t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null) t = t.BaseType;
+            t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

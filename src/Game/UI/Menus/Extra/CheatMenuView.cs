@@ -221,8 +221,8 @@ namespace Assets.Game.UI.Menus.Extra
             var model = PlayerPersistentDatabase.Instance.Model;
             var moneyFacade = model.MoneyView;
             var money = moneyFacade.Money;
-            moneyPlusButton.GetComponentInChildren<Text>().text = string.Format("M+10000 (now:{0})", money);
-            moneyMinusButton.GetComponentInChildren<Text>().text = string.Format("M-10000 (now:{0})", money);
+            moneyPlusButton.GetComponentInChildren<Text>(true).text = string.Format("M+10000 (now:{0})", money);
+            moneyMinusButton.GetComponentInChildren<Text>(true).text = string.Format("M-10000 (now:{0})", money);
         }
 
         private void OnMinusMoney()

@@ -1,0 +1,173 @@
+using Assets.Game.Core;
+using Assets.Game.Installers;
+using Assets.Game.Players;
+using Assets.Game.Tutorials;
+using Assets.Game.UI.Menus.Manage;
+using Assets.QuaneRio.UI;
+using Assets.QuaneRio.UI.Buttons;
+using TMPro;
+using UnityEngine.UI;
+using Assets.Game.UI.Menus;
+using Assets.Game.UI.Menus.Root;
+using Assets.QuaneRio.UI.Devices;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J3/J4: MenuManager moving the main menu from the title to the root menu, between the root's panels, and back.
+    /// Manage is not entered: ManageMenuView's BeginEnter waits for its delayed construction, which needs every
+    /// tower/troop/spell detail view prefab and a manage piece per entity type.
+    /// </summary>
+    public class MenuFlowTests : EngineTest
+    {
+        sealed class RecordingDeviceButtons : IDeviceButtonService
+        {
+            public int NoMoreHistoryLeft;
+            public DeviceButtonPolicyType PolicyType { get { return DeviceButtonPolicyType.Null; } }
+            public void OnBackLongPress() { }
+            public void OnMenu() { }
+            public void OnNoMoreHistoryLeft() { NoMoreHistoryLeft++; }
+        }
+
+        public override void Dispose()
+        {
+            DeviceButtonServiceLocator.Provide(null);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void TitleStartReplacesTitleWithRootThenPanelsSwitchAndBackAtTheBottomGoesToTheDevice()
+        {
+            InstallDataSheets();
+            TutorialConfig.Instance = new TutorialConfig(); // tutorial off: no feature locks
+            MenuScene.Shared();
+            var device = new RecordingDeviceButtons();
+            DeviceButtonServiceLocator.Provide(device);
+            MenuManager.DirectAccessState = MenuStateType.Title;
+            var s = MenuFlowScene.Build();
+
+            EngineHost.Run(10);
+            Assert.Equal(MenuStateType.Title, s.Manager.CurrentState);
+            Assert.True(s.Title.gameObject.activeSelf);
+            Assert.True(s.StartButton.gameObject.activeSelf); // no background intro: shown at once
+            Assert.False(s.Root.gameObject.activeSelf);
+
+            s.StartButton.onClick();
+            Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame
+                                                  && s.Root.GetButton(RootMenuButtonType.Credit).Button.enabled, 600));
+            Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);
+            Assert.Equal(1, s.Manager.StackCount); // replaced, not pushed
+            Assert.False(s.Title.gameObject.activeSelf); // hidden after its logo's hide animation
+            Assert.True(s.Root.gameObject.activeSelf);
+            Assert.True(s.StageSelect.gameObject.activeSelf); // the root opens stage select by itself
+            Assert.False(s.Root.GetButton(RootMenuButtonType.PlayGame).Button.enabled);
+
+            EngineHost.Run(30); // clicks are ignored until the stage select panel has finished opening
+            s.Root.GetButton(RootMenuButtonType.Credit).Button.onClick();
+            Assert.True(EngineHost.RunUntil(() => !s.StageSelect.gameObject.activeSelf
+                                                  && s.Credit.PanelGroup.SelectedType == RootMenuButtonType.Credit, 600));
+            Assert.True(s.Credit.gameObject.activeSelf);
+            Assert.False(s.Root.GetButton(RootMenuButtonType.Credit).Button.enabled);
+            Assert.True(s.Root.GetButton(RootMenuButtonType.PlayGame).Button.enabled);
+
+            // back (UIManager asks the topmost modaless first): the credit panel closes, then the root has no history
+            Assert.True(s.Credit.OnBackButtonPressed());
+            Assert.True(EngineHost.RunUntil(() => !s.Credit.gameObject.activeSelf, 600));
+            Assert.Equal(0, device.NoMoreHistoryLeft);
+            Assert.True(s.Root.OnBackButtonPressed());
+            EngineHost.Frame();
+            Assert.Equal(1, device.NoMoreHistoryLeft);
+            Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+    
+        /// <summary>J17: the Pick spell's detail view (resolved from MainMenuInstaller's prefab as ManageMenuView does)
+        /// upgrades it for money and refunds on level down; the manage view's money display follows.</summary>
+        [Fact]
+        public void SpellDetailViewUpgradesForMoneyAndRefundsOnLevelDown()
+        {
+            InstallDataSheets();
+            var ui = MenuScene.Shared();
+            var model = PlayerPersistentDatabase.Instance.Model;
+            var pick = NameEntityTypeTable.Instance["Pick"];
+            model.GetCardStatus(pick).Level = 1; // unlocked in an earlier session
+            model.MoneyView.Gain(1000);
+
+            var scene = new GameObject("MainMenu");
+            scene.SetActive(false);
+            scene.AddComponent<Assets.Game.Main.SystemEventDispatcher>();
+            var installer = scene.AddComponent<MainMenuInstaller>();
+            installer.manageMenuViewSettings = new ManageMenuViewSettings();
+            installer.spellDetailViewPickPrefab = SpellDetailPrefab();
+            var ctx = scene.AddComponent<Zenject.SceneContext>();
+            ctx.Installers.Add(installer);
+            Zenject.SceneContext.ParentContainer = new Zenject.DiContainer();
+            Zenject.SceneContext.ParentContainer.Bind<Assets.Game.Sounds.UIClipAssets>().FromInstance(new Assets.Game.Sounds.UIClipAssets());
+            scene.SetActive(true);
+            Zenject.SceneContext.ParentContainer = null;
+
+            var manage = ManageParent(); // the parent's money display and piece groups, built empty
+            var view = ctx.Container.Resolve<SpellDetailView_Pick>();
+            view.SetUIManager(ui);
+            view.Initialize(manage, pick);
+            EngineHost.Frame();
+            int cost = model.CreateUpgradeFacade(pick).UpgradeCost;
+            Assert.True(cost > 0);
+
+            view.levelUpButton.onClick.Invoke();
+            Assert.Equal(2, model.GetCardStatus(pick).Level);
+            Assert.Equal(1000 - cost, model.Money);
+            Assert.Equal((1000 - cost).ToString(), manage.CurrentMoney.GetComponentInChildren<TMP_Text>(true).text);
+
+            view.levelDownButton.onClick.Invoke();
+            Assert.Equal(1, model.GetCardStatus(pick).Level);
+            Assert.Equal(1000, model.Money);
+            Assert.Equal("1000", manage.CurrentMoney.GetComponentInChildren<TMP_Text>(true).text);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        static SpellDetailView_Pick SpellDetailPrefab()
+        {
+            var prefab = EngineHost.CreatePrefab("SpellDetailView_Pick");
+            var view = prefab.AddComponent<SpellDetailView_Pick>();
+            EngineTestAccess.Set(view, "infoText", MenuScene.Child<TextMeshPro>(prefab, "InfoText"));
+            EngineTestAccess.Set(view, "headerText", MenuScene.Child<TextMeshPro>(prefab, "HeaderText"));
+            var bar = MenuScene.Child<Assets.Game.UI.SegmentableBar>(prefab, "LevelBar");
+            bar.unitBarPrefab = EngineHost.CreatePrefab("SegmentableUnit_SpellLevel");
+            bar.unitBarPrefab.AddComponent<RectTransform>();
+            var unit = bar.unitBarPrefab.AddComponent<Assets.Game.UI.SegmentableUnit>();
+            EngineTestAccess.Set(unit, "slider", bar.unitBarPrefab.AddComponent<Slider>());
+            EngineTestAccess.Set(view, "levelBar", bar.gameObject.AddComponent<LevelBar>());
+            view.levelUpButton = MenuScene.Child<Button>(prefab, "LevelUpButton");
+            view.levelUpButton.gameObject.AddComponent<HoverableButton>();
+            view.levelDownButton = MenuScene.Child<Button>(prefab, "LevelDownButton");
+            view.levelDownButton.gameObject.AddComponent<HoverableButton>();
+            return view;
+        }
+
+        static ManageMenuView ManageParent()
+        {
+            var go = new GameObject("ManageMenuView");
+            go.SetActive(false);
+            var manage = go.AddComponent<ManageMenuView>();
+            manage.CurrentMoney = MenuScene.Child<TextMeshPro>(go, "CurrentMoney").gameObject;
+            manage.CurrentGear = MenuScene.Child<TextMeshPro>(go, "CurrentGear").gameObject;
+            manage.towerPieceGroup = Group(go, EntityCategory.Tower);
+            manage.troopPieceGroup = Group(go, EntityCategory.Troop);
+            manage.spellPieceGroup = Group(go, EntityCategory.Spell);
+            return manage;
+        }
+
+        static PieceGroup Group(GameObject parent, EntityCategory category)
+        {
+            var group = MenuScene.Child<PieceGroup>(parent, category + "Pieces");
+            group.category = category;
+            group.prefabs = new ManagePiece[0];
+            var init = group.BeginInitialize();
+            while (init.MoveNext()) { }
+            return group;
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using Assets.Game.Installers.Tutorials;
+using Assets.Game.Tutorials;
+using Assets.Game.UI.Cameras;
+using Assets.Game.UI.Combat;
+using Assets.Game.UI.Combat.DeployBoards;
+using Assets.Game.UI.Cursors;
+using Assets.QuaneRio.UI.Devices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using VRStandardAssets.Utils;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Mobile_Combat_Tutorial's objects for the gear upgrade flow (its installer with the three gear guide prefabs,
+    /// each holding a one-popup chain, and the flow object), and the shared crane and device button a test presses.
+    /// </summary>
+    static class TutorialScene
+    {
+        /// <summary>Loads the tutorial scene additively (after the combat scene, as the scene replacer does); the flow runs only on stageName (a stage name such as "Normal_0101").</summary>
+        public static TutorialFlow_GearUpgrade LoadGearUpgrade(string stageName)
+        {
+            TutorialFlow_GearUpgrade flow = null;
+            EngineHost.SceneBuilders["Mobile_Combat_Tutorial"] = scene => flow = BuildGearUpgrade(stageName);
+            var load = SceneManager.LoadSceneAsync("Mobile_Combat_Tutorial", LoadSceneMode.Additive);
+            EngineHost.RunUntil(() => load.isDone, 10);
+            EngineHost.SceneBuilders.Remove("Mobile_Combat_Tutorial");
+            Xunit.Assert.NotNull(flow);
+            return flow;
+        }
+
+        static TutorialFlow_GearUpgrade BuildGearUpgrade(string stageName)
+        {
+            var go = new GameObject("Tutorial");
+            go.SetActive(false);
+            var installer = go.AddComponent<Tutorial_Combat_Installer>();
+            installer.combatGuidePrefabs = new CombatGuidePrefabs();
+            installer.challengeGuidePrefabs = new ChallengeGuidePrefabs();
+            installer.bootcampGuidePrefabs = new BootcampGuidePrefabs();
+            installer.pickGuidePrefabs = new PickGuidePrefabs();
+            installer.gearUpgradeGuidePrefabs = new GearUpgradeGuidePrefabs
+            {
+                gearOpen = Guide<Guide_GearOpen>(),
+                gearUpgrade = Guide<Guide_GearUpgrade>(),
+                gearUpgradeAfter = Guide<Guide_GearUpgrade_After>(),
+            };
+            installer.settings = new TutorialSettings();
+            var flow = MenuScene.Child<TutorialFlow_GearUpgrade>(go, "TutorialFlow_GearUpgrade");
+            EngineTestAccess.Set(flow, "stageName", stageName);
+            var ctx = go.AddComponent<SceneContext>();
+            ctx.Installers.Add(installer);
+            go.SetActive(true);
+            return flow;
+        }
+
+        /// <summary>A guide prefab with its popup chain of one popup (a GuidePopup_Dummy that waits for ever).</summary>
+        static T Guide<T>() where T : AbstractGuide
+        {
+            var prefab = EngineHost.CreatePrefab(typeof(T).Name);
+            var popup = MenuScene.Child<GuidePopup_Dummy>(prefab, "Popup");
+            EngineTestAccess.Set(popup, "delay", 1e6f);
+            prefab.AddComponent<TutorialPopupChain>().popups = new AbstractTutorialPopup[] { popup };
+            return prefab.AddComponent<T>();
+        }
+
+        /// <summary>Shared_DontDestroy's crane (with its pointing device), which the pause menu turns forward
+        /// (after the shared camera and platform config exist).</summary>
+        public static CraneDevice Crane()
+        {
+            var root = new GameObject("Crane");
+            root.SetActive(false);
+            var pointer = new GameObject("Pointer");
+            pointer.transform.SetParent(root.transform);
+            MenuScene.Child<Canvas>(pointer, "Canvas");
+            MenuScene.Child<UnityEngine.UI.Image>(pointer, "Image");
+            pointer.AddComponent<PointingRenderer>();
+            pointer.AddComponent<SharedPointingRaycast>();
+            var pointing = pointer.AddComponent<PointingDevice>();
+            EngineTestAccess.Set(pointing, "endTr", MenuScene.Child<Transform>(pointer, "End"));
+            var crane = MenuScene.Child<CraneDevice>(root, "CraneDevice");
+            EngineTestAccess.Set(crane, "pointingDev", pointing);
+            EngineTestAccess.Set(crane, "modelTransform", MenuScene.Child<Transform>(crane.gameObject, "Model"));
+            MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh");
+            root.SetActive(true);
+            return crane;
+        }
+
+        /// <summary>
+        /// The combat scene's four input controllers (each with its strategy, injected by the combat context; left
+        /// inactive, so no drag input ticks) and the shelf's gear upgrade button, whose flags the pause menu saves
+        /// and restores through InputStateStack.
+        /// </summary>
+        public static void CombatInput(CombatScene scene)
+        {
+            foreach (var strategy in new[] { typeof(CombatInputStrategy_DeploySpell), typeof(CombatInputStrategy_DeployTroop),
+                                             typeof(CombatInputStrategy_PickTroop), typeof(CombatInputStrategy_UpgradeGear) })
+            {
+                var go = new GameObject(strategy.Name);
+                go.SetActive(false);
+                go.AddComponent(strategy);
+                scene.Container.Inject(go.AddComponent<CombatInputController>());
+            }
+            var shelf = Object.FindObjectOfType<Shelf>();
+            var plank = new GameObject("UpgradeButton");
+            plank.SetActive(false);
+            plank.transform.SetParent(shelf.transform, false);
+            plank.AddComponent<Button>();
+            var panel = plank.AddComponent<UpgradePanel>();
+            panel.requiredText = MenuScene.Child<TMPro.TextMeshPro>(plank, "RequiredText");
+            panel.panelRenderer = MenuScene.Child<MeshRenderer>(plank, "Panel");
+            panel.PanelRigTransform = panel.panelRenderer.transform;
+            panel.panel_active = panel.panel_normal = panel.panel_max = new Material((Shader)null);
+            var button = plank.AddComponent<ResourceGainUpgradeButton>();
+            EngineTestAccess.Set(button, "upgradePlankAnim", MenuScene.Child<Animation>(plank, "Plank"));
+            scene.Container.Inject(button);
+            plank.SetActive(true);
+        }
+
+        /// <summary>Presses and releases the headset's back button (the GearVR "Cancel" button) in the next frame.</summary>
+        public static void PressBack()
+        {
+            var button = new ReleasedOnce();
+            DeviceBackButton.GearVR.Button = button;
+            EngineHost.Frame();
+            Xunit.Assert.True(button.Read);
+        }
+
+        /// <summary>A device button released in the first frame it is read.</summary>
+        class ReleasedOnce : IDeviceButton
+        {
+            public bool Read;
+            public bool IsDown() { return false; }
+            public bool IsHold() { return false; }
+            public bool IsUp() { var up = !Read; Read = true; return up; }
+        }
+    }
+}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Game.AI.Steering;
 using Assets.Game.Core;
 using Assets.Game.Players;
 using UnityEngine;
@@ -7,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J12: troops move and fight, through the combat scene's own entities.</summary>
+    /// <summary>J12: troops move and fight, towers attack, through the combat scene's own entities.</summary>
     public class FightTests : EngineTest
     {
         static Actor Place(CombatScene scene, AbstractPlayer player, EntityType type, float x, float z)
@@ -17,22 +18,60 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATroopsSheetStateMachineDeploysItThenMovesToAnEnemyInRangeAndAttacks()
+        public void ATroopsSheetStateMachineDeploysItMovesToAnEnemyInRangeAndAttacksItUntilItDies()
         {
             var scene = CombatTests.Start(PlayerType.Dummy);
             var rascal = Place(scene, scene.Player, EntityType.TroopBase01, 0f, -1f); // sFSM TroopPlayer
-            Place(scene, scene.Computer, EntityType.TroopOpponentMinion01, 0f, 1.5f);
+            var minion = Place(scene, scene.Computer, EntityType.TroopOpponentMinion01, 0f, 1.5f);
+            int hit = DamageCalculator.Calc(rascal.Damage, minion.Defense);
 
             var states = new List<string>();
-            EngineHost.RunUntil(() =>
+            var drops = new List<float>();
+            float hp = minion.Health.Value;
+            Assert.True(EngineHost.RunUntil(() =>
             {
                 var name = rascal.StateMachineHolder.CurrentStateName;
                 if (states.Count == 0 || states[states.Count - 1] != name) states.Add(name);
-                return states.Contains("State_TroopAttack");
-            }, 60 * 10);
+                if (minion.Health.Value != hp) { drops.Add(hp - minion.Health.Value); hp = minion.Health.Value; }
+                return !scene.World.GetTroops(Team.Bravo).Contains(minion);
+            }, 60 * 20), string.Join(",", states) + " hp " + hp);
 
             Assert.Equal(new[] { "State_TroopDeploy", "State_MoveToTarget", "State_TroopAttack" }, states.Take(3));
-            Assert.Equal(Team.Bravo, rascal.targetEnt.Team);
+            Assert.Equal(0f, hp);
+            Assert.True(drops.Count > 1);
+            Assert.All(drops.Take(drops.Count - 1), d => Assert.Equal(hit, d));
+        }
+
+        [Fact]
+        public void ATowerWaitsForATargetThenAttacksTheNearestEnemy()
+        {
+            var scene = CombatTests.Start(PlayerType.Dummy);
+            var tower = scene.World.KnownCache.TowerMainAlpha;
+            Assert.Equal("State_TowerWaitUntilFindTarget", tower.StateMachineHolder.CurrentStateName);
+
+            var far = Place(scene, scene.Computer, EntityType.TroopOpponentMinion01, 2.5f, -1f);
+            var near = Place(scene, scene.Computer, EntityType.TroopOpponentMinion01, 0f, -2f);
+            Assert.True(EngineHost.RunUntil(() => tower.StateMachineHolder.CurrentStateName == "State_TowerAttack_Commander", 60 * 10));
+            Assert.Same(near, tower.targetEnt);
+
+            float full = near.Health.Value;
+            Assert.True(EngineHost.RunUntil(() => near.Health.Value < full, 60 * 10));
+        }
+
+        [Fact]
+        public void MovingToATargetSeeksItThroughTheSteeringBehaviours()
+        {
+            var scene = CombatTests.Start(PlayerType.Dummy);
+            var tower = scene.World.KnownCache.TowerMainBravo;
+            var rascal = Place(scene, scene.Player, EntityType.TroopBase01, 0f, 1f);
+            Assert.True(EngineHost.RunUntil(() => rascal.targetEnt == tower && rascal.StateMachineHolder.CurrentStateName == "State_MoveToTarget", 60 * 5));
+            Assert.True(rascal.Steering.IsActivated(BehaviourType.Seek));
+            Assert.Equal(tower.transform.position, rascal.Steering.TargetPosition);
+
+            float before = Vector3.Distance(rascal.transform.position, tower.transform.position);
+            EngineHost.Step(0.5f);
+            Assert.True(Vector3.Distance(rascal.transform.position, tower.transform.position) < before - 0.2f);
+            Assert.True(Vector3.Dot(rascal.PhysicsComponent.velocity, tower.transform.position - rascal.transform.position) > 0f);
         }
     }
 }

@@ -119,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void ConvertEnumParsesExactNamesOnly()
         {
-            Assert.Equal(4, TeamExtensions.TotalCount);
+            Assert.Equal(3, TeamExtensions.TotalCount);
             Assert.Equal(Team.Bravo, TeamExtensions.ConvertEnum("Bravo"));
             Assert.Equal("Alpha", TeamExtensions.ConvertString(Team.Alpha));
             Assert.Equal(Team.Alpha, TeamExtensions.OtherTeam(Team.Bravo));

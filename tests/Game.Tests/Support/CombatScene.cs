@@ -12,6 +12,7 @@ using Assets.Game.Installers.Combat;
 using Assets.Game.Installers.Sounds;
 using Assets.Game.Main;
 using Assets.Game.Sounds;
+using Assets.Game.Sounds.Channels;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.Towers;
@@ -154,7 +155,7 @@ namespace Game.Tests
             var effectPools = new List<GameObject>();
             var combatEffects = Prefab("CombatEffectPool", typeof(CombatEffectPool)).GetComponent<CombatEffectPool>();
             foreach (var slot in new[] { "troopDeadSmoke", "actorHit", "killReward", "healthBarHit", "cylinderCloseEffect", "resourceUpgradeEffect", "starEffect" })
-                Serialized(combatEffects, slot, EffectPoolPrefab(slot, effectPools));
+                Serialized(combatEffects, slot, EffectPoolPrefab(slot, effectPools, slot == "killReward" ? typeof(KillRewardEffect) : typeof(BaseEffect)));
             var backgrounds = Enum.GetValues(typeof(BackgroundType)).Length;
             Serialized(combatEffects, "towerBuildFogEffects", new GameObject[backgrounds]);
             Serialized(combatEffects, "shelfBuildFogEffects", new GameObject[backgrounds]);
@@ -162,12 +163,23 @@ namespace Game.Tests
             effects.effectPoolGroupPrefab.predefinedPoolPrefabs = effectPools.ToArray();
             effects.combatEffectPool = combatEffects;
             effects.uiEffectPool = Prefab("UIEffectPool", typeof(UIEffectPool)).GetComponent<UIEffectPool>();
-            installers.AddComponent<CombatEffectInstaller>();
+            var colors = installers.AddComponent<CombatEffectInstaller>();
+            foreach (var f in typeof(CombatEffectInstaller).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var colorSettings = Activator.CreateInstance(f.FieldType);
+                var curve = f.FieldType.GetField("curve");
+                if (curve != null) curve.SetValue(colorSettings, new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+                f.SetValue(colors, colorSettings);
+            }
             var views = installers.AddComponent<CombatInterfaceInstaller>();
             views.readyViewPrefab = Prefab("CombatReadyView", typeof(CombatReadyView)).GetComponent<CombatReadyView>();
             views.winViewPrefab = FinishView<CombatWinView>();
             views.loseViewPrefab = FinishView<CombatLoseView>();
             views.ingameMenuViewPrefab = Prefab("InGameMenuView", typeof(InGameMenuView)).GetComponent<InGameMenuView>();
+            var audio = installers.AddComponent<CombatAudioInstaller>();
+            audio.defaultVoiceChannelPrefab = Channel<VoiceChannel>();
+            audio.attackVoiceChannelGroupPrefab = Prefab("AttackVoiceChannelGroup", typeof(AttackVoiceChannelGroup)).GetComponent<AttackVoiceChannelGroup>();
+            audio.meleeHitChannelPrefab = Channel<MeleeHitChannel>();
             // Project-wide settings the scene's objects are injected with.
             var settings = installers.AddComponent<DefaultSettingsInstaller>();
             settings.entityInformationSettings = new EntityInformationSettings { showTowerstatus = false, showTroopStatus = false };
@@ -198,14 +210,30 @@ namespace Game.Tests
 
         /// <summary>An effect prefab (a BaseEffect) and the pool prefab of the same name the effect pool group
         /// holds for it; returns the effect prefab.</summary>
-        static GameObject EffectPoolPrefab(string name, List<GameObject> pools)
+        static GameObject EffectPoolPrefab(string name, List<GameObject> pools, Type type)
         {
-            var effect = Prefab(name, typeof(BaseEffect));
+            var effect = Prefab(name, type);
+            if (type == typeof(KillRewardEffect))
+            {
+                var reward = Child(effect, "KillReward").AddComponent<Assets.Game.UI.Combat.KillReward>();
+                reward.label = Child(reward.gameObject, "Label").AddComponent<TMPro.TextMeshPro>();
+                effect.GetComponent<KillRewardEffect>().KillReward = reward;
+            }
             var pool = Prefab(name);
             Serialized(pool.AddComponent<EffectPool>(), "prefab", effect);
             Serialized(pool.GetComponent<EffectPool>(), "size", 1);
             pools.Add(pool);
             return effect;
+        }
+
+        /// <summary>A sound channel prefab with one audio channel prefab to pool.</summary>
+        static T Channel<T>() where T : BaseChannel
+        {
+            var chan = Prefab("AudioChannel", typeof(AudioSource), typeof(SpawnableSoundEffectPool), typeof(AudioChannel));
+            var channel = Prefab(typeof(T).Name, typeof(T)).GetComponent<T>();
+            Serialized(channel, "channels", new AudioChannel[0]);
+            Serialized(channel, "chanPrefabs", new[] { chan });
+            return channel;
         }
 
         /// <summary>The combat view's cost panel: a cost text, cost mesh and cooldown slider per player troop.</summary>
@@ -364,6 +392,7 @@ namespace Game.Tests
                     go.AddComponent<SteeringBehavioursHooks>();
                     TroopAnimator(go.AddComponent<Animator>());
                     go.AddComponent<TroopEventReceiver>();
+                    Serialized(go.AddComponent<KnownActorTransforms>(), "_killRewardTr", Child(go, "KillRewardPos").transform);
                     Child(go, "Shadow").AddComponent<TroopShadow>();
                 }
                 else if (category == EntityCategory.Tower)
@@ -378,7 +407,9 @@ namespace Game.Tests
                     destroyed.AddComponent<Animator>();
                     Serialized(swapper, "model_destroyed", destroyed);
                     go.AddComponent<TowerDestroyEffect>().settings = new TowerDestroyEffect.Settings[0];
-                    go.AddComponent<ActorColorEffect>().comp_renderers = new Renderer[] { go.GetComponent<SkinnedMeshRenderer>() };
+                    var color = go.AddComponent<ActorColorEffect>();
+                    color.comp_renderers = new Renderer[] { go.GetComponent<SkinnedMeshRenderer>() };
+                    Serialized(color, "colorMaterial", new Material((Shader)null));
                     if (EntityTypeExtensions.PlayerTowerUnitTypeSet.Contains(type))
                     {
                         var tower = go.AddComponent<CommanderTower>();
@@ -388,10 +419,17 @@ namespace Game.Tests
                     else
                     {
                         var turret = go.AddComponent<BeamTurret>();
+                        turret.projectors = new BeamProjector[0];
                         Serialized(turret, "neckTr", Child(go, "Neck").transform);
                         Serialized(turret, "neckForwardTr", Child(go, "NeckForward").transform);
                         go.AddComponent(typeof(EnemyCamp));
                     }
+                }
+                else if (category == EntityCategory.Projectile)
+                {
+                    var facade = go.AddComponent<ProjectileFacade>();
+                    facade.trail_prefabs = new GameObject[0];
+                    Serialized(facade, "modelTr", Child(go, "Model").transform);
                 }
                 // Troops and towers die through their health: the prefab's Health.OnDeath calls Entity.OnDeath.
                 if (category == EntityCategory.Troop || category == EntityCategory.Tower)

@@ -24,7 +24,6 @@ namespace Sphere2D
     {
         public S2Body body;
         public Vector2Fixed32 offset;
-        public Vector2Fixed32 halfSize;
 
         public Vector2Fixed32 Center
         {
@@ -40,11 +39,6 @@ namespace Sphere2D
         public Contact[] contacts;
         public int contactCount;
 
-        public int ContactsLeft
-        {
-            get { return contacts == null ? 0 : contacts.Length - contactCount; }
-        }
-
         public CollisionData(int capacity)
         {
             contacts = new Contact[capacity];
@@ -54,12 +48,6 @@ namespace Sphere2D
         public void Reset()
         {
             contactCount = 0;
-        }
-
-        public void AddContact(Contact c)
-        {
-            contacts[contactCount] = c;
-            contactCount++;
         }
     }
 }

@@ -11,24 +11,9 @@ namespace Sphere2D
     {
         readonly List<S2Body> bodies = new List<S2Body>();
 
-        public IList<S2Body> Bodies { get { return bodies; } }
-
         public void Initialize()
         {
             bodies.Clear();
-        }
-
-        public void Register(S2Body body)
-        {
-            if (!bodies.Contains(body))
-            {
-                bodies.Add(body);
-            }
-        }
-
-        public void Unregister(S2Body body)
-        {
-            bodies.Remove(body);
         }
 
         public void ClearAccumulator()

@@ -12,13 +12,9 @@ namespace Sphere2D
         Vector2Fixed32 forceAccum;
         Fixed32 inverseMass = Fixed32.One;
 
-        public ShapeType Shape { get; set; }
-
         public Vector2Fixed32 Position { get; set; }
 
         public Vector2Fixed32 Velocity { get { return velocity; } }
-
-        public Vector2Fixed32 ForceAccum { get { return forceAccum; } }
 
         public Fixed32 InverseMass
         {
@@ -35,34 +31,9 @@ namespace Sphere2D
             set { inverseMass = value == Fixed32.Zero ? Fixed32.Zero : Fixed32.One / value; }
         }
 
-        public bool HasFiniteMass { get { return inverseMass > Fixed32.Zero; } }
-
-        public void SetVelocity(Vector2Fixed32 v)
-        {
-            velocity = v;
-        }
-
-        public void AddForce(Vector2Fixed32 f)
-        {
-            forceAccum = forceAccum + f;
-        }
-
         public void ClearAccumulator()
         {
             forceAccum = Vector2Fixed32.Zero;
-        }
-
-        /// <summary>
-        /// Semi-implicit Euler: velocity += F/m * dt, then position += velocity * dt.
-        /// </summary>
-        public void Integrate(Fixed32 duration)
-        {
-            if (!HasFiniteMass)
-            {
-                return;
-            }
-            velocity = velocity + forceAccum * (inverseMass * duration);
-            Position = Position + velocity * duration;
         }
     }
 }

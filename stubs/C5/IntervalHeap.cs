@@ -8,7 +8,6 @@ namespace C5
 {
     public interface IPriorityQueue<T>
     {
-        int Count { get; }
         bool IsEmpty { get; }
         T FindMin();
         T DeleteMin();
@@ -28,8 +27,6 @@ namespace C5
         {
             this.comparer = comparer ?? Comparer<T>.Default;
         }
-
-        public int Count { get { return heap.Count; } }
 
         public bool IsEmpty { get { return heap.Count == 0; } }
 

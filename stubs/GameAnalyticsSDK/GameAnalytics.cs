@@ -4,7 +4,6 @@ namespace GameAnalyticsSDK
 {
     public enum GAErrorSeverity
     {
-        Undefined = 0,
         Warning = 3,
         Error = 4,
         // Named by the game's release-build test button; the SDK's top-level enum has no such member.
@@ -21,7 +20,6 @@ namespace GameAnalyticsSDK
 
     public enum GAResourceFlowType
     {
-        Undefined = 0,
         Source = 1,
         Sink = 2,
     }

@@ -28,7 +28,6 @@ namespace UnityEngine
 
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
         public int fullPathHash => Animator.StringToHash("Base Layer." + m_Name);
-        public int shortNameHash => Animator.StringToHash(m_Name);
         public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
     }
@@ -208,13 +207,6 @@ namespace UnityEngine
         public bool IsPlaying(string name) { return isPlaying && m_Playing == name; }
 
         public AnimationClip GetClip(string name) { return m_Clips.FirstOrDefault(c => c != null && c.name == name); }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            var c = Instantiate(clip);
-            c.name = newName;
-            m_Clips.Add(c);
-        }
 
         float ClipLength(string name)
         {

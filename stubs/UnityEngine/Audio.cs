@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public AudioClip clip { get; set; }
         [field: SerializeField] public float volume { get; set; } = 1f;
-        [field: SerializeField] public float pitch { get; set; } = 1f;
         [field: SerializeField] public bool loop { get; set; }
         [field: SerializeField] public bool mute { get; set; }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [field: SerializeField] public float fieldOfView { get; set; } = 60f;
-        [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
-        [field: SerializeField] public float farClipPlane { get; set; } = 1000f;
         [field: SerializeField] public int pixelWidth { get; set; } = 1920;
         [field: SerializeField] public int pixelHeight { get; set; } = 1080;
         public float aspect => (float)pixelWidth / pixelHeight;

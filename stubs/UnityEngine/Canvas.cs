@@ -6,9 +6,6 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        [field: SerializeField] public float alpha { get; set; } = 1f;
-        [field: SerializeField] public bool interactable { get; set; } = true;
-        [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
     }
 
     public sealed class RectTransform : Transform

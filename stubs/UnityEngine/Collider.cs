@@ -5,33 +5,26 @@ namespace UnityEngine
     public class Collider : Component
     {
         [field: SerializeField] public bool enabled { get; set; } = true;
-        [field: SerializeField] public bool isTrigger { get; set; }
         [field: SerializeField] public PhysicMaterial sharedMaterial { get; set; }
     }
 
     public class BoxCollider : Collider
     {
-        [field: SerializeField] public Vector3 center { get; set; }
         [field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
     }
 
     public class SphereCollider : Collider
     {
-        [field: SerializeField] public Vector3 center { get; set; }
         [field: SerializeField] public float radius { get; set; } = 0.5f;
     }
 
     public class CapsuleCollider : Collider
     {
-        [field: SerializeField] public Vector3 center { get; set; }
         [field: SerializeField] public float radius { get; set; } = 0.5f;
-        [field: SerializeField] public float height { get; set; } = 2f;
-        [field: SerializeField] public int direction { get; set; } = 1;
     }
 
     public class MeshCollider : Collider
     {
         [field: SerializeField] public Mesh sharedMesh { get; set; }
-        [field: SerializeField] public bool convex { get; set; }
     }
 }

@@ -12,14 +12,6 @@ namespace UnityEngine
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject?.transform;
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
-
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -52,7 +44,5 @@ namespace UnityEngine
                 if (!m_destroyed && m_gameObject != null && m_gameObject.activeInHierarchy) PlayerLoop.BehaviourEnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
     }
 }

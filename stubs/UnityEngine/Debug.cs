@@ -21,13 +21,10 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Write("", Format(format, args)); }
         public static void LogWarning(object message) { Write("[Warning] ", message); }
-        public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
         public static void LogWarningFormat(string format, params object[] args) { Write("[Warning] ", Format(format, args)); }
         public static void LogError(object message) { Write("[Error] ", message); }
-        public static void LogError(object message, Object context) { Write("[Error] ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("[Error] ", Format(format, args)); }
 
         public static void LogException(Exception exception)
@@ -35,8 +32,6 @@ namespace UnityEngine
             EngineHost.LoggedExceptions.Add(exception);
             Write("[Exception] ", exception);
         }
-
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
         public static void Assert(bool condition)
         {
@@ -48,24 +43,17 @@ namespace UnityEngine
             if (!condition) Write("[Assert] ", message);
         }
 
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) Write("[Assert] ", message);
-        }
-
         // Unity's Assert takes no format arguments; the game passes them, so they are formatted in.
         public static void Assert(bool condition, string format, params object[] args)
         {
             if (!condition) Write("[Assert] ", Format(format, args));
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color? color = null, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum ThreadPriority { BelowNormal = 1, Normal = 2 }
 
     public static class Application
     {

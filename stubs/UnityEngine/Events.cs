@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime listeners
-// (AddListener / RemoveListener / RemoveAllListeners / Invoke, listeners called in the order added), and persistent
+// (AddListener / Invoke, listeners called in the order added), and persistent
 // (serialized) listeners: a target object and a method name, called after the runtime ones; Instantiate copies them
 // with the target remapped to the clone, as a prefab's inspector-wired events are. UnityEditor.Events.UnityEventTools
 // adds them (the editor API).
@@ -16,10 +16,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-        public abstract void RemoveAllListeners();
-
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
 
         /// <summary>Calls each persistent listener's method: with the argument when it takes one, else without.</summary>
         protected void InvokePersistent(object[] args)
@@ -52,8 +48,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public override void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke()
         {
@@ -68,8 +62,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public override void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -6,12 +6,10 @@ namespace UnityEngine
     public class MissingReferenceException : Exception
     {
         public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
     }
 
     // Thrown by Unity's Java bridge on Android; nothing here calls Java, so it is never thrown.
     public sealed class AndroidJavaException : Exception
     {
-        public AndroidJavaException(string message) : base(message) { }
     }
 }

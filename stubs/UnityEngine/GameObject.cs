@@ -55,8 +55,6 @@ namespace UnityEngine
 
         public Scene scene => new Scene(m_transform.root.gameObject.m_scene);
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         internal void SetActiveSilently(bool value) { m_activeSelf = value; }
 
         public void SetActive(bool value)
@@ -154,22 +152,6 @@ namespace UnityEngine
         }
 
         // ---- find ----
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var go in s_all.ToArray())
-                {
-                    if (go.m_transform.m_parent != null || go.name != parts[0] || !go.activeInHierarchy) continue;
-                    var t = parts.Length > 1 ? go.m_transform.Find(parts[1]) : go.m_transform;
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return s_all.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         // No shader source is loaded, so a property exists once it has been set.
         public bool HasProperty(string propertyName) => m_Properties.ContainsKey(propertyName);
@@ -34,7 +32,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) => m_Properties[propertyName] = value;
         public float GetFloat(string propertyName) => m_Properties.TryGetValue(propertyName, out object v) && v is float f ? f : 0f;
         public void SetColor(string propertyName, Color value) => m_Properties[propertyName] = value;
-        public Color GetColor(string propertyName) => m_Properties.TryGetValue(propertyName, out object v) && v is Color c ? c : Color.white;
         public void SetTexture(string propertyName, Texture value) => m_Properties[propertyName] = value;
         public Texture GetTexture(string propertyName) => m_Properties.TryGetValue(propertyName, out object v) ? v as Texture : null;
     }
@@ -46,9 +43,6 @@ namespace UnityEngine
         public bool isEmpty => m_Values.Count == 0;
         public void Clear() => m_Values.Clear();
         public void SetFloat(string name, float value) => m_Values[name] = value;
-        public float GetFloat(string name) => m_Values.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetColor(string name, Color value) => m_Values[name] = value;
-        public Color GetColor(string name) => m_Values.TryGetValue(name, out object v) && v is Color c ? c : default(Color);
     }
 
     public class Texture : Object
@@ -59,7 +53,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public sealed class Sprite : Object
@@ -67,32 +60,15 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2[] uv { get; private set; } = new Vector2[0];
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            float w = texture.width, h = texture.height;
-            return new Sprite
-            {
-                texture = texture,
-                rect = rect,
-                uv = new[]
-                {
-                    new Vector2(rect.xMin / w, rect.yMin / h), new Vector2(rect.xMin / w, rect.yMax / h),
-                    new Vector2(rect.xMax / w, rect.yMax / h), new Vector2(rect.xMax / w, rect.yMin / h)
-                }
-            };
-        }
     }
 
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     public class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 }

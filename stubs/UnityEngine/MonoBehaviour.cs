@@ -28,12 +28,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in m_coroutines.ToArray())
-                if (co.m_stack.Count > 0 && co.m_stack.Last() == routine) co.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in m_coroutines.ToArray()) co.Stop();
@@ -45,11 +39,6 @@ namespace UnityEngine
         }
 
         public void CancelInvoke() { PlayerLoop.s_invokes.RemoveAll(e => e.target == (object)this); }
-        public void CancelInvoke(string methodName) { PlayerLoop.s_invokes.RemoveAll(e => e.target == (object)this && e.method == methodName); }
-        public bool IsInvoking() { return PlayerLoop.s_invokes.Any(e => e.target == (object)this); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.s_invokes.Any(e => e.target == (object)this && e.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -112,7 +101,7 @@ namespace UnityEngine
     // A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits on.
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { None, Frame, Seconds, Realtime, EndOfFrame, Routine, Custom, Async, Fixed }
+        internal enum Wait { None, Frame, Seconds, EndOfFrame, Routine, Custom, Async, Fixed }
 
         internal readonly MonoBehaviour m_owner;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
@@ -218,7 +207,6 @@ namespace UnityEngine
 
         public bool isDone => m_done;
         public float progress => m_progress;
-        public int priority { get; set; }
 
         public bool allowSceneActivation
         {

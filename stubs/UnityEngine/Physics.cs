@@ -10,9 +10,6 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 
-        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
-        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
         public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
     }
 
@@ -25,7 +22,6 @@ namespace UnityEngine
         public Vector3 normal { get => m_Normal; set => m_Normal = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
         public Collider collider { get; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -50,8 +46,6 @@ namespace UnityEngine
 
         private int m_Mask;
 
-        public int value { get => m_Mask; set => m_Mask = value; }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -66,11 +60,6 @@ namespace UnityEngine
                 s_Layers.Add(layerName);
                 return s_Layers.Count - 1;
             }
-        }
-
-        public static string LayerToName(int layer)
-        {
-            lock (s_Layers) return layer >= 0 && layer < s_Layers.Count ? s_Layers[layer] ?? "" : "";
         }
     }
 }

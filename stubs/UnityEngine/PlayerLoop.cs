@@ -20,8 +20,6 @@ namespace UnityEngine
         public static float deltaTime => s_inFixedStep ? fixedDeltaTime : s_deltaTime;
         public static float unscaledTime => (float)s_unscaledTime;
         public static float unscaledDeltaTime => s_unscaledDeltaTime;
-        public static float fixedTime => (float)s_fixedTime;
-        public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;

@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         private static System.Random s_Rng = new System.Random();
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
-
-        public static float value => (float)s_Rng.NextDouble();
-
         public static int Range(int min, int max)
         {
             if (min == max) return min;
@@ -16,14 +12,5 @@ namespace UnityEngine
         }
 
         public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, Mathf.PI * 2f), radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
     }
 }

@@ -12,10 +12,8 @@ namespace UnityEngine
         private MaterialPropertyBlock m_PropertyBlock;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         [field: SerializeField] public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         [field: SerializeField] public bool receiveShadows { get; set; } = true;
-        [field: SerializeField] public int sortingOrder { get; set; }
 
         public Material sharedMaterial
         {
@@ -85,7 +83,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         [field: SerializeField] public Sprite sprite { get; set; }
-        [field: SerializeField] public Color color { get; set; } = Color.white;
         internal override Mesh BoundsMesh => null;
     }
 

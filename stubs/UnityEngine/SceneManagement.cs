@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneManager.SceneData data) { m_data = data; }
 
         public string name => m_data?.name;
-        public int buildIndex => m_data?.buildIndex ?? -1;
         public int handle => m_data?.handle ?? 0;
         public bool isLoaded => m_data != null && m_data.isLoaded;
         public bool IsValid() { return m_data != null; }

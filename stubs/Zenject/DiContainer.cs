@@ -78,8 +78,6 @@ namespace Zenject
             Bind<DiContainer>().FromInstance(this);
         }
 
-        public DiContainer ParentContainer { get { return parent; } }
-
         #region Binding
 
         public ConcreteIdBinderGeneric<TContract> Bind<TContract>()
@@ -180,11 +178,6 @@ namespace Zenject
             return Resolve(new InjectContext(this, contract));
         }
 
-        public T ResolveId<T>(object id)
-        {
-            return (T)Resolve(new InjectContext(this, typeof(T), id));
-        }
-
         /// <summary>Null when nothing is bound for the contract.</summary>
         public T TryResolve<T>() where T : class
         {
@@ -204,11 +197,6 @@ namespace Zenject
         public List<T> ResolveAll<T>()
         {
             return ResolveAllInternal(new InjectContext(this, typeof(T)), false).Cast<T>().ToList();
-        }
-
-        public IList ResolveAll(Type contract)
-        {
-            return ResolveAllInternal(new InjectContext(this, contract), false);
         }
 
         /// <summary>Every instance bound for the contract here (and, unless localOnly, in the parents).</summary>
@@ -360,19 +348,6 @@ namespace Zenject
         #endregion
 
         #region Creating and injecting
-
-        /// <summary>Creates a plain class by constructor injection, then injects its [Inject] members.</summary>
-        public T Instantiate<T>()
-        {
-            return (T)Instantiate(typeof(T));
-        }
-
-        public object Instantiate(Type type)
-        {
-            var obj = Construct(type, new InjectContext(this, type));
-            Inject(obj);
-            return obj;
-        }
 
         object Construct(Type type, InjectContext requester)
         {

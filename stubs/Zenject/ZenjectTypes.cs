@@ -51,21 +51,10 @@ namespace Zenject
 
     public class TypeValuePair
     {
-        public Type Type;
-        public object Value;
-
-        public TypeValuePair(Type type, object value)
-        {
-            Type = type;
-            Value = value;
-        }
     }
 
     public class GameObjectCreationParameters
     {
-        public string Name;
-        public string GroupName;
-        public Transform ParentTransform;
     }
 
     public class ZenjectException : Exception

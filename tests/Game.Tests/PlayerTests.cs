@@ -83,57 +83,22 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>J8/J10 in the combat scene: the queued placement reaches the world, and a placed troop is picked and
-    /// relocated.</summary>
+    /// <summary>J8 in the combat scene: the queued placement reaches the world (relocation: SpellTests).</summary>
     public class PlayerCombatTests : EngineTest
     {
-        const string WaitsForCombatScene = "Support/CombatScene does not reach Playing yet (the towers are not built)";
-        readonly CombatScene scene;
-
-        public PlayerCombatTests()
-        {
-            InstallDataSheets();
-            scene = CombatScene.Load("w1/Normal_0101", PlayerType.Dummy);
-            EngineHost.Frame();
-            scene.FireBackgroundStartEvent();
-            Assert.True(scene.RunUntilState(GameStates.Playing, 600));
-        }
-
-        Actor DeployRascal()
-        {
-            Assert.True(scene.Player.UseTroopCard(EntityType.TroopBase01, new Vector3(1f, 0f, -3f)));
-            EngineHost.Frame();
-            Assert.Equal(1, scene.World.GetTroopCount(Team.Alpha));
-            return (Actor)scene.World.GetTroops(Team.Alpha)[0];
-        }
-
-        [Fact(Skip = WaitsForCombatScene)]
+        [Fact]
         public void TheQueuedPlacementIsDispatchedIntoTheWorld()
         {
-            var troop = DeployRascal();
+            var scene = CombatTests.Start(PlayerType.Dummy);
+            Assert.True(scene.Player.UseTroopCard(EntityType.TroopBase01, new Vector3(1f, 0f, -3f)));
+            Assert.Equal(0, scene.World.GetTroopCount(Team.Alpha)); // queued, not yet placed
+            EngineHost.Frame();
 
             Assert.True(scene.Main.CmdQueue.IsEmpty);
+            var troop = (Actor)Assert.Single(scene.World.GetTroops(Team.Alpha));
             Assert.Equal(EntityType.TroopBase01, troop.EntityType);
             Assert.Equal(1f, troop.transform.position.x, 0.01f);
             Assert.Equal(-3f, troop.transform.position.z, 0.01f);
-            Assert.Empty(EngineHost.LoggedExceptions);
-        }
-
-        [Fact(Skip = WaitsForCombatScene)]
-        public void APickedTroopIsLiftedAndDeployedAgainWhenRelocated()
-        {
-            var troop = DeployRascal();
-            EngineHost.Run(5);
-
-            scene.World.Pick(troop);
-            EngineHost.Frame();
-            Assert.False(troop.IsPickable);
-            Assert.False(troop.IsHittable);
-
-            scene.World.Relocate(troop, true);
-            EngineHost.Frame();
-            Assert.True(troop.IsPickable);
-            Assert.True(troop.IsHittable);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
     }

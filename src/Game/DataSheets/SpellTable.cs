@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Assets.QuaneRio.DataSheets;
 using Assets.Game.Core;
 

@@ -26,11 +26,6 @@ namespace Assets.Game.Effects
 
         void Start()
         {
-            if (settings == null)
-            {
-                return;
-            }
-
             foreach (var animator in GetComponentsInChildren<Animator>(true))
             {
                 animator.speed = settings.animatorSpeed;

@@ -67,11 +67,6 @@ namespace Assets.Game.Effects
 
         void LateUpdate()
         {
-            if (tr1 == null || tr2 == null)
-            {
-                return;
-            }
-
             Refresh();
         }
 

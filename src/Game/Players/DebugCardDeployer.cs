@@ -22,17 +22,7 @@ namespace Assets.Game.Players
         public void Update()
         {
             var settings = KeyboardDeploySettings.Instance;
-            if (settings == null)
-            {
-                return;
-            }
-
             var types = player.Team == Team.Alpha ? settings.playerTroops : settings.opponentTroops;
-            if (types == null)
-            {
-                return;
-            }
-
             for (int i = 0; i < types.Length && i < 9; i++)
             {
                 if (Input.GetKeyDown(KeyCode.F1 + i))

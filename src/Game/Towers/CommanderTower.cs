@@ -36,9 +36,7 @@ namespace Assets.Game.Towers {
 
             mainTurret = new Turret(this, mainTurretSettings);
             subTurret = new Turret(this, subTurretSettings);
-            if (tankBodySettings != null && tankBodySettings.tr != null) {
-                tankBody = new TankBody(this, tankBodySettings);
-            }
+            tankBody = new TankBody(this, tankBodySettings);
         }
 
         void Update() {
@@ -52,9 +50,7 @@ namespace Assets.Game.Towers {
             var dt = Time.deltaTime;
             mainTurret.Tick(dt);
             subTurret.Tick(dt);
-            if (tankBody != null) {
-                tankBody.Tick(dt);
-            }
+            tankBody.Tick(dt);
         }
 
         public void SetMainTarget(Entity ent) {
@@ -82,9 +78,7 @@ namespace Assets.Game.Towers {
         /// </summary>
         public Vector3 FireMainTurret() {
             mainTurret.Fire();
-            if (tankBody != null) {
-                tankBody.Rebound(mainTurretSettings.fireDuration);
-            }
+            tankBody.Rebound(mainTurretSettings.fireDuration);
             return mainTurretSettings.fireTr.position;
         }
 

@@ -110,7 +110,7 @@ namespace Assets.Game.Towers {
             if( BlinkEffect == null ) { return; }
 
             if( b ) {
-                // Highest priority, so this colour overrides a hit blink.
+                // Loops until SetEnable_ColorEffect(type, false) removes it.
                 BlinkEffect.Add(type, loopcount: int.MaxValue);
             }
             else {
@@ -121,8 +121,7 @@ namespace Assets.Game.Towers {
         public void OnDamaged() {
             if( BlinkEffect == null ) { return; }
 
-            // Low priority, so the hit blink yields to colours enabled through
-            // SetEnable_ColorEffect.
+            // A single blink.
             BlinkEffect.Add(ActorColorType.OpponentTowerHitBlink, loopcount: 1);
         }
     }

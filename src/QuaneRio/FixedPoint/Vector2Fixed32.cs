@@ -36,13 +36,6 @@ namespace Assets.QuaneRio.FixedPoint
             return new Vector3((float)x, 0f, (float)y);
         }
 
-        public Vector2 ToVector2()
-        {
-            return new Vector2((float)x, (float)y);
-        }
-
-        public Fixed32 SqrMagnitude { get { return x * x + y * y; } }
-
         public Fixed32 Dot(Vector2Fixed32 o) { return x * o.x + y * o.y; }
 
         public static Vector2Fixed32 operator +(Vector2Fixed32 a, Vector2Fixed32 b) { return new Vector2Fixed32(a.x + b.x, a.y + b.y); }

@@ -18,7 +18,7 @@ namespace Assets.QuaneRio.Service
 
         public SystemRandomGenerator(Settings settings)
         {
-            if (settings != null && settings.useSeed)
+            if (settings.useSeed)
             {
                 random = new Random(settings.seed);
             }

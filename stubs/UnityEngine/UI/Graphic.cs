@@ -4,12 +4,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
+    public enum CanvasUpdate { PostLayout = 2 }
 
     public abstract class Graphic : UIBehaviour
     {
         [field: SerializeField] public virtual Color color { get; set; } = Color.white;
-        [field: SerializeField] public virtual bool raycastTarget { get; set; } = true;
 
         // A UI graphic requires a RectTransform: as in Unity, a plain Transform is replaced by one.
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
@@ -22,7 +21,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum Type { }
 
         [SerializeField] private float m_FillAmount = 1f;
 

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     [System.Serializable]
     public struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public enum Mode { None = 0, Automatic = 3 }
 
         [SerializeField] private Mode m_Mode;
         public Mode mode { get => m_Mode; set => m_Mode = value; }

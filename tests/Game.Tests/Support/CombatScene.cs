@@ -103,7 +103,13 @@ namespace Game.Tests
             Serialized(shelf.AddComponent<BuildEffect>(), "elemType", BuildEffect.ElemType.Shelf).fogTrs = new Transform[0];
             shelf.AddComponent<Shelf>();
             for (int i = 0; i < 6; i++)
-                Child(shelf, "Cylinder_" + (i + 1)).AddComponent<ShelfCylinder>();
+            {
+                var cylinder = Child(shelf, "Cylinder_" + (i + 1));
+                Serialized(cylinder.AddComponent<ShelfCylinder>(), "config", new ShelfCylinder.Config
+                {
+                    lower = Child(cylinder, "Lower").transform, upper = Child(cylinder, "Upper").transform,
+                });
+            }
 
             Scene("SteeringBehaviourManager").AddComponent(typeof(Assets.Game.AI.Steering.SteeringBehaviourManager));
             var gameWorldFacade = Scene("GameWorldFacade").AddComponent<GameWorldFacade>();
@@ -112,6 +118,8 @@ namespace Game.Tests
             var ui = Scene("CombatUIManager");
             var combatView = Child(ui, "CombatView").AddComponent<CombatView>();
             CostPanel(combatView, shelf.GetComponent<Shelf>());
+            foreach (var curve in new[] { "cylinderAnimCurve_CooltimeReady", "cylinderAnimCurve_CooltimeStart" })
+                Serialized(combatView, curve, new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             // The wave bar tells the computer when its random waves may be planned.
             var waveBar = Child(combatView.gameObject, "EnemyWaveBar");
             waveBar.SetActive(false);
@@ -172,10 +180,14 @@ namespace Game.Tests
                 f.SetValue(colors, colorSettings);
             }
             var views = installers.AddComponent<CombatInterfaceInstaller>();
-            views.readyViewPrefab = Prefab("CombatReadyView", typeof(CombatReadyView)).GetComponent<CombatReadyView>();
+            var ready = views.readyViewPrefab = Prefab("CombatReadyView", typeof(CombatReadyView)).GetComponent<CombatReadyView>();
+            ready.stageNumText = Child(ready.gameObject, "StageNumText").AddComponent<TMPro.TextMeshPro>();
+            ready.startText = Child(ready.gameObject, "StartText").AddComponent<TMPro.TextMeshPro>();
+            ready.gameObject.AddComponent<Animation>();
             views.winViewPrefab = FinishView<CombatWinView>();
             views.loseViewPrefab = FinishView<CombatLoseView>();
             views.ingameMenuViewPrefab = Prefab("InGameMenuView", typeof(InGameMenuView)).GetComponent<InGameMenuView>();
+            views.ingameMenuViewPrefab.headerText = Child(views.ingameMenuViewPrefab.gameObject, "HeaderText").AddComponent<UnityEngine.UI.Text>();
             var audio = installers.AddComponent<CombatAudioInstaller>();
             audio.defaultVoiceChannelPrefab = Channel<VoiceChannel>();
             audio.attackVoiceChannelGroupPrefab = Prefab("AttackVoiceChannelGroup", typeof(AttackVoiceChannelGroup)).GetComponent<AttackVoiceChannelGroup>();
@@ -230,6 +242,7 @@ namespace Game.Tests
         static T Channel<T>() where T : BaseChannel
         {
             var chan = Prefab("AudioChannel", typeof(AudioSource), typeof(SpawnableSoundEffectPool), typeof(AudioChannel));
+            chan.GetComponent<SpawnableSoundEffectPool>().Prefab = Prefab("SoundEffect", typeof(AudioSource), typeof(SpawnableSoundEffect));
             var channel = Prefab(typeof(T).Name, typeof(T)).GetComponent<T>();
             Serialized(channel, "channels", new AudioChannel[0]);
             Serialized(channel, "chanPrefabs", new[] { chan });
@@ -270,8 +283,21 @@ namespace Game.Tests
         {
             var prefab = Prefab(typeof(T).Name);
             Child(prefab, "BackgroundImage").AddComponent<Animation>();
-            if (typeof(T) == typeof(CombatLoseView))
+            var view = prefab.AddComponent<T>() as BaseCombatFinishView;
+            // Each label sits under its shadow copy (a text on the parent).
+            view.stageNumText = Shadowed(prefab, "StageNumText");
+            view.goldRewardText = Shadowed(prefab, "GoldRewardText");
+            view.playTimeText = Child(prefab, "PlayTimeText").AddComponent<TMPro.TextMeshPro>();
+            view.goToWorldMapButton = FinishButton(prefab, "GoToWorldMapButton");
+            view.goToManageButton = FinishButton(prefab, "GoToManageButton");
+            view.manageNoticeIcon = Child(prefab, "ManageNoticeIcon").AddComponent<UnityEngine.UI.Image>();
+            var lose = view as CombatLoseView;
+            if (lose != null)
+            {
                 Child(prefab, "InfoPanel").AddComponent<Animation>();
+                lose.infoText = Child(prefab, "InfoText").AddComponent<TMPro.TextMeshPro>();
+                lose.retryButton = FinishButton(prefab, "RetryButton");
+            }
             else
             {
                 // The parts CombatWinView.AutoConnect looks up by name.
@@ -288,7 +314,23 @@ namespace Game.Tests
                     foreach (var star in new[] { "star_{0}_on", "star_{0}_ghost", "star_effect_{0}", "new_star_effect_{0}", "new_star_effect_bang_{0}", "star_{0}_desc", "NewStarEffect_move0{0}" })
                         Child(prefab, string.Format(star, i));
             }
-            return prefab.AddComponent<T>();
+            // AutoConnect (Awake) finds the parts by name once the view is instantiated.
+            return (T)(object)view;
+        }
+
+        static TMPro.TMP_Text Shadowed(GameObject parent, string name)
+        {
+            var shadow = Child(parent, name + "_Shadow");
+            shadow.AddComponent<TMPro.TextMeshPro>();
+            return Child(shadow, name).AddComponent<TMPro.TextMeshPro>();
+        }
+
+        static UnityEngine.UI.Button FinishButton(GameObject parent, string name)
+        {
+            var go = Child(parent, name);
+            go.AddComponent<Animator>();
+            go.AddComponent<UnityEngine.UI.Image>();
+            return go.AddComponent<UnityEngine.UI.Button>();
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -415,6 +457,7 @@ namespace Game.Tests
                         var tower = go.AddComponent<CommanderTower>();
                         tower.mainTurretSettings = Turret(go, "MainTurret");
                         tower.subTurretSettings = Turret(go, "SubTurret");
+                        tower.tankBodySettings = new TankBodySettings { tr = Child(go, "Body").transform, reboundCurve = new AnimationCurve() };
                     }
                     else
                     {

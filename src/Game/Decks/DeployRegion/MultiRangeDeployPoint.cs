@@ -13,11 +13,6 @@ namespace Assets.Game.Decks.DeployRegion
         [SerializeField]
         float[] radii = new float[0];
 
-        public float[] Radii
-        {
-            get { return radii; }
-        }
-
         public override void UpdateRadius(float radius)
         {
             UpdateRadius(new float[] { radius });
@@ -31,10 +26,6 @@ namespace Assets.Game.Decks.DeployRegion
             this.radii = (float[])radii.Clone();
             for (int i = 0; i < rings.Length; i++)
             {
-                if (rings[i] == null)
-                {
-                    continue;
-                }
                 bool used = i < radii.Length;
                 rings[i].gameObject.SetActive(used);
                 if (used)

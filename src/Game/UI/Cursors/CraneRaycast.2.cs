@@ -35,11 +35,6 @@ namespace Assets.Game.UI.Cursors
             for (int i = 0; i < count; i++)
             {
                 var candidate = findSpawnRegionCache[i].collider.GetComponent<SpawnRegion>();
-                if (candidate == null)
-                {
-                    continue;
-                }
-
                 foreach (var r in regions)
                 {
                     if (r != candidate)

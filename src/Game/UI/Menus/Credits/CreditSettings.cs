@@ -23,11 +23,9 @@ namespace Assets.Game.UI.Menus.Credits
 
         public GameObject FindImagePrefab(string name)
         {
-            if (imagePrefabs == null) return null;
-
             foreach (var prefab in imagePrefabs)
             {
-                if (prefab != null && prefab.name == name) return prefab;
+                if (prefab.name == name) return prefab;
             }
             return null;
         }

@@ -189,7 +189,13 @@ namespace UnityEngine
         [NonSerialized] string m_Playing;
         [NonSerialized] double m_Time;
 
-        public AnimationClip clip { get; set; }
+        [SerializeField] AnimationClip m_Animation;
+        [SerializeField] bool m_PlayAutomatically = true;
+
+        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
+
+        // As in Unity: the default clip starts each time the component is enabled in an active object.
+        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
 
         public bool isPlaying => m_Playing != null && m_Time < ClipLength(m_Playing);
 

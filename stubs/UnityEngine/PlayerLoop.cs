@@ -175,6 +175,7 @@ namespace UnityEngine
             {
                 c.m_enabledSent = true;
                 if (c is MonoBehaviour) Send(c, "OnEnable");
+                else if (c is Animation a && a.playAutomatically && a.clip != null) a.Play();
             }
         }
 

@@ -1,6 +1,9 @@
+using System.Linq;
+using Assets.Game.Core;
 using Assets.Game.DataSheets;
 using Assets.Game.Main;
 using Assets.Game.Players;
+using Assets.Game.Stages;
 using Assets.Game.Tutorials;
 using Assets.Game.UI.Combat.Panels;
 using Assets.Game.UI.Menus;
@@ -27,19 +30,7 @@ namespace Game.Tests
         public void ALostCombatShowsTheStageHintAndTheMapButtonGoesBackToTheRootMenu()
         {
             var scene = CombatTests.Start(PlayerType.Dummy);
-            // Shared_DontDestroy's scene replacer, loaded beside the combat scene.
-            SceneReplacer replacer = null;
-            EngineHost.SceneBuilders["Shared_DontDestroy"] = s =>
-            {
-                var root = new GameObject("Shared_DontDestroy");
-                root.SetActive(false);
-                replacer = MenuScene.Child<SceneReplacer>(root, "SceneReplacer");
-                SetSerialized(replacer, "settings", new SceneReplaceSettings());
-                root.SetActive(true);
-            };
-            var load = SceneManager.LoadSceneAsync("Shared_DontDestroy", LoadSceneMode.Additive);
-            EngineHost.RunUntil(() => load.isDone, 10);
-            EngineHost.SceneBuilders.Remove("Shared_DontDestroy");
+            var replacer = CombatScene.LoadSharedReplacer();
             TutorialConfig.Instance = new TutorialConfig(); // the project context's (tutorial inactive)
             var ui = CombatUIManager.Instance;
             var lose = (CombatLoseView)ui.Views[(int)CombatUIStateType.Finish_Lose];
@@ -62,6 +53,47 @@ namespace Game.Tests
             Assert.False(lose.retryButton.enabled);
             Assert.True(EngineHost.RunUntil(() => !replacer.IsCompleted, 60 * 5)); // the result panel closes, then the transit starts
             Assert.Equal(MenuStateType.Root, MenuManager.DirectAccessState);
+        }
+
+        [Fact]
+        public void AWonCombatShowsTheStarsAndNextUnlockAndTheNextButtonStartsTheNextStage()
+        {
+            var scene = CombatTests.Start(PlayerType.Dummy);
+            var replacer = CombatScene.LoadSharedReplacer();
+            TutorialConfig.Instance = new TutorialConfig();
+            TutorialDatabase.Instance.Model.AddPhase(PhaseKeys.ManageTroopInCombat);
+            var ui = CombatUIManager.Instance;
+            var win = (CombatWinView)ui.Views[(int)CombatUIStateType.Finish_Win];
+
+            scene.World.KnownCache.TowerMainBravo.Health.Value = 0;
+            Assert.True(scene.RunUntilState(GameStates.GameFinish, 10));
+            Assert.True(EngineHost.RunUntil(() => ui.CurrentState == CombatUIStateType.Finish_Win
+                && win.goToNextStageButton.gameObject.activeInHierarchy && win.goToNextStageButton.enabled, 60 * 20));
+
+            // won quickly with an unhurt tower: all three stars, each description turned gold
+            var gold = new[] { win.star1_desc_gold, win.star2_desc_gold, win.star3_desc_gold };
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(win.stars[i].activeSelf);
+                Assert.Same(gold[i], win.stars_desc[i].GetComponent<UnityEngine.UI.Image>().sprite);
+            }
+            // The sheet's nearest unlock from 0 stars is TroopBase04 at 3: shown as the next unlock, then
+            // reached by the three new stars, so it is unlocked and shown on the new-card panel.
+            Assert.Equal(new[] { EntityType.TroopBase04 }, Cards(win, "Images_small"));
+            Assert.StartsWith("<size=150%>3<", win.transform.FindDeepChild("NextUnlockText").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal(new[] { EntityType.TroopBase04 }, Cards(win, "Images"));
+            Assert.True(PlayerPersistentDatabase.Instance.Model.CreateTroopUnlockFacade(EntityType.TroopBase04).IsUnlocked);
+            Assert.Empty(EngineHost.LoggedExceptions);
+
+            win.goToNextStageButton.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => !replacer.IsCompleted, 60 * 5));
+            Assert.True(EngineHost.RunUntil(() => LaunchableStageRegistry.Current.StageKey != StageKey.FromName("w1/Normal_0101"), 60 * 5));
+            Assert.Equal(StageKey.FromWorldStageNum(1, 2), LaunchableStageRegistry.Current.StageKey);
+        }
+
+        static EntityType[] Cards(CombatWinView win, string group)
+        {
+            return win.transform.FindDeepChild(group).GetComponentsInChildren<EntityTypeHolder>().Select(h => h.Type).ToArray();
         }
     }
 }

@@ -16,9 +16,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J3/J4: MenuManager moving the main menu from the title to the root menu, between the root's panels, and back.
-    /// Manage is not entered: ManageMenuView's BeginEnter waits for its delayed construction, which needs every
-    /// tower/troop/spell detail view prefab and a manage piece per entity type.
+    /// J3/J4: MenuManager moving the main menu from the title to the root menu, between the root's panels, into the
+    /// manage menu and back; J15/J17: the manage menu's detail views spending money on upgrades.
     /// </summary>
     public class MenuFlowTests : EngineTest
     {
@@ -34,6 +33,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             DeviceButtonServiceLocator.Provide(null);
+            MenuManager.DirectAccessState = MenuManager.DefaultDirectAccessState;
             base.Dispose();
         }
 
@@ -82,7 +82,58 @@ namespace Game.Tests
             Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
-    
+
+        /// <summary>J4/J15: the root's manage button enters Manage once its delayed construction has built a detail view
+        /// and a piece per type; clicking an unlocked troop's piece opens its TroopDetailView, whose level-up button
+        /// upgrades it for money; back closes the detail, then pops Manage so Root is entered again.</summary>
+        [Fact]
+        public void ManageButtonEntersManageWhereATroopUpgradesForMoneyAndBackReturnsToRoot()
+        {
+            InstallDataSheets();
+            TutorialConfig.Instance = new TutorialConfig(); // tutorial off: Manage is not feature-locked
+            MenuScene.Shared();
+            var model = PlayerPersistentDatabase.Instance.Model;
+            var troop = EntityTypeExtensions.PlayerTroopUnitTypes[0];
+            model.GetCardStatus(troop).Level = 1;
+            model.MoneyView.Gain(1000);
+            int money = model.Money;
+            MenuManager.DirectAccessState = MenuStateType.Root;
+            var s = MenuFlowScene.Build();
+            EngineHost.Run(10);
+            Assert.Empty(EngineHost.LoggedExceptions);
+            Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
+            EngineHost.Run(30);
+
+            s.Root.GetButton(RootMenuButtonType.Manage).Button.onClick();
+            var moneyText = s.Manage.CurrentMoney.GetComponentInChildren<TMP_Text>(true);
+            Assert.True(EngineHost.RunUntil(() => moneyText.text == money.ToString(), 600)); // entered: displays filled
+            Assert.Equal(MenuStateType.Manage, s.Manager.CurrentState);
+            Assert.Equal(2, s.Manager.StackCount);
+            Assert.True(s.Manage.gameObject.activeSelf);
+            Assert.False(s.StageSelect.gameObject.activeSelf); // the open panel hid on the way out
+            Assert.Same(s.Manage.troopPieceGroup.GetPiece(troop), s.Manage.GetManagePiece(troop));
+
+            s.Manage.GetManagePiece(troop).OnClick();
+            var view = Assert.IsType<TroopDetailView>(s.Manage.GetDetailView(troop));
+            Assert.True(view.gameObject.activeSelf);
+            int cost = model.CreateUpgradeFacade(troop).UpgradeCost;
+            Assert.True(cost > 0 && view.levelUpButton.interactable);
+            Assert.Equal(cost.ToString(), view.levelUpButton.GetComponentInChildren<TMP_Text>().text);
+            view.levelUpButton.onClick.Invoke();
+            Assert.Equal(2, model.GetCardStatus(troop).Level);
+            Assert.Equal(money - cost, model.Money);
+            Assert.Equal((money - cost).ToString(), moneyText.text);
+
+            Assert.True(view.OnBackButtonPressed()); // the detail panel is the topmost modaless
+            Assert.False(view.gameObject.activeSelf);
+            s.Manage.OnBackButtonPressed();
+            Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
+            Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);
+            Assert.Equal(1, s.Manager.StackCount);
+            Assert.False(s.Manage.gameObject.activeSelf);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
         /// <summary>J17: the Pick spell's detail view (resolved from MainMenuInstaller's prefab as ManageMenuView does)
         /// upgrades it for money and refunds on level down; the manage view's money display follows.</summary>
         [Fact]
@@ -100,7 +151,7 @@ namespace Game.Tests
             scene.AddComponent<Assets.Game.Main.SystemEventDispatcher>();
             var installer = scene.AddComponent<MainMenuInstaller>();
             installer.manageMenuViewSettings = new ManageMenuViewSettings();
-            installer.spellDetailViewPickPrefab = SpellDetailPrefab();
+            installer.spellDetailViewPickPrefab = ManageScene.DetailPrefab<SpellDetailView_Pick>("Manage_Detail_Spell_Pick");
             var ctx = scene.AddComponent<Zenject.SceneContext>();
             ctx.Installers.Add(installer);
             Zenject.SceneContext.ParentContainer = new Zenject.DiContainer();
@@ -126,25 +177,6 @@ namespace Game.Tests
             Assert.Equal(1000, model.Money);
             Assert.Equal("1000", manage.CurrentMoney.GetComponentInChildren<TMP_Text>(true).text);
             Assert.Empty(EngineHost.LoggedExceptions);
-        }
-
-        static SpellDetailView_Pick SpellDetailPrefab()
-        {
-            var prefab = EngineHost.CreatePrefab("SpellDetailView_Pick");
-            var view = prefab.AddComponent<SpellDetailView_Pick>();
-            EngineTestAccess.Set(view, "infoText", MenuScene.Child<TextMeshPro>(prefab, "InfoText"));
-            EngineTestAccess.Set(view, "headerText", MenuScene.Child<TextMeshPro>(prefab, "HeaderText"));
-            var bar = MenuScene.Child<Assets.Game.UI.SegmentableBar>(prefab, "LevelBar");
-            bar.unitBarPrefab = EngineHost.CreatePrefab("SegmentableUnit_SpellLevel");
-            bar.unitBarPrefab.AddComponent<RectTransform>();
-            var unit = bar.unitBarPrefab.AddComponent<Assets.Game.UI.SegmentableUnit>();
-            EngineTestAccess.Set(unit, "slider", bar.unitBarPrefab.AddComponent<Slider>());
-            EngineTestAccess.Set(view, "levelBar", bar.gameObject.AddComponent<LevelBar>());
-            view.levelUpButton = MenuScene.Child<Button>(prefab, "LevelUpButton");
-            view.levelUpButton.gameObject.AddComponent<HoverableButton>();
-            view.levelDownButton = MenuScene.Child<Button>(prefab, "LevelDownButton");
-            view.levelDownButton.gameObject.AddComponent<HoverableButton>();
-            return view;
         }
 
         static ManageMenuView ManageParent()

@@ -74,6 +74,39 @@ namespace Game.Tests
                 .Invoke(field, null);
         }
 
+        /// <summary>Loads Shared_DontDestroy's scene replacer beside the combat scene (the result screens transit
+        /// through it), with what a transit drives (camera fade, loading view, device buttons, and what the crane pointer
+        /// reads: the game camera, the launcher's Daydream devices, the Gvr pointer module), and
+        /// returns it.</summary>
+        public static Assets.Game.UI.Scenes.SceneReplacer LoadSharedReplacer()
+        {
+            Assets.Game.UI.Scenes.SceneReplacer replacer = null;
+            EngineHost.SceneBuilders["Shared_DontDestroy"] = s =>
+            {
+                var root = new GameObject("Shared_DontDestroy");
+                root.SetActive(false);
+                root.AddComponent<VRStandardAssets.Utils.VRCameraFade>();
+                root.AddComponent<Assets.QuaneRio.UI.Devices.DeviceBackButton>();
+                root.AddComponent<Assets.QuaneRio.UI.Devices.DevicePauseButton>();
+                MenuScene.Child<Camera>(root, "GameCamera");
+                new Assets.Game.Launcher.DeviceConnection_Daydream { gvr_laserPointer = MenuScene.Child<GvrLaserPointer>(root, "GvrLaserPointer") }.RegisterSingleton();
+                var gvr = MenuScene.Child<Assets.Game.UI.Cursors.CustomGvrPointerInputModule>(root, "GvrPointerInputModule");
+                var cursor = Child(gvr.gameObject, "GvrCursor");
+                cursor.SetActive(false);
+                Serialized(gvr, "cursor", cursor);
+                var loading = MenuScene.Child<AudioSource>(root, "LoadingView").gameObject.AddComponent<Assets.Game.UI.Loadings.LoadingView>();
+                replacer = MenuScene.Child<Assets.Game.UI.Scenes.SceneReplacer>(root, "SceneReplacer");
+                Serialized(replacer, "settings", new Assets.Game.UI.Scenes.SceneReplaceSettings());
+                root.SetActive(true);
+                loading.Initialize(); // as the shared context's initializables run
+            };
+            var load = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Shared_DontDestroy", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            EngineHost.RunUntil(() => load.isDone, 10);
+            EngineHost.SceneBuilders.Remove("Shared_DontDestroy");
+            TutorialScene.Crane();
+            return replacer;
+        }
+
         /// <summary>Runs frames until the combat is in the given state (false when it never gets there).</summary>
         public bool RunUntilState(GameStates state, int maxFrames = 3000)
         {
@@ -306,13 +339,30 @@ namespace Game.Tests
                     Child(prefab, text).AddComponent<TMPro.TextMeshPro>();
                 foreach (var image in new[] { "Image_Perfect", "circle_gauge" })
                     Child(prefab, image).AddComponent<UnityEngine.UI.Image>();
+                // One card image per unlockable troop and spell, each naming its entity.
+                var cards = new List<EntityType>(EntityTypeExtensions.PlayerTroopUnitTypes);
+                cards.AddRange(EntityTypeExtensions.SpellUnitTypes);
                 foreach (var images in new[] { "Images", "Images_small" })
-                    Child(Child(prefab, images), "Card").AddComponent<UnityEngine.UI.Image>();
-                foreach (var panel in new[] { "AdditionalPanel", "TotalStarPanel", "NewPanel", "unlock_effect" })
+                {
+                    var group = Child(prefab, images);
+                    foreach (var card in cards) Typed<UnityEngine.UI.Image>(group, "Card_" + card, card);
+                }
+                Child(prefab, "AdditionalPanel").AddComponent<Animation>();
+                foreach (var panel in new[] { "TotalStarPanel", "NewPanel", "unlock_effect" })
                     Child(prefab, panel);
                 for (int i = 1; i <= 3; i++)
-                    foreach (var star in new[] { "star_{0}_on", "star_{0}_ghost", "star_effect_{0}", "new_star_effect_{0}", "new_star_effect_bang_{0}", "star_{0}_desc", "NewStarEffect_move0{0}" })
+                {
+                    foreach (var star in new[] { "star_{0}_on", "star_{0}_ghost", "NewStarEffect_move0{0}" })
                         Child(prefab, string.Format(star, i));
+                    foreach (var star in new[] { "new_star_effect_{0}", "new_star_effect_bang_{0}" })
+                        Child(prefab, string.Format(star, i)).AddComponent<Animation>();
+                    // The star's appear clip plays by itself each time its effect object is shown.
+                    Child(prefab, string.Format("star_effect_{0}", i)).AddComponent<Animation>().clip = new AnimationClip { name = "StarEffect_" + i };
+                    Child(prefab, string.Format("star_{0}_desc", i)).AddComponent<UnityEngine.UI.Image>();
+                }
+                var win = (CombatWinView)(object)view;
+                win.goToNextStageButton = FinishButton(prefab, "GoToNextStageButton");
+                win.star1_desc_gold = new Sprite(); win.star2_desc_gold = new Sprite(); win.star3_desc_gold = new Sprite();
             }
             // AutoConnect (Awake) finds the parts by name once the view is instantiated.
             return (T)(object)view;

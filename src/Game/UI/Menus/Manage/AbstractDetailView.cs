@@ -387,7 +387,7 @@ namespace Assets.Game.UI.Menus.Manage
             int currLv = entityVal.GetCurrentLevel(type);
             int upgradeCost = entityVal.GetUpgradeCost(type, currLv);
 
-            var text = btn.GetComponentInChildren<TMP_Text>();
+            var text = btn.GetComponentInChildren<TMP_Text>(true);
             var btnImg = btn.GetComponent<Image>();
             if (entityVal.IsUpgradable(type))
             {

@@ -47,15 +47,6 @@ namespace Game.Tests
             Assert.DoesNotContain(EntityTypeExtensions.TroopUnitTypes, t => t.ToString().EndsWith("EndOfEnum"));
         }
 
-        [Theory]
-        [InlineData("TroopBase03", EntityType.TroopBase03)]
-        [InlineData("spell02", EntityType.Spell02)]      // case-insensitive second try
-        [InlineData("Tower", EntityType.None)]           // unknown
-        public void KeyToTypeMatchesExactThenIgnoringCase(string key, EntityType expected)
-        {
-            Assert.Equal(expected, EntityTypeExtensions.KeyToType(key));
-        }
-
         [Fact]
         public void CategoryKeysTryThePrefix()
         {

@@ -137,21 +137,5 @@ namespace Game.Tests
         {
             Assert.Equal(expected, EntityTypeExtensions.KeyToType(key));
         }
-
-        [Fact]
-        public void CategoryKeysTakeTheirPrefixAndTypesAreGroupedByName()
-        {
-            Assert.Equal(EntityType.TroopBase03, EntityTypeExtensions.KeyToTroop("Base03"));
-            Assert.Equal(EntityType.Spell02, EntityTypeExtensions.KeyToSpell("spell02"));
-            Assert.Equal(EntityType.None, EntityTypeExtensions.KeyToTower(""));
-
-            Assert.Equal(new[] { EntityType.TroopBase01, EntityType.TroopBase02, EntityType.TroopBase03,
-                EntityType.TroopBase04, EntityType.TroopBase05, EntityType.TroopBase06 },
-                EntityTypeExtensions.PlayerTroopUnitTypes);
-            Assert.Equal(new[] { EntityType.Tower01 }, EntityTypeExtensions.PlayerTowerUnitTypes);
-            Assert.Contains(EntityType.TroopOpponentBossReal01, EntityTypeExtensions.OpponentTroopBossUnitTypeSet);
-            Assert.DoesNotContain(EntityType.TroopOpponentMinion01, EntityTypeExtensions.PlayerTroopUnitTypeSet);
-            Assert.Contains(EntityType.Spell01, EntityTypeExtensions.SpellUnitTypeSet);
-        }
     }
 }

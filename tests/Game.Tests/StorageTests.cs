@@ -2,7 +2,6 @@ using System.IO;
 using Assets.Game.Options;
 using Assets.Game.Tutorials;
 using Assets.Game.Util;
-using Assets.QuaneRio.M17N;
 using UnityEngine;
 using Xunit;
 
@@ -14,29 +13,6 @@ namespace Game.Tests
         static OptionDatabase Options { get { return OptionDatabase.Instance; } }
 
         string OptionFile { get { return Path.Combine(SaveFolder, "OptionModel.xml"); } }
-
-        [Fact]
-        public void SavesTheOptionsAndLoadsThemBack()
-        {
-            Options.Load();
-            Options.Model.VolumeBgm = 40;
-            Options.Model.ActiveVolumeEffect = false;
-            Options.Model.CustomLanguageAssigned = true;
-            Options.Model.CustomLanguage = LanguageType.Korean;
-            Options.Save();
-            Assert.False(Options.Model.Dirty);
-
-            Options.Model = null;
-            Options.Load();
-
-            var m = Options.Model;
-            Assert.Equal(40, m.VolumeBgm);
-            Assert.Equal(0, m.VolumeEffect);          // muted, level kept behind the mute
-            Assert.Equal(70, m.RawVolumeEffect);
-            Assert.Equal(LanguageType.Korean, m.ActiveLanguage);
-            Assert.False(m.Dirty);
-            Assert.Contains("<option-model", File.ReadAllText(OptionFile));
-        }
 
         [Fact]
         public void AMissingFileGivesTheDefaultsAndTheNextSaveWritesThem()

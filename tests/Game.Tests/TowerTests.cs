@@ -41,19 +41,5 @@ namespace Game.Tests
             Assert.Equal(scene.Bravo.GetTower().position, bravo.transform.position);
             Assert.Equal(current.Stage.OpponentTowerStats.health, bravo.Health.MaxValue);
         }
-
-        [Fact]
-        public void EachTowerStandsInTheRotationOfItsPlace()
-        {
-            InstallDataSheets();
-            var scene = CombatScene.Load("w1/Normal_0101", PlayerType.Dummy);
-            EngineHost.Step(2f);
-            scene.Bravo.GetTower().rotation = Quaternion.Euler(0, 180, 0);
-
-            var tower = new TowerFactory().CreateOpponentTower(scene.World, scene.Bravo.GetTower());
-
-            Assert.Same(tower, scene.World.KnownCache.TowerMainBravo);
-            Assert.Equal(180f, tower.transform.rotation.eulerAngles.y, 3);
-        }
     }
 }

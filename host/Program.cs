@@ -6,6 +6,7 @@ using System.Reflection;
 using Assets.Game.Launcher;
 using Assets.Game.UI.Cameras;
 using Assets.Game.UI.Loadings;
+using Assets.Game.Util;
 using Assets.QuaneRio.Utils;
 using Assets.QuaneRio.VR;
 using UnityEngine;
@@ -44,6 +45,7 @@ public static class Program
         launcher.platformSelector = Child<PlatformSelector>(root, "PlatformSelector");
         SetSerialized(launcher.platformSelector, "_config", new PlatformConfig());
         launcher.virtualRealityInitializer = Child<VirtualRealityInitializer>(root, "VirtualRealityInitializer");
+        SetSerialized(launcher.virtualRealityInitializer, "_config", new VirtualRealityConfig());
         launcher.loadingView = Child<LoadingView>(root, "LoadingView");
         launcher.gameCamera = Child<GameCamera>(root, "GameCamera");
         launcher.gameCamera.gameObject.AddComponent<Camera>();

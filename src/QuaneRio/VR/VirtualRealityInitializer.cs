@@ -14,9 +14,9 @@ namespace Assets.QuaneRio.VR
         {
             if (VirtualRealityConfig.Instance == null)
             {
-                VirtualRealityConfig.Instance = config ?? new VirtualRealityConfig();
+                VirtualRealityConfig.Instance = config;
             }
-            else if (config != null)
+            else
             {
                 VirtualRealityConfig.Instance.Overwrite(config);
             }

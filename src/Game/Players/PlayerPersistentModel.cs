@@ -210,30 +210,8 @@ namespace Assets.Game.Players
             SpellCards = spells;
         }
 
-        /// <summary>
-        /// Adds a locked card for every troop or spell type that an older save lacks.
-        /// </summary>
         public void OnLoad()
         {
-            if (tower == null)
-            {
-                tower = new TowerStatus();
-            }
-            troopCards = AddMissingCards(troopCards, EntityTypeExtensions.PlayerTroopUnitTypes);
-            spellCards = AddMissingCards(spellCards, EntityTypeExtensions.SpellUnitTypes);
-        }
-
-        static CardStatus[] AddMissingCards(CardStatus[] cards, EntityType[] types)
-        {
-            var list = (cards ?? new CardStatus[0]).ToList();
-            foreach (var t in types)
-            {
-                if (!list.Any(c => c.Type == t))
-                {
-                    list.Add(new CardStatus() { Type = t, Level = 0 });
-                }
-            }
-            return list.ToArray();
         }
 
         public bool OverWrite(IPersistentModel o)

@@ -121,26 +121,7 @@ namespace Assets.Game.Players
         /// </summary>
         public bool UseTroopCard(EntityType type, Vector3 pos)
         {
-            var card = FindTroopEntityCard(type);
-            if (!CanDeploy(troopDeck, card) || !troopDeck.Use(card))
-            {
-                return false;
-            }
-
-            PushCommand(new CombatCommand()
-            {
-                CmdType = CombatCommandType.PlaceTroop,
-                Team = Team,
-                UnitType = type,
-                X = pos.x,
-                Y = pos.z,
-                Lv = card.Level
-            });
-
-            int count;
-            usedCounts.TryGetValue(type, out count);
-            usedCounts[type] = count + 1;
-            return true;
+            return UseCard(troopDeck, FindTroopEntityCard(type), CombatCommandType.PlaceTroop, pos, 0);
         }
 
         /// <summary>
@@ -148,26 +129,30 @@ namespace Assets.Game.Players
         /// </summary>
         public bool UseSpellCard(EntityType type, Vector3 pos)
         {
-            var card = FindSpellEntityCard(type);
-            if (!CanDeploy(spellDeck, card) || !spellDeck.Use(card))
+            return UseCard(spellDeck, FindSpellEntityCard(type), CombatCommandType.CastSpell, pos, pos.y);
+        }
+
+        bool UseCard(FixedDeck deck, EntityCard card, CombatCommandType cmdType, Vector3 pos, float height)
+        {
+            if (!CanDeploy(deck, card) || !deck.Use(card))
             {
                 return false;
             }
 
             PushCommand(new CombatCommand()
             {
-                CmdType = CombatCommandType.CastSpell,
+                CmdType = cmdType,
                 Team = Team,
-                UnitType = type,
+                UnitType = card.EntType,
                 X = pos.x,
                 Y = pos.z,
-                Height = pos.y,
+                Height = height,
                 Lv = card.Level
             });
 
             int count;
-            usedCounts.TryGetValue(type, out count);
-            usedCounts[type] = count + 1;
+            usedCounts.TryGetValue(card.EntType, out count);
+            usedCounts[card.EntType] = count + 1;
             return true;
         }
 

@@ -14,28 +14,11 @@ namespace Assets.QuaneRio.M17N
         public static LocalizationOffsetSettings[] configList;
 
         /// <summary>
-        /// Follows LanguageSelector.Current. Before the installer has run, the defaults of the
-        /// factories below are used, in the installer's slot order.
+        /// Follows LanguageSelector.Current.
         /// </summary>
         public static LocalizationOffsetSettings CurrentConfig
         {
-            get
-            {
-                if (configList == null)
-                {
-                    configList = new LocalizationOffsetSettings[EnumExtensions<LanguageType>.TotalCount];
-                    configList[(int)LanguageType.English] = ForEnglish();
-                    configList[(int)LanguageType.Korean] = ForKorean();
-                    configList[(int)LanguageType.Spanish] = ForSpanish();
-                    configList[(int)LanguageType.Chinese] = ForChinese();
-                    configList[(int)LanguageType.German] = ForGerman();
-                    configList[(int)LanguageType.French] = ForFrench();
-                    configList[(int)LanguageType.Russian] = ForRussian();
-                    configList[(int)LanguageType.Japanese] = ForJapanese();
-                }
-
-                return configList[(int)LanguageSelector.Current];
-            }
+            get { return configList[(int)LanguageSelector.Current]; }
         }
 
         public float fontSizeDelta_common;
@@ -104,36 +87,19 @@ namespace Assets.QuaneRio.M17N
             return new LocalizationOffsetSettings();
         }
 
-        /// <summary>
-        /// The CJK fonts draw larger glyphs, so their text is made a little smaller.
-        /// </summary>
         public static LocalizationOffsetSettings ForKorean()
         {
-            return ForCJK();
+            return new LocalizationOffsetSettings();
         }
 
         public static LocalizationOffsetSettings ForChinese()
         {
-            return ForCJK();
+            return new LocalizationOffsetSettings();
         }
 
         public static LocalizationOffsetSettings ForJapanese()
         {
-            return ForCJK();
-        }
-
-        static LocalizationOffsetSettings ForCJK()
-        {
-            return new LocalizationOffsetSettings
-            {
-                fontSizeDelta_common = -2f,
-                fontSizeDelta_tutorial = -2f,
-                fontSizeDelta_finishInfoTitle = -2f,
-                fontSizeDelta_finishStageName = -2f,
-                fontSizeDelta_manageDetailAttr_troop = -2f,
-                fontSizeDelta_manageDetailAttr_spell = -2f,
-                fontSizeDelta_manageDetailAttr_tower = -2f,
-            };
+            return new LocalizationOffsetSettings();
         }
     }
 }

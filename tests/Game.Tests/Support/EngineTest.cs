@@ -38,7 +38,8 @@ namespace Game.Tests
         /// </summary>
         protected static void InstallDataSheets()
         {
-            DataSheetScene.InstallLevelUpSettings(); // the project context installs the level-up settings with the sheets
+            DataSheetScene.InstallLevelUpSettings(); // the project context installs the level-up and locale settings with the sheets
+            DataSheetScene.InstallLocaleSettings();
             if (sheetsInstalled) return;
             var go = new GameObject("DataSheetInstaller");
             var installer = go.AddComponent<DataSheetInstaller>();

@@ -73,10 +73,12 @@ namespace Assets.Game.UI.Menus.Manage
             PlayerSpellUnlockFacade unlock = m.CreateSpellUnlockFacade(EntityType);
             PlayerUpgradeFacade upgrade = m.CreateUpgradeFacade(EntityType);
 
-            if (unlock.IsUnlocked) {
+            if (unlock.IsUnlocked)
+            {
                 OnUpgrade(tr, unlock, upgrade);
             }
-            else {
+            else
+            {
                 OnUnlock(tr, unlock, upgrade);
             }
 

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Debug and Application. Logs go to Console.Out; a failed Debug.Assert
-// logs and goes on, as Unity does. Application reports a player build (not the editor) and keeps the quit request.
+// logs and goes on, as Unity does. Debug.isDebugBuild is settable: false (a release build) unless a run sets it.
+// Application reports a player build (not the editor) and keeps the quit request, which the player loop carries out
+// after that frame.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,7 +10,8 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => false;
+        /// <summary>Settable (not in Unity) so a run can be a development build; false (a release build) by default.</summary>
+        public static bool isDebugBuild { get; set; }
 
         static void Write(string prefix, object message) { Console.Out.WriteLine(prefix + (message ?? "Null")); }
 

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop (lifecycle messages, coroutines, Invoke, physics step,
-// deferred destruction), Time, and EngineHost, the non-Unity driver that host/ and the tests use to run frames.
+// deferred destruction, and after the frame that calls Application.Quit: OnApplicationQuit, then every object
+// destroyed), Time, and EngineHost, the non-Unity driver that host/ and the tests use to run frames and to send the app
+// to the background and back (OnApplicationFocus/OnApplicationPause).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,12 +67,23 @@ namespace UnityEngine
 
         public static void Frame() { PlayerLoop.RunFrame(); }
 
-        /// <summary>Runs frames until Application.Quit() is called or maxFrames ran; returns the number of frames run.</summary>
+        /// <summary>Runs frames until the app has quit (the frame that calls Application.Quit() ends it) or maxFrames ran;
+        /// returns the number of frames run.</summary>
         public static int Run(int maxFrames)
         {
             int n = 0;
-            while (n < maxFrames && !Application.s_quit) { Frame(); n++; }
+            while (n < maxFrames && !PlayerLoop.s_quitDone) { Frame(); n++; }
             return n;
+        }
+
+        /// <summary>The OS sends the app to the background (true) or brings it back (false): the active behaviours get
+        /// OnApplicationFocus(false) then OnApplicationPause(true), or OnApplicationPause(false) then
+        /// OnApplicationFocus(true).</summary>
+        public static void SetApplicationPaused(bool paused)
+        {
+            if (paused) PlayerLoop.SendToActive("OnApplicationFocus", false);
+            PlayerLoop.SendToActive("OnApplicationPause", paused);
+            if (!paused) PlayerLoop.SendToActive("OnApplicationFocus", true);
         }
 
         /// <summary>Runs frames for that many seconds of unscaled time (at least one frame); returns the frames run.</summary>
@@ -97,7 +110,7 @@ namespace UnityEngine
         public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
 
         /// <summary>Destroys every object, forgets scenes (a fresh initial scene is created), resets Time, Resources'
-        /// cache, the quit flag and the settable Application values. The engine state is static: tests that run
+        /// cache, the quit flag, the settable Application values and Debug.isDebugBuild (a release build). The engine state is static: tests that run
         /// frames must not run in parallel.</summary>
         public static void Reset()
         {
@@ -110,6 +123,7 @@ namespace UnityEngine
             Time.Reset();
             Application.s_quit = false;
             Application.isMobilePlatform = false;
+            Debug.isDebugBuild = false;
             Application.systemLanguage = SystemLanguage.English;
             Resources.ClearCache();
             SceneManager.Reset();
@@ -127,32 +141,35 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         internal static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         internal static readonly List<Object> s_pendingDestroy = new List<Object>();
+        internal static bool s_quitDone;
 
         static readonly Dictionary<(Type, string), MethodInfo> s_messages = new Dictionary<(Type, string), MethodInfo>();
 
         internal static void Clear()
         {
             s_behaviours.Clear(); s_engineComponents.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_pendingDestroy.Clear();
+            s_quitDone = false;
         }
 
         // ---- messages ----
 
-        internal static MethodInfo FindMessage(Type type, string name)
+        // A message takes no argument, or (arg) one of that type.
+        internal static MethodInfo FindMessage(Type type, string name, Type arg = null)
         {
             if (s_messages.TryGetValue((type, name), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
                 m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                    null, Type.EmptyTypes, null);
+                    null, arg == null ? Type.EmptyTypes : new[] { arg }, null);
             return s_messages[(type, name)] = m;
         }
 
-        internal static void Send(Object target, string name)
+        internal static void Send(Object target, string name, object arg = null)
         {
-            var m = FindMessage(target.GetType(), name);
+            var m = FindMessage(target.GetType(), name, arg?.GetType());
             if (m == null) return;
             try
             {
-                var r = m.Invoke(target, null);
+                var r = m.Invoke(target, arg == null ? null : new[] { arg });
                 if (r is IEnumerator e && target is MonoBehaviour mb && !mb.m_destroyed) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
@@ -279,9 +296,25 @@ namespace UnityEngine
             foreach (var co in s_coroutines.ToArray()) co.Poll(true);
 
             ProcessDestroys();
+            if (Application.s_quit && !s_quitDone) Quit();
             s_coroutines.RemoveAll(co => co.m_done);
             s_behaviours.RemoveAll(b => b.m_destroyed);
             s_engineComponents.RemoveAll(c => c.m_destroyed);
+        }
+
+        // After the frame that asked to quit: OnApplicationQuit, then every scene object is destroyed (OnDisable, OnDestroy).
+        static void Quit()
+        {
+            s_quitDone = true;
+            SendToActive("OnApplicationQuit");
+            foreach (var go in GameObject.s_all.ToArray())
+                if (!go.m_destroyed && !go.IsAsset && go.transform.m_parent == null) Object.DestroyImmediate(go);
+        }
+
+        internal static void SendToActive(string message, object arg = null)
+        {
+            foreach (var mb in s_behaviours.ToArray())
+                if (!mb.m_destroyed && mb.m_Enabled && mb.gameObject.activeInHierarchy) Send(mb, message, arg);
         }
 
         static void RunStarts()

@@ -63,6 +63,7 @@ namespace Game.Tests
             Assert.True(s.Root.gameObject.activeSelf);
             Assert.True(s.StageSelect.gameObject.activeSelf); // the root opens stage select by itself
             Assert.False(s.Root.GetButton(RootMenuButtonType.PlayGame).Button.enabled);
+            Assert.False(s.DevButton.gameObject.activeSelf); // J19: a release build hides the developer menu's button
 
             EngineHost.Run(30); // clicks are ignored until the stage select panel has finished opening
             s.Root.GetButton(RootMenuButtonType.Credit).Button.onClick();
@@ -92,13 +93,13 @@ namespace Game.Tests
             InstallDataSheets();
             TutorialConfig.Instance = new TutorialConfig(); // tutorial off: Manage is not feature-locked
             MenuScene.Shared();
-            var model = PlayerPersistentDatabase.Instance.Model;
-            var troop = EntityTypeExtensions.PlayerTroopUnitTypes[0];
-            model.GetCardStatus(troop).Level = 1;
-            model.MoneyView.Gain(1000);
-            int money = model.Money;
             MenuManager.DirectAccessState = MenuStateType.Root;
             var s = MenuFlowScene.Build();
+            var model = PlayerPersistentDatabase.Instance.Model; // a new player's, as the scene initializer loaded it
+            var troop = EntityTypeExtensions.PlayerTroopUnitTypes[0];
+            Assert.Equal(1, model.GetCardStatus(troop).Level);
+            model.MoneyView.Gain(1000);
+            int money = model.Money;
             EngineHost.Run(10);
             Assert.Empty(EngineHost.LoggedExceptions);
             Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
@@ -141,6 +142,7 @@ namespace Game.Tests
         {
             InstallDataSheets();
             var ui = MenuScene.Shared();
+            MenuScene.LoadDatabases(); // as the menu scene's initializer does
             var model = PlayerPersistentDatabase.Instance.Model;
             var pick = NameEntityTypeTable.Instance["Pick"];
             model.GetCardStatus(pick).Level = 1; // unlocked in an earlier session

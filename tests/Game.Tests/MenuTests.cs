@@ -5,6 +5,7 @@ using Assets.Game.Options;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.UI.Menus;
+using Assets.Game.Util;
 using Assets.Game.UI.Menus.Credits;
 using Assets.Game.UI.Menus.Extra;
 using Assets.Game.UI.Menus.Option;
@@ -22,6 +23,13 @@ namespace Game.Tests
     /// <summary>J18, J19: the option, credit and cheat panels of the main menu.</summary>
     public class MenuTests : EngineTest
     {
+        public override void Dispose()
+        {
+            DebugConfig.Instance = null;
+            MenuManager.DirectAccessState = MenuManager.DefaultDirectAccessState;
+            base.Dispose();
+        }
+
         [Fact]
         public void CreditsBuildOneRowPerKnownLineAndSkipUnknownOnes()
         {
@@ -99,28 +107,39 @@ namespace Game.Tests
             Assert.Equal(LanguageType.Korean, model.ActiveLanguage);
         }
 
+        /// <summary>J19: in a development build with the debug config on, the root menu's dev button opens the developer
+        /// menu, whose cheat view changes money (never below zero, each change reported in a popup) and unlocks every
+        /// stage.</summary>
         [Fact]
-        public void CheatMenuChangesMoneyAndUnlocksEveryStage()
+        public void DevButtonOfADevelopmentBuildOpensTheCheatMenuThatChangesMoneyAndUnlocksEveryStage()
         {
             InstallDataSheets();
+            Debug.isDebugBuild = true;
+            DebugConfig.Instance = new DebugConfig { isDebug = true };
+            Assets.Game.Tutorials.TutorialConfig.Instance = new Assets.Game.Tutorials.TutorialConfig();
             var ui = MenuScene.Shared();
-            var go = new GameObject("CheatMenuView");
-            go.SetActive(false);
-            var cheat = go.AddComponent<CheatMenuView>();
-            cheat.moneyPlusButton = MenuScene.LabelledButton(go, "Plus");
-            cheat.moneyMinusButton = MenuScene.LabelledButton(go, "Minus");
-            cheat.unlockAllStageButton = MenuScene.LabelledButton(go, "Unlock");
-            go.SetActive(true);
-            cheat.Initialize(ui);
+            MenuManager.DirectAccessState = MenuStateType.Root;
+            var s = MenuFlowScene.Build();
+            EngineHost.Run(10);
+            Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
+            Assert.True(s.DevButton.gameObject.activeSelf);
+
+            s.DevButton.onClick();
+            var dev = Assert.IsType<DevRootMenuView>(s.Manager.dev);
+            Assert.True(dev.gameObject.activeSelf);
+            dev.btn_cheat.onClick.Invoke();
+            var cheat = Assert.IsType<CheatMenuView>(dev.view_cheat);
+            Assert.True(cheat.gameObject.activeSelf);
             var money = PlayerPersistentDatabase.Instance.Model.MoneyView;
+            Assert.Equal(0, money.Money); // a new player
 
             cheat.moneyPlusButton.onClick.Invoke();
             Assert.Equal(10000, money.Money);
-            Assert.Equal("M+10000 (now:10000)", cheat.moneyPlusButton.GetComponentInChildren<Text>().text);
+            Assert.Equal("M+10000 (now:10000)", cheat.moneyPlusButton.GetComponentInChildren<Text>(true).text); // under the popup
             money.Use(2500);
             cheat.moneyMinusButton.onClick.Invoke();
             Assert.Equal(0, money.Money); // never below zero
-            Assert.Equal(2, ui.ModalCount); // each change is reported in a popup
+            Assert.Equal(4, ui.ModalCount); // the two menus, and a popup for each change
 
             cheat.unlockAllStageButton.onClick.Invoke();
             var history = HistoryDatabase.Instance.Model;
@@ -130,6 +149,7 @@ namespace Game.Tests
                 Assert.True(UnlockInfo.Create(key).Value);
             }
             Assert.Equal(StageKeyList.WorldStage.Keys.Last(), history.LastClearedWorldStageKey);
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
 
         [Fact]
@@ -137,6 +157,7 @@ namespace Game.Tests
         {
             InstallDataSheets();
             var ui = MenuScene.Shared();
+            MenuScene.LoadDatabases(); // as the menu scene's initializer does
             var go = new GameObject("CheatMenuView");
             go.SetActive(false);
             var cheat = go.AddComponent<CheatMenuView>();
@@ -173,6 +194,7 @@ namespace Game.Tests
         {
             InstallDataSheets();
             MenuScene.Shared();
+            HistoryDatabase.Instance.Load();
             var history = HistoryDatabase.Instance.Model;
             var first = StageKey.FromWorldStageNum(1, 1);
             history.IncreaseClearCount(first);

@@ -28,6 +28,7 @@ namespace Game.Tests
         public TitleMenuView Title;
         public RootMenuView Root;
         public HoverableButton StartButton;
+        public HoverableButton DevButton;
         public StageSelectMenuView StageSelect;
         public CreditMenuView Credit;
         public ManageMenuView Manage;
@@ -50,6 +51,7 @@ namespace Game.Tests
             dev.cheatMenuViewPrefab = EngineHost.CreatePrefab("Cheat").AddComponent<CheatMenuView>();
             dev.cheatMenuViewPrefab.moneyPlusButton = MenuScene.LabelledButton(dev.cheatMenuViewPrefab.gameObject, "Plus");
             dev.cheatMenuViewPrefab.moneyMinusButton = MenuScene.LabelledButton(dev.cheatMenuViewPrefab.gameObject, "Minus");
+            dev.cheatMenuViewPrefab.unlockAllStageButton = MenuScene.LabelledButton(dev.cheatMenuViewPrefab.gameObject, "Unlock");
             dev.testStageSelectViewPrefab = EngineHost.CreatePrefab("TestStageSelect").AddComponent<TestStageSelectView>();
             dev.crashlyticsMenuViewPrefab = EngineHost.CreatePrefab("Crashlytics").AddComponent<CrashlyticsMenuView>();
             dev.vrconfigMenuViewPrefab = EngineHost.CreatePrefab("VRConfig").AddComponent<VRConfigMenuView>();
@@ -73,6 +75,8 @@ namespace Game.Tests
             EngineTestAccess.Set(s.Root, "manageButton", RootButton(s.Root, RootMenuButtonType.Manage));
             EngineTestAccess.Set(s.Root, "optionButton", RootButton(s.Root, RootMenuButtonType.Option));
             EngineTestAccess.Set(s.Root, "creditButton", RootButton(s.Root, RootMenuButtonType.Credit));
+            s.DevButton = MenuScene.Child<HoverableButton>(s.Root.gameObject, "DevButton");
+            EngineTestAccess.Set(s.Root, "debug_btn_dev", s.DevButton);
             EngineTestAccess.Set(s.Root, "optionPanel", OptionPanel(s.Root.gameObject));
             s.Credit = MenuScene.Child<CreditMenuView>(s.Root.gameObject, "Credit");
             EngineTestAccess.Set(s.Credit, "_menuType", RootMenuButtonType.Credit);

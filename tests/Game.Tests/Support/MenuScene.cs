@@ -11,8 +11,9 @@ using UnityEngine.UI;
 namespace Game.Tests
 {
     /// <summary>
-    /// The objects the shared and menu scenes hold for the menus: the saved databases loaded as their facades do, the
-    /// device buttons, the UI manager with its popup factory, the camera and the language selector.
+    /// The objects the shared and menu scenes hold for the menus: the option database loaded as its facade does, the
+    /// device buttons, the UI manager with its popup factory, the camera and the language selector. (The other saves
+    /// load through the menu scene's initializer: StageSelectScene.)
     /// </summary>
     static class MenuScene
     {
@@ -27,7 +28,7 @@ namespace Game.Tests
         /// <summary>Device buttons, UIManager (+ PopupFactory with a modal popup prefab), main camera, language selector.</summary>
         public static UIManager Shared()
         {
-            LoadDatabases();
+            OptionDatabase.Instance.Load();
             if (Assets.QuaneRio.Utils.PlatformConfig.Instance == null) // the launcher's PlatformSelector sets it
                 Assets.QuaneRio.Utils.PlatformConfig.Instance = new Assets.QuaneRio.Utils.PlatformConfig();
             var cam = new GameObject("Main Camera");
@@ -51,6 +52,7 @@ namespace Game.Tests
         static GameObject ModalPopupPrefab()
         {
             var prefab = EngineHost.CreatePrefab("ModalPopup");
+            prefab.AddComponent<Animator>(); // its open and close animations
             var popup = prefab.AddComponent<ModalPopup>();
             EngineTestAccess.Set(popup, "buttonText", Child<Text>(prefab, "ButtonText"));
             EngineTestAccess.Set(popup, "messageText", Child<Text>(prefab, "MessageText"));
@@ -76,8 +78,9 @@ namespace Game.Tests
 
     /// <summary>
     /// The stage select panel of Mobile_MainMenu: its MainMenuInstaller holds the stage list prefab (handler, view,
-    /// a 2x5 button matrix and the six stage button prefabs); the project container holds the UI clips and the
-    /// history facade.
+    /// a 2x5 button matrix and the six stage button prefabs), its SceneInstaller_MainMenu the scene initializer that
+    /// creates the shared prefabs (which loads the saves); the project container holds the UI clips, the settings and
+    /// SharedPrefabInstaller with the sound effect manager and database facade prefabs.
     /// </summary>
     static class StageSelectScene
     {
@@ -88,26 +91,54 @@ namespace Game.Tests
             var clips = project.AddComponent<Assets.Game.Installers.Sounds.AudioClipInstaller>();
             clips.uiClipAssets = new Assets.Game.Sounds.UIClipAssets();
             clips.soundEffectAssets = new Assets.Game.Installers.Sounds.SoundEffectAssets();
+            var globalClips = project.AddComponent<Assets.Game.Installers.Sounds.GlobalClipInstaller>();
+            globalClips.globalUiClipAssets = new Assets.Game.Sounds.GlobalUIClipAssets { button_click_3 = new AudioClip(), button_2d = new AudioClip() };
+            var settings = project.AddComponent<Assets.Game.Installers.DefaultSettingsInstaller>();
+            settings.volumeTablePrefab = EngineHost.CreatePrefab("VolumeTable").AddComponent<Assets.Game.Sounds.VolumeTable>();
+            EngineTestAccess.Set(settings.volumeTablePrefab, "tuples", new Assets.Game.Sounds.VolumeTable.Tuple[0]);
             var shared = project.AddComponent<Assets.Game.Installers.Scenes.SharedPrefabInstaller>();
+            shared.soundEffectManagerPrefab = SoundEffectManagerPrefab();
             shared.dbPrefab_history = EngineHost.CreatePrefab("DB_History").AddComponent<Assets.Game.DataSheets.DatabaseFacade_History>();
+            shared.dbPrefab_player = EngineHost.CreatePrefab("DB_Player").AddComponent<Assets.Game.DataSheets.DatabaseFacade_Player>();
+            shared.dbPrefab_tutorial = EngineHost.CreatePrefab("DB_Tutorial").AddComponent<Assets.Game.DataSheets.DatabaseFacade_Tutorial>();
             var projectContext = project.AddComponent<Zenject.SceneContext>();
-            projectContext.Installers.Add(clips);
-            projectContext.Installers.Add(shared);
+            projectContext.Installers.AddRange(new Zenject.MonoInstaller[] { clips, globalClips, settings, shared });
             projectContext.Run();
             Zenject.SceneContext.ParentContainer = projectContext.Container;
 
             var scene = new GameObject("MainMenu");
             scene.SetActive(false);
             scene.AddComponent<Assets.Game.Util.CoroutineRunner>();
+            var sceneInstaller = scene.AddComponent<Assets.Game.Installers.Scenes.SceneInstaller_MainMenu>();
+            sceneInstaller.sceneInitializer = MenuScene.Child<Assets.Game.Scenes.SceneInitializer_MainMenu>(scene, "SceneInitializer");
             var installer = scene.AddComponent<Assets.Game.Installers.MainMenuInstaller>();
             installer.stageListPrefab = StageListPrefab().GetComponent<Assets.Game.UI.Menus.StageSelect.StageListViewHandler>();
             installer.stageListComingSoonPrefab = StageListViewPrefab("StageListView_ComingSoon");
             var panel = MenuScene.Child<Assets.Game.UI.Menus.StageSelect.StageSelectMenuView>(scene, "StageSelect");
             var ctx = scene.AddComponent<Zenject.SceneContext>();
+            ctx.Installers.Add(sceneInstaller);
             ctx.Installers.Add(installer);
             if (addToScene != null) ctx.Installers.AddRange(addToScene(scene));
             scene.SetActive(true);
             return panel;
+        }
+
+        /// <summary>The sound effect manager with its nine pools, each pooling a sound effect prefab.</summary>
+        static Assets.Game.Sounds.SoundEffectManager SoundEffectManagerPrefab()
+        {
+            var prefab = EngineHost.CreatePrefab("SoundEffectManager");
+            var manager = prefab.AddComponent<Assets.Game.Sounds.SoundEffectManager>();
+            var effect = EngineHost.CreatePrefab("SoundEffect");
+            effect.AddComponent<AudioSource>();
+            effect.AddComponent<Assets.Game.Sounds.SpawnableSoundEffect>();
+            foreach (var field in new[] { "pool_ui", "pool_ui_realtime", "pool_mono", "pool_sfx", "pool_loopSfx", "pool_sfx_highPriority",
+                                          "pool_combat_sfx", "pool_combat_loopSfx", "pool_combat_sfxHighPriority" })
+            {
+                var pool = MenuScene.Child<Assets.Game.Sounds.SpawnableSoundEffectPool>(prefab, field);
+                pool.Prefab = effect;
+                EngineTestAccess.Set(manager, field, pool);
+            }
+            return manager;
         }
 
         static Assets.Game.UI.Menus.StageSelect.StageListView StageListViewPrefab(string name)

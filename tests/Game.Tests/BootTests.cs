@@ -1,27 +1,39 @@
 using System.Linq;
+using Assets.Game.DataSheets;
+using Assets.Game.Players;
+using Assets.Game.Stages;
 using Assets.Game.Tutorials;
 using Assets.Game.UI.Cameras;
 using Assets.Game.UI.Cursors;
 using Assets.Game.UI.Loadings;
 using Assets.Game.UI.Menus;
+using Assets.Game.UI.Menus.Root;
+using Assets.Game.UI.Menus.StageSelect;
 using Assets.Game.UI.Scenes;
 using Assets.QuaneRio.UI.Devices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using VRStandardAssets.Utils;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J2: from the launcher, Shared_DontDestroy's SceneReplacer boots into the main menu's scenes.</summary>
+    /// <summary>J2: from the launcher, Shared_DontDestroy's SceneReplacer boots into the main menu's scenes, whose
+    /// initializer loads the saves.</summary>
     public class BootTests : EngineTest
     {
+        public override void Dispose()
+        {
+            MenuManager.DirectAccessState = MenuManager.DefaultDirectAccessState;
+            base.Dispose();
+        }
+
         [Theory]
         [InlineData(false, new[] { "Shared_DontDestroy", "Mobile_Background_Menu", "Mobile_MainMenu" })]
         [InlineData(true, new[] { "Shared_DontDestroy", "Mobile_Background_Menu", "Mobile_MainMenu", "Mobile_MainMenu_Tutorial" })]
         public void BootsIntoTheMenuScenesInOrder(bool tutorial, string[] scenes)
         {
-            MenuScene.LoadDatabases();
             var previous = TutorialConfig.Instance;
             var config = new TutorialConfig();
             SetSerialized(config, "active", tutorial);
@@ -55,6 +67,48 @@ namespace Game.Tests
             finally
             {
                 EngineHost.SceneBuilders.Remove("Shared_DontDestroy");
+                TutorialConfig.Instance = previous;
+            }
+        }
+
+        /// <summary>On the first boot nothing is loaded until the menu scene's SceneInitializer_MainMenu creates the
+        /// project's database facades: the saved history unlocks Manage on the root menu (tutorial on) and gives stage
+        /// select its stars, and the saved player's money is the one loaded.</summary>
+        [Fact]
+        public void FirstBootIntoTheMenuShowsTheSavesTheSceneInitializerLoads()
+        {
+            InstallDataSheets();
+            var history = HistoryDatabase.Instance; // an earlier run's play, saved
+            history.Load();
+            history.Model.IncreaseClearCount(StageKey.FromWorldStageNum(1, 1));
+            history.Model.UpdateStarCount(StageKey.FromWorldStageNum(1, 1), true, false, true);
+            history.Model.IncreaseClearCount(StageKey.FromWorldStageNum(1, 2));
+            history.Save();
+            var player = PlayerPersistentDatabase.Instance;
+            player.Load();
+            player.Model.MoneyView.Gain(1234);
+            player.Save();
+            history.Model = null; // a new run: nothing loaded yet
+            player.Model = null;
+            var previous = TutorialConfig.Instance;
+            TutorialConfig.Instance = new TutorialConfig { featureUnlockStages = new TutorialConfig.FeatureUnlockStages() };
+            SetSerialized(TutorialConfig.Instance, "active", true);
+            try
+            {
+                MenuScene.Shared();
+                MenuManager.DirectAccessState = MenuStateType.Root;
+                var s = MenuFlowScene.Build();
+                EngineHost.Run(10);
+                Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
+
+                Assert.Equal(1234, Object.FindObjectOfType<DatabaseFacade_Player>().GetModel().Money);
+                Assert.True(s.Root.GetButton(RootMenuButtonType.Manage).gameObject.activeSelf);
+                var first = s.StageSelect.GetComponentsInChildren<AbstractStageButton>().First(b => b.Key.StageName == "Normal_0101");
+                Assert.Equal(new[] { true, false, true }, GetSerialized<Image[]>(first, "gears").Select(g => g.gameObject.activeSelf).ToArray());
+                Assert.Empty(EngineHost.LoggedExceptions);
+            }
+            finally
+            {
                 TutorialConfig.Instance = previous;
             }
         }

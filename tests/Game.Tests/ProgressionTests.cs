@@ -27,8 +27,8 @@ namespace Game.Tests
             return new GameObject(typeof(T).Name).AddComponent<T>();
         }
 
-        /// <summary>A new player (no money, tower 1, Rascal at 1, HammerKart locked) upgrades and unlocks, saves, and
-        /// gets it all back when the facade loads the save again.</summary>
+        /// <summary>A new player (no money, tower 1, Rascal at 1, HammerKart locked) upgrades and unlocks, saves when the
+        /// app is paused, and gets it all back when the facade loads the save again.</summary>
         [Fact]
         public void UpgradesAndUnlocksSpendMoneyOrNeedStarsAndSurviveSaveAndLoad()
         {
@@ -57,7 +57,7 @@ namespace Game.Tests
             Assert.True(hammerKart.Unlock());
             Assert.Equal(1, model.GetCardStatus(EntityType.TroopBase04).Level);
 
-            playerFacade.Save();
+            EngineHost.SetApplicationPaused(true); // to the background: the facade saves
             Assert.False(model.Dirty);
             model.MoneyView.Gain(5); // after the save: not on disk
             Object.DestroyImmediate(playerFacade.gameObject);

@@ -1,15 +1,26 @@
 using System.IO;
+using Assets.Game.Core;
 using Assets.Game.Options;
+using Assets.Game.Players;
 using Assets.Game.Tutorials;
+using Assets.Game.UI.Menus;
 using Assets.Game.Util;
+using Assets.QuaneRio.Storages;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J21: the game's databases saved to and loaded from the save folder (jobs.md §3).</summary>
+    /// <summary>J21: the game's databases saved to and loaded from the save folder (jobs.md §3), on pause and at quit.</summary>
     public class StorageTests : EngineTest
     {
+        public override void Dispose()
+        {
+            MenuManager.DirectAccessState = MenuManager.DefaultDirectAccessState;
+            base.Dispose();
+        }
+
         static OptionDatabase Options { get { return OptionDatabase.Instance; } }
 
         string OptionFile { get { return Path.Combine(SaveFolder, "OptionModel.xml"); } }
@@ -58,24 +69,49 @@ namespace Game.Tests
             Assert.Equal(70, Options.Model.VolumeEffect);
         }
 
+        /// <summary>After a troop upgrade in Manage, the app going to the background makes the player's facade save it;
+        /// after another, quitting saves it too (the shared scene's GameDatabaseSaver, as every object goes), and the
+        /// next run on the same folder loads both.</summary>
         [Fact]
-        public void GameDatabaseSaverSavesEveryRegisteredDatabaseWhenDestroyed()
+        public void PausingAndQuittingSaveTheManageUpgradesForTheNextRun()
         {
-            Options.Load();
-            TutorialDatabase.Instance.Load();
-            Options.Model.VolumeBgm = 25;
-            TutorialDatabase.Instance.Model.AddPhase(PhaseKeys.Complete);
+            InstallDataSheets();
+            TutorialConfig.Instance = new TutorialConfig(); // tutorial off: Manage is not feature-locked
+            MenuManager.DirectAccessState = MenuStateType.Manage;
+            MenuScene.Shared();
+            new GameObject("GameDatabaseSaver").AddComponent<GameDatabaseSaver>();
+            var s = MenuFlowScene.Build();
+            var model = PlayerPersistentDatabase.Instance.Model;
+            model.MoneyView.Gain(1000);
+            var troop = EntityTypeExtensions.PlayerTroopUnitTypes[0];
+            var moneyText = s.Manage.CurrentMoney.GetComponentInChildren<TMP_Text>(true);
+            Assert.True(EngineHost.RunUntil(() => moneyText.text == "1000", 600)); // Manage entered
+            s.Manage.GetManagePiece(troop).OnClick();
+            var levelUp = s.Manage.GetDetailView(troop).levelUpButton;
+            levelUp.onClick.Invoke();
+            int money = model.Money;
+            Assert.True(money < 1000);
 
-            var go = new GameObject("GameDatabaseSaver");
-            go.AddComponent<GameDatabaseSaver>();
-            Object.DestroyImmediate(go);
+            EngineHost.SetApplicationPaused(true);
+            PlayerPersistentModel saved;
+            new ObjectXmlSerializer<PlayerPersistentModel>().Read(Path.Combine(SaveFolder, "PlayerPersistentModel.xml"), out saved);
+            Assert.Equal(2, saved.GetCardStatus(troop).Level);
+            Assert.Equal(money, saved.Money);
+            EngineHost.SetApplicationPaused(false);
 
-            Options.Model = null;
-            TutorialDatabase.Instance.Model = null;
-            Options.Load();
-            TutorialDatabase.Instance.Load();
-            Assert.Equal(25, Options.Model.VolumeBgm);
-            Assert.True(TutorialDatabase.Instance.Model.IsComplete());
+            levelUp.onClick.Invoke();
+            money = model.Money;
+            Application.Quit();
+            Assert.Equal(1, EngineHost.Run(10)); // the frame ends, then the app quits
+            Assert.False(s.Manage);
+
+            EngineHost.Reset(); // a new run
+            PlayerPersistentDatabase.Instance.Model = null;
+            MenuScene.Shared();
+            MenuFlowScene.Build();
+            Assert.Equal(3, PlayerPersistentDatabase.Instance.Model.GetCardStatus(troop).Level);
+            Assert.Equal(money, PlayerPersistentDatabase.Instance.Model.Money);
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
     }
 }

@@ -110,8 +110,8 @@ namespace UnityEngine
         public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
 
         /// <summary>Destroys every object, forgets scenes (a fresh initial scene is created), resets Time, Resources'
-        /// cache, the quit flag, the settable Application values and Debug.isDebugBuild (a release build). The engine state is static: tests that run
-        /// frames must not run in parallel.</summary>
+        /// cache, the quit flag, the settable Application values and Debug.isDebugBuild (a release build). The engine
+        /// state is static: tests that run frames must not run in parallel.</summary>
         public static void Reset()
         {
             foreach (var go in GameObject.s_all.ToArray())

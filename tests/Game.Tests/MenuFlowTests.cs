@@ -85,7 +85,8 @@ namespace Game.Tests
 
         /// <summary>J4/J15: the root's manage button enters Manage once its delayed construction has built a detail view
         /// and a piece per type; clicking an unlocked troop's piece opens its TroopDetailView, whose level-up button
-        /// upgrades it for money; back closes the detail, then pops Manage so Root is entered again.</summary>
+        /// upgrades it for money; the tower's piece opens TowerDetailView, which levels it up for money and down for a
+        /// refund; back closes the detail, then pops Manage so Root is entered again.</summary>
         [Fact]
         public void ManageButtonEntersManageWhereATroopUpgradesForMoneyAndBackReturnsToRoot()
         {
@@ -126,6 +127,18 @@ namespace Game.Tests
 
             Assert.True(view.OnBackButtonPressed()); // the detail panel is the topmost modaless
             Assert.False(view.gameObject.activeSelf);
+
+            s.Manage.GetManagePiece(EntityType.Tower01).OnClick(); // the tower: level from the saved tower status
+            var towerView = Assert.IsType<TowerDetailView>(s.Manage.GetDetailView(EntityType.Tower01));
+            Assert.True(towerView.gameObject.activeSelf);
+            int towerCost = Assets.Game.DataSheets.TowerUpgradeList.Instance.GetUpgradeCost(1).cost;
+            towerView.levelUpButton.onClick.Invoke();
+            Assert.Equal(2, model.Tower.Level);
+            Assert.Equal(money - cost - towerCost, model.Money);
+            towerView.levelDownButton.onClick.Invoke();
+            Assert.Equal(1, model.Tower.Level);
+            Assert.Equal(money - cost, model.Money);
+            Assert.True(towerView.OnBackButtonPressed());
             s.Manage.OnBackButtonPressed();
             Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
             Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);

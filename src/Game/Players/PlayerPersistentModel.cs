@@ -154,10 +154,15 @@ namespace Assets.Game.Players
         }
 
         /// <summary>
-        /// The card of a troop or a spell, found in the list of its category; null if missing.
+        /// The card of a troop or a spell, found in the list of its category; null if missing. The
+        /// player's tower gets a card of the saved tower level, never new.
         /// </summary>
         public CardStatus GetCardStatus(EntityType t)
         {
+            if (EntityTypeExtensions.PlayerTowerUnitTypeSet.Contains(t))
+            {
+                return new CardStatus() { Type = t, Level = tower.Level, NewNotified = true };
+            }
             var cards = EntityTypeExtensions.SpellUnitTypeSet.Contains(t) ? spellCards : troopCards;
             foreach (var card in cards)
             {

@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.Game.Core;
 using Assets.Game.DataSheets;
 using Assets.Game.Main;
@@ -17,6 +18,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("w1/Normal_0101", 3, EntityType.TowerOpponent01)] // Basic background
         [InlineData("w1/Normal_0103", 1, EntityType.TowerOpponent02)] // Castle background
+        [InlineData("challenge/Challenge_0001", 1, EntityType.TowerOpponent03)] // Volcano background
         public void TheCombatStartBuildsBothTowersAtTheirPlaces(string stage, int towerLevel, EntityType opponentType)
         {
             InstallDataSheets();
@@ -40,6 +42,13 @@ namespace Game.Tests
             Assert.Equal(Team.Bravo, bravo.Team);
             Assert.Equal(scene.Bravo.GetTower().position, bravo.transform.position);
             Assert.Equal(current.Stage.OpponentTowerStats.health, bravo.Health.MaxValue);
+
+            var p = bravo.transform.position; // the camp's state machine attacks a troop in range
+            scene.Player.PlaceTroopImmediate(EntityType.TroopBase01, p.x, p.z - 2f, 1);
+            var troop = scene.World.GetTroops(Team.Alpha).Cast<Actor>().Last();
+            float full = troop.Health.Value;
+            Assert.True(EngineHost.RunUntil(() => troop.Health.Value < full, 60 * 10));
+            Assert.Same(troop, bravo.targetEnt);
         }
     }
 }

@@ -239,6 +239,7 @@ namespace Assets.Game.Core
 			{ EntityType.Tower01, ActorStateMachineType.TowerCommander },
 			{ EntityType.TowerOpponent01, ActorStateMachineType.TowerEnemyCamp },
 			{ EntityType.TowerOpponent02, ActorStateMachineType.TowerEnemyCamp },
+			{ EntityType.TowerOpponent03, ActorStateMachineType.TowerEnemyCamp },
 		};
 
 		public bool IsHittable {

@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.DoesNotContain(EntityType.TroopOpponentBoss01, EntityTypeExtensions.OpponentTroopMinionUnitTypeSet);
             Assert.Contains(EntityType.TroopOpponentBossReal01, EntityTypeExtensions.OpponentTroopBossUnitTypeSet);
             Assert.Equal(6, EntityTypeExtensions.SpellUnitTypes.Length);
-            Assert.Equal(10, EntityTypeExtensions.ProjectileTypes.Length);
+            Assert.Equal(11, EntityTypeExtensions.ProjectileTypes.Length);
             Assert.DoesNotContain(EntityTypeExtensions.TroopUnitTypes, t => t.ToString().EndsWith("EndOfEnum"));
         }
 

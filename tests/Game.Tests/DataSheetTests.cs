@@ -22,7 +22,7 @@ namespace Game.Tests
         {
             Assert.Equal(16, TroopTable.Instance.Count);
             Assert.Equal(6, SpellTable.Instance.Count);
-            Assert.Equal(10, ProjectileTable.Instance.Count);
+            Assert.Equal(11, ProjectileTable.Instance.Count);
             Assert.Equal(8, TowerUpgradeList.Instance.MaxLevel);
             Assert.NotNull(LevelUpTable.Instance.Find(EntityType.Tower01));
             Assert.NotNull(ChallengeTable.Instance);
@@ -96,7 +96,7 @@ namespace Game.Tests
             }
 
             var table = EntityDataTable.Instance;
-            Assert.Equal(new[] { Names["TowerPlayerCannon"] }, table.GetRelatedProjectileTypes(EntityType.Tower01));
+            Assert.Equal(new[] { Names["TowerPlayerCannon"], Names["TowerPlayerMissile"] }, table.GetRelatedProjectileTypes(EntityType.Tower01)); // main and sub turret
             Assert.Equal(Names["TowerOpponent02"], table.GetRelatedProjectileTypes(EntityType.TowerOpponent02).Single());
             Assert.Equal(Names["Arrow"], table.GetRelatedProjectileTypes(EntityType.TroopOpponentBossReal02).Single());
             Assert.Empty(table.GetRelatedProjectileTypes(EntityType.Spell05));

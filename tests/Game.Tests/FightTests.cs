@@ -43,7 +43,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATowerWaitsForATargetThenAttacksTheNearestEnemy()
+        public void ATowerWaitsForATargetThenKillsTheNearestEnemyWithItsTwoTurretsInTurn()
         {
             var scene = CombatTests.Start(PlayerType.Dummy);
             var tower = scene.World.KnownCache.TowerMainAlpha;
@@ -54,8 +54,19 @@ namespace Game.Tests
             Assert.True(EngineHost.RunUntil(() => tower.StateMachineHolder.CurrentStateName == "State_TowerAttack_Commander", 60 * 10));
             Assert.Same(near, tower.targetEnt);
 
-            float full = near.Health.Value;
-            Assert.True(EngineHost.RunUntil(() => near.Health.Value < full, 60 * 10));
+            // the main turret's and the sub turret's projectiles in turn, newly in flight, until the minion dies
+            var fired = new List<EntityType>();
+            var flying = new HashSet<Actor>();
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                var now = Object.FindObjectsOfType<Actor>().Where(a => EntityTypeExtensions.TowerPlayerProjectileTypeSet.Contains(a.EntityType)).ToList();
+                fired.AddRange(now.Where(a => !flying.Contains(a)).Select(a => a.EntityType));
+                flying = new HashSet<Actor>(now);
+                return !scene.World.GetTroops(Team.Bravo).Contains(near);
+            }, 60 * 40), string.Join(",", fired));
+            var names = NameEntityTypeTable.Instance;
+            Assert.Equal(new[] { names["TowerPlayerCannon"], names["TowerPlayerMissile"], names["TowerPlayerCannon"] }, fired.Take(3));
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
 
         [Fact]

@@ -14,13 +14,14 @@ namespace Assets.Game.Core
     /// (EntityTypeHolder and SpellPieceFacade rely on both). Every real member's name starts with
     /// its category name (Troop, Tower, Spell, Projectile), which EntityTypeExtensions and
     /// EntityCategoryTable read. __NONE__ is the other name of None (value 0). The runtime picks
-    /// which of two names a shared value prints by a search over the sorted values; with this
-    /// order None.ToString() gives "None", which EntityCategoryTable and the name tables need.
+    /// which of two names a shared value prints by a search over the sorted values, so the result
+    /// depends on the order and the number of members; with these None.ToString() gives "None",
+    /// which EntityCategoryTable and the name tables need.
     /// </summary>
     public enum EntityType
     {
-        __NONE__ = 0,
-        None = __NONE__,
+        None = 0,
+        __NONE__ = None,
 
         TroopBase01 = 1,
         TroopBase02,
@@ -72,6 +73,7 @@ namespace Assets.Game.Core
         Projectile08,
         Projectile09,
         Projectile10,
+        Projectile11,
         ProjectileEndOfEnum,
     }
 }

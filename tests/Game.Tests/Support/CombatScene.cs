@@ -19,6 +19,7 @@ using Assets.Game.Towers;
 using Assets.Game.UI.Combat.DeployBoards;
 using Assets.Game.UI.Combat.Panels;
 using Assets.Game.Util;
+using Assets.QuaneRio.MathLib;
 using UnityEditor.Events;
 using UnityEngine;
 using Xunit;
@@ -507,7 +508,7 @@ namespace Game.Tests
                         var tower = go.AddComponent<CommanderTower>();
                         tower.mainTurretSettings = Turret(go, "MainTurret");
                         tower.subTurretSettings = Turret(go, "SubTurret");
-                        tower.tankBodySettings = new TankBodySettings { tr = Child(go, "Body").transform, reboundCurve = new AnimationCurve() };
+                        tower.tankBodySettings = new TankBodySettings { tr = Child(go, "Body").transform, reboundCurve = Kick() };
                     }
                     else
                     {
@@ -554,8 +555,15 @@ namespace Game.Tests
             s.tiltTr = s.panningTr;
             s.fireTr = Child(s.panningTr.gameObject, "Fire").transform;
             s.fireTr.localPosition = new Vector3(0, 1, 1);
-            s.barrelSettings = new BarrelSetting[0];
+            // a barrel kicked back along its axis on each shot; the turret is idle again when its recoil ends
+            s.barrelSettings = new[] { new BarrelSetting { tr = Child(s.panningTr.gameObject, "Barrel").transform, offset = -0.2f, axis = Axis3D.Z } };
+            s.fireCurve = Kick();
             return s;
+        }
+
+        static AnimationCurve Kick()
+        {
+            return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.1f, 1f), new Keyframe(1f, 0f));
         }
 
         static Type SpellClass(EntityType type)

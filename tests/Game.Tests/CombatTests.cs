@@ -16,10 +16,10 @@ namespace Game.Tests
     /// <summary>J7, J11, J13: the combat scene set up by its installers and a combat played by MainController.</summary>
     public class CombatTests : EngineTest
     {
-        internal static CombatScene Start(PlayerType computer = PlayerType.Bot)
+        internal static CombatScene Start(PlayerType computer = PlayerType.Bot, string stage = "w1/Normal_0101")
         {
             InstallDataSheets();
-            var scene = CombatScene.Load("w1/Normal_0101", computer);
+            var scene = CombatScene.Load(stage, computer);
             EngineHost.Step(2f); // the entity pools fill while the background unfolds
             scene.FireBackgroundStartEvent();
             Assert.True(scene.RunUntilState(GameStates.Playing, 600));

@@ -58,7 +58,7 @@ namespace Game.Tests
         [Fact]
         public void AWonCombatShowsTheStarsAndNextUnlockAndTheNextButtonStartsTheNextStage()
         {
-            var scene = CombatTests.Start(PlayerType.Dummy);
+            var scene = CombatTests.Start(PlayerType.Dummy, "w1/Normal_0102");
             var replacer = CombatScene.LoadSharedReplacer();
             TutorialConfig.Instance = new TutorialConfig();
             TutorialDatabase.Instance.Model.AddPhase(PhaseKeys.ManageTroopInCombat);
@@ -69,6 +69,9 @@ namespace Game.Tests
             Assert.True(scene.RunUntilState(GameStates.GameFinish, 10));
             Assert.True(EngineHost.RunUntil(() => ui.CurrentState == CombatUIStateType.Finish_Win
                 && win.goToNextStageButton.gameObject.activeInHierarchy && win.goToNextStageButton.enabled, 60 * 20));
+
+            Assert.Equal("Stage 2", win.stageNumText.text); // the sheet's word and the stage's number
+            Assert.Equal("Congratulations!", win.transform.FindDeepChild("HeaderText_Congratulations").GetComponent<TMPro.TMP_Text>().text);
 
             // won quickly with an unhurt tower: all three stars, each description turned gold
             var gold = new[] { win.star1_desc_gold, win.star2_desc_gold, win.star3_desc_gold };
@@ -87,8 +90,8 @@ namespace Game.Tests
 
             win.goToNextStageButton.onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => !replacer.IsCompleted, 60 * 5));
-            Assert.True(EngineHost.RunUntil(() => LaunchableStageRegistry.Current.StageKey != StageKey.FromName("w1/Normal_0101"), 60 * 5));
-            Assert.Equal(StageKey.FromWorldStageNum(1, 2), LaunchableStageRegistry.Current.StageKey);
+            Assert.True(EngineHost.RunUntil(() => LaunchableStageRegistry.Current.StageKey != StageKey.FromName("w1/Normal_0102"), 60 * 5));
+            Assert.Equal(StageKey.FromWorldStageNum(1, 3), LaunchableStageRegistry.Current.StageKey);
         }
 
         static EntityType[] Cards(CombatWinView win, string group)

@@ -468,6 +468,8 @@ namespace Game.Tests
             if (category == EntityCategory.Spell)
             {
                 entity = (Entity)go.AddComponent(SpellClass(type));
+                if (EntityDataTable.Instance.GetSpell(type).sSpellType == "AreaAttack") // read when the pool builds it (a new player's Arrows)
+                    Serialized(go.AddComponent<Assets.Game.Spells.SpellConfigHolder_AreaAttack>(), "_config", new Assets.Game.Spells.SpellConfig_AreaAttack());
             }
             else
             {

@@ -75,8 +75,7 @@ namespace Game.Tests
                 case SpellType.Meteor:
                     Set(prefab.AddComponent<SpellConfigHolder_Meteor>(), "_config", new SpellConfig_Meteor());
                     break;
-                case SpellType.AreaAttack:
-                    Set(prefab.AddComponent<SpellConfigHolder_AreaAttack>(), "_config", new SpellConfig_AreaAttack());
+                case SpellType.AreaAttack: // its config holder is on CombatScene's placeholder
                     break;
                 default: // Heal and Rage open a field
                     var field = new SpellConfig_GenericField();

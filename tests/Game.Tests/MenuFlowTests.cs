@@ -86,7 +86,8 @@ namespace Game.Tests
         /// <summary>J4/J15: the root's manage button enters Manage once its delayed construction has built a detail view
         /// and a piece per type; clicking an unlocked troop's piece opens its TroopDetailView, whose level-up button
         /// upgrades it for money; the tower's piece opens TowerDetailView, which levels it up for money and down for a
-        /// refund; back closes the detail, then pops Manage so Root is entered again.</summary>
+        /// refund; a locked troop's piece opens the unlock view with the stars it needs; back closes the detail, then pops
+        /// Manage so Root is entered again.</summary>
         [Fact]
         public void ManageButtonEntersManageWhereATroopUpgradesForMoneyAndBackReturnsToRoot()
         {
@@ -139,6 +140,12 @@ namespace Game.Tests
             Assert.Equal(1, model.Tower.Level);
             Assert.Equal(money - cost, model.Money);
             Assert.True(towerView.OnBackButtonPressed());
+
+            s.Manage.GetManagePiece(EntityType.TroopBase04).OnClick(); // locked: the unlock view shows the stars it needs
+            var unlockView = EngineTestAccess.Get<UnlockDetailView>(s.Manage, "unlockDetailView");
+            Assert.True(unlockView.gameObject.activeSelf);
+            Assert.Equal("3", unlockView.transform.FindDeepChild("UnlockStarNum").GetComponent<TMP_Text>().text);
+            Assert.True(unlockView.OnBackButtonPressed());
             s.Manage.OnBackButtonPressed();
             Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
             Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);

@@ -49,6 +49,7 @@ namespace Game.Tests
             float full = troop.Health.Value;
             Assert.True(EngineHost.RunUntil(() => troop.Health.Value < full, 60 * 10));
             Assert.Same(troop, bravo.targetEnt);
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Cursor and QualitySettings. No input device is attached: nothing is pressed,
-// every axis reads 0; cursor and quality settings are stored only. Keys are the exception: tests may hold keys down through the
-// non-Unity hook EngineHost.PressedKeys (empty by default).
+// every axis reads 0; cursor and quality settings are stored only. Keys and named buttons are the exception: tests may hold them
+// down through the non-Unity hooks EngineHost.PressedKeys and EngineHost.PressedButtons (empty by default; a button is named as
+// in the Input Manager, e.g. "Fire1").
 namespace UnityEngine
 {
     public static class Input
@@ -8,9 +9,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => EngineHost.PressedKeys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => EngineHost.PressedKeys.IsDown(key);
         public static bool GetKeyUp(KeyCode key) => EngineHost.PressedKeys.IsUp(key);
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
+        public static bool GetButton(string buttonName) => EngineHost.PressedButtons.Contains(buttonName);
+        public static bool GetButtonDown(string buttonName) => EngineHost.PressedButtons.IsDown(buttonName);
+        public static bool GetButtonUp(string buttonName) => EngineHost.PressedButtons.IsUp(buttonName);
         public static float GetAxis(string axisName) => 0f;
     }
 
@@ -26,19 +27,20 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Not Unity API: the keyboard keys held down (EngineHost.PressedKeys). A key added or removed between frames is seen from
-    /// the next frame on; GetKeyDown/GetKeyUp report it only in that frame.
+    /// Not Unity API: the keyboard keys or named buttons held down (EngineHost.PressedKeys, EngineHost.PressedButtons). One
+    /// added or removed between frames is seen from the next frame on; GetKeyDown/GetKeyUp (GetButtonDown/GetButtonUp) report
+    /// it only in that frame.
     /// </summary>
-    public sealed class PressedKeySet
+    public sealed class PressedSet<T>
     {
-        readonly System.Collections.Generic.Dictionary<KeyCode, int> down = new System.Collections.Generic.Dictionary<KeyCode, int>();
-        readonly System.Collections.Generic.Dictionary<KeyCode, int> up = new System.Collections.Generic.Dictionary<KeyCode, int>();
+        readonly System.Collections.Generic.Dictionary<T, int> down = new System.Collections.Generic.Dictionary<T, int>();
+        readonly System.Collections.Generic.Dictionary<T, int> up = new System.Collections.Generic.Dictionary<T, int>();
 
-        public void Add(KeyCode key) { if (!down.ContainsKey(key)) down[key] = Time.frameCount + 1; up.Remove(key); }
-        public void Remove(KeyCode key) { if (down.Remove(key)) up[key] = Time.frameCount + 1; }
+        public void Add(T key) { if (!down.ContainsKey(key)) down[key] = Time.frameCount + 1; up.Remove(key); }
+        public void Remove(T key) { if (down.Remove(key)) up[key] = Time.frameCount + 1; }
         public void Clear() { down.Clear(); up.Clear(); }
-        public bool Contains(KeyCode key) { int f; return down.TryGetValue(key, out f) && f <= Time.frameCount; }
-        internal bool IsDown(KeyCode key) { int f; return down.TryGetValue(key, out f) && f == Time.frameCount; }
-        internal bool IsUp(KeyCode key) { int f; return up.TryGetValue(key, out f) && f == Time.frameCount; }
+        public bool Contains(T key) { int f; return down.TryGetValue(key, out f) && f <= Time.frameCount; }
+        internal bool IsDown(T key) { int f; return down.TryGetValue(key, out f) && f == Time.frameCount; }
+        internal bool IsUp(T key) { int f; return up.TryGetValue(key, out f) && f == Time.frameCount; }
     }
 }

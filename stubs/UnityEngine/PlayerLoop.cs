@@ -61,7 +61,10 @@ namespace UnityEngine
         public static readonly List<Exception> LoggedExceptions = new List<Exception>();
 
         /// <summary>Keyboard keys held down, read by Input.GetKey/GetKeyDown/GetKeyUp (none unless a test adds them).</summary>
-        public static readonly PressedKeySet PressedKeys = new PressedKeySet();
+        public static readonly PressedSet<KeyCode> PressedKeys = new PressedSet<KeyCode>();
+
+        /// <summary>Named buttons held down, read by Input.GetButton/GetButtonDown/GetButtonUp (none unless a test adds them).</summary>
+        public static readonly PressedSet<string> PressedButtons = new PressedSet<string>();
 
         public static void Frame() { PlayerLoop.RunFrame(); }
 
@@ -115,6 +118,7 @@ namespace UnityEngine
             SceneManager.Reset();
             LoggedExceptions.Clear();
             PressedKeys.Clear();
+            PressedButtons.Clear();
         }
     }
 

@@ -5,6 +5,7 @@ using Assets.Game.Main;
 using Assets.Game.Players;
 using Assets.Game.Stages;
 using Assets.Game.UI.Combat.DeployBoards;
+using Assets.Game.UI.Combat.Pieces;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -83,22 +84,31 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>J8 in the combat scene: the queued placement reaches the world (relocation: SpellTests).</summary>
+    /// <summary>J8 from the pointer, in the combat scene: the troop card's piece picked with the crane and dropped on the
+    /// player's spawn region stands there, food paid; dropped outside every region, nothing is placed.</summary>
     public class PlayerCombatTests : EngineTest
     {
         [Fact]
-        public void TheQueuedPlacementIsDispatchedIntoTheWorld()
+        public void APieceDroppedOnTheSpawnRegionDeploysItsTroopThereAndOutsideNothing()
         {
             var scene = CombatTests.Start(PlayerType.Dummy);
-            Assert.True(scene.Player.UseTroopCard(EntityType.TroopBase01, new Vector3(1f, 0f, -3f)));
-            Assert.Equal(0, scene.World.GetTroopCount(Team.Alpha)); // queued, not yet placed
-            EngineHost.Frame();
+            CombatScene.LoadSharedReplacer();
+            CombatInputScene.Build(scene);
+            var deck = scene.Player.troopDeck;
+            EngineHost.RunUntil(() => deck.AvailableResource == deck.MaxResource, 60 * 10);
+            int food = deck.AvailableResource;
+            var piece = TroopPieceFacade.Find(EntityType.TroopBase01);
 
-            Assert.True(scene.Main.CmdQueue.IsEmpty);
+            CombatInputScene.Drag(piece.FlatPiece, new Vector3(1f, 0f, 4f)); // the opponent's half
+            Assert.Equal(0, scene.World.GetTroopCount(Team.Alpha));
+            Assert.Equal(food, deck.AvailableResource);
+
+            CombatInputScene.Drag(piece.FlatPiece, new Vector3(1f, 0f, -3f));
             var troop = (Actor)Assert.Single(scene.World.GetTroops(Team.Alpha));
             Assert.Equal(EntityType.TroopBase01, troop.EntityType);
-            Assert.Equal(1f, troop.transform.position.x, 0.01f);
-            Assert.Equal(-3f, troop.transform.position.z, 0.01f);
+            Assert.Equal(1f, troop.transform.position.x, 0.05f);
+            Assert.Equal(-3f, troop.transform.position.z, 0.05f);
+            Assert.True(deck.AvailableResource < food);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
     }

@@ -427,7 +427,19 @@ namespace Game.Tests
             point.position = new Vector3(0, 0, z * 0.5f);
             group.troopPoints = new[] { point };
             foreach (SpawnRegionCategory category in Enum.GetValues(typeof(SpawnRegionCategory)))
-                Child(go, category.ToString()).AddComponent<SpawnRegion>().category = category;
+            {
+                var region = Child(go, category.ToString());
+                region.AddComponent<SpawnRegion>().category = category;
+                if (!category.ToString().EndsWith("Area")) continue;
+                // A unit quad on the Spawn layer (shown while a piece is held), scaled over the team's half (the player's
+                // spells reach the whole field).
+                region.layer = LayerMask.NameToLayer("Spawn");
+                region.AddComponent<MeshRenderer>();
+                region.AddComponent<BoxCollider>().size = new Vector3(1f, 0f, 1f);
+                bool field = team == Team.Alpha && category == SpawnRegionCategory.SpellArea;
+                region.transform.position = new Vector3(0, 0, field ? 0 : z * 0.75f);
+                region.transform.localScale = new Vector3(8f, 1f, field ? 18f : Math.Abs(z) * 1.5f);
+            }
             return group;
         }
 

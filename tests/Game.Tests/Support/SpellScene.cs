@@ -99,7 +99,7 @@ namespace Game.Tests
 
         /// <summary>An effect prefab with a pool of its name in the scene's effect pool group, as the group's
         /// prefab holds one for every effect it serves.</summary>
-        static GameObject PooledEffect(string name)
+        internal static GameObject PooledEffect(string name)
         {
             var prefab = Effect(name);
             var group = EffectPoolGroup.Instance;

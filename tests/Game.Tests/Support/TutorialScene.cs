@@ -77,14 +77,35 @@ namespace Game.Tests
             MenuScene.Child<UnityEngine.UI.Image>(pointer, "Image");
             pointer.AddComponent<PointingRenderer>();
             pointer.AddComponent<SharedPointingRaycast>();
+            pointer.AddComponent<SharedCraneRaycast>();
             var pointing = pointer.AddComponent<PointingDevice>();
             EngineTestAccess.Set(pointing, "endTr", MenuScene.Child<Transform>(pointer, "End"));
-            var crane = MenuScene.Child<CraneDevice>(root, "CraneDevice");
+            var craneRoot = new GameObject("CraneDevice"); // a root, as its position controller wants
+            craneRoot.SetActive(false);
+            var crane = craneRoot.AddComponent<CraneDevice>();
+            craneRoot.AddComponent<CranePositionController>();
             EngineTestAccess.Set(crane, "pointingDev", pointing);
+            EngineTestAccess.Set(crane, "guidePrefab", CraneGuidePrefab());
             EngineTestAccess.Set(crane, "modelTransform", MenuScene.Child<Transform>(crane.gameObject, "Model"));
             MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh");
             root.SetActive(true);
+            crane.gameObject.SetActive(true);
             return crane;
+        }
+
+        /// <summary>The crane's guide: the aim images and the guide line with its sprites.</summary>
+        static GameObject CraneGuidePrefab()
+        {
+            var prefab = EngineHost.CreatePrefab("CraneGuide");
+            var aim = prefab.AddComponent<CraneGuideAim>();
+            foreach (var image in new[] { "img_available", "img_invalid", "img_pick" })
+                EngineTestAccess.Set(aim, image, MenuScene.Child<Image>(prefab, image));
+            var line = prefab.AddComponent<CraneGuideLine>();
+            EngineTestAccess.Set(line, "img_line", MenuScene.Child<Image>(prefab, "Line"));
+            foreach (var sprite in new[] { "sprite_available", "sprite_invalid", "sprite_relocate" })
+                EngineTestAccess.Set(line, sprite, new Sprite());
+            prefab.AddComponent<CraneGuide>().container = MenuScene.Child<Transform>(prefab, "Container");
+            return prefab;
         }
 
         /// <summary>

@@ -1,13 +1,18 @@
+using System.Collections.Generic;
 using Assets.Game.AI.Actors;
 using Assets.Game.Core;
+using Assets.Game.Entities;
+using Assets.Game.Main;
 using Assets.Game.Spells;
+using Assets.Game.UI.Combat.Pieces;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>J9: each spell kind cast through its combat command (WorldModel.CreateSpell → Spell.Cast), its logic
-    /// picked by the sheet's sSpellType, working on the world until it removes itself.</summary>
+    /// picked by the sheet's sSpellType, working on the world until it removes itself; a spell piece cast from the
+    /// pointer. J10: a troop relocated from the pointer.</summary>
     public class SpellTests : EngineTest
     {
         SpellScene scene;
@@ -48,6 +53,28 @@ namespace Game.Tests
             Assert.Equal(0f, Lost(own, hpOwn));
 
             Assert.True(RunUntilSpellEnds());
+        }
+
+        /// <summary>From the pointer: a spell piece carried by the crane onto the field casts its spell where it is
+        /// dropped (CombatInputStrategy_DeploySpell → StandalonePlayer.UseSpellCard → the combat command).</summary>
+        [Fact]
+        public void ASpellPieceDraggedOntoTheFieldCastsItsSpellThere()
+        {
+            Load();
+            CombatScene.LoadSharedReplacer();
+            CombatInputScene.Build(scene.Combat);
+            var piece = SpellPieceFacade.Find(EntityType.Spell02).WaitingPiece;
+            Assert.True(EngineHost.RunUntil(() => piece.Draggable, 60 * 60)); // its cooldown
+
+            CombatInputScene.Drag(piece, new Vector3(1f, 0f, 2f));
+
+            var spells = new List<Entity>();
+            scene.World.GetEntities(EntityCategory.Spell, ref spells);
+            var spell = (Spell)Assert.Single(spells);
+            Assert.Equal(EntityType.Spell02, spell.EntityType);
+            Assert.Equal(1f, spell.TargetPosition.x, 0.05f);
+            Assert.Equal(2f, spell.TargetPosition.z, 0.05f);
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
 
         [Fact]
@@ -100,26 +127,31 @@ namespace Game.Tests
             Assert.Equal(1f, deck.TimeScale);
         }
 
-        /// <summary>The relocate spell's work is done by the world: a picked troop is redeployed where it is
-        /// dropped, and goes back to fighting when the drop fails.</summary>
+        /// <summary>J10 from the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
+        /// puts it down where it is released in the relocate area (CombatInputStrategy_PickTroop → WorldModel.Pick and
+        /// Relocate), which tells Combat_Relocate_Success.</summary>
         [Fact]
-        public void APickedTroopIsRedeployedOrResumes()
+        public void TheCraneLiftsATroopAndPutsItDownElsewhere()
         {
             Load();
+            CombatScene.LoadSharedReplacer();
+            CombatInputScene.Build(scene.Combat);
+            bool relocated = false;
+            SystemEventDispatcher.Instance.OnSystemEvent += e => relocated |= e.evt == SystemEventType.Combat_Relocate_Success;
             var troop = scene.Troop(Team.Alpha, 0, -3f);
             Assert.True(EngineHost.RunUntil(() => !(troop.StateMachine.CurrentState is State_TroopDeploy), 60 * 5));
 
-            scene.World.Pick(troop);
+            CombatInputScene.Aim(troop.transform.position);
+            CombatInputScene.Hold(true);
             Assert.IsType<State_TroopPick>(troop.StateMachine.CurrentState);
-            troop.transform.position = new Vector3(2, 2, -1); // carried by the crane
-            scene.World.Relocate(troop, true);
-            Assert.IsType<State_TroopDeploy>(troop.StateMachine.CurrentState);
+            CombatInputScene.Aim(new Vector3(-2f, 0f, -6f));
+            CombatInputScene.Hold(false);
 
-            Assert.True(EngineHost.RunUntil(() => !(troop.StateMachine.CurrentState is State_TroopDeploy), 60 * 5));
-            Assert.Equal(0f, troop.transform.position.y);
-            scene.World.Pick(troop);
-            scene.World.Relocate(troop, false);
-            Assert.False(troop.StateMachine.CurrentState is State_TroopPick || troop.StateMachine.CurrentState is State_TroopDeploy);
+            Assert.True(relocated);
+            Assert.IsType<State_TroopDeploy>(troop.StateMachine.CurrentState);
+            Assert.Equal(-2f, troop.transform.position.x, 0.3f);
+            Assert.Equal(-6f, troop.transform.position.z, 0.3f);
+            Assert.Empty(EngineHost.LoggedExceptions);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Game.Tests
             var cam = Camera.main.transform;
             cam.position = Eye;
             cam.rotation = Quaternion.LookRotation(target - Eye);
-            EngineHost.Step(0.2f);
+            EngineHost.Step(0.05f);
         }
 
         /// <summary>Holds the headset's submit button ("Fire1") down, or lets it go, for a few frames.</summary>
@@ -76,7 +76,7 @@ namespace Game.Tests
         {
             if (down) EngineHost.PressedButtons.Add("Fire1");
             else EngineHost.PressedButtons.Remove("Fire1");
-            EngineHost.Step(0.1f);
+            EngineHost.Step(0.05f);
         }
 
         /// <summary>Presses on the piece, drags it to the floor point and lets it go.</summary>

@@ -116,7 +116,7 @@ namespace Game.Tests
         }
 
         /// <summary>A troop model as the Actor's "configure as troop" inspector step leaves it: a shadow the drop
-        /// deploy detaches, and a body that moves only on the floor.</summary>
+        /// deploy detaches, a body that moves only on the floor, and its facade.</summary>
         static void DressTroop(GameObject troop)
         {
             if (troop.GetComponentInChildren<TroopShadow>(true) == null)
@@ -127,6 +127,7 @@ namespace Game.Tests
             }
             var body = troop.GetComponent<Rigidbody>();
             if (body != null) body.constraints |= RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+            if (troop.GetComponent<TroopFacade>() == null) troop.AddComponent<TroopFacade>(); // the crane holds it by its origin
         }
 
         /// <summary>Deploys a troop of the team at the floor point (x, z) through its combat command.</summary>

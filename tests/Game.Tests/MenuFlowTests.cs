@@ -17,7 +17,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// J3/J4: MenuManager moving the main menu from the title to the root menu, between the root's panels, into the
-    /// manage menu and back; J15/J17: the manage menu's detail views spending money on upgrades.
+    /// manage menu and back; J15/J17: the manage menu's detail views spending money on upgrades, and its spell pieces
+    /// swapped from the pointer.
     /// </summary>
     public class MenuFlowTests : EngineTest
     {
@@ -131,6 +132,45 @@ namespace Game.Tests
             Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);
             Assert.Equal(1, s.Manager.StackCount);
             Assert.False(s.Manage.gameObject.activeSelf);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        /// <summary>J17 from the pointer: in Manage, a spell piece held past HoldTime is taken by the crane, and dragged
+        /// onto another unlocked one swaps the two (PlayerSpellFacade.Swap, MainMenu_Manage_SpellPieceSwapped); the new
+        /// order is what the database saves.</summary>
+        [Fact]
+        public void DraggingASpellPieceOntoAnotherSwapsThemAndTheOrderIsSaved()
+        {
+            InstallDataSheets();
+            TutorialConfig.Instance = new TutorialConfig(); // tutorial off: Manage is not feature-locked
+            MenuScene.Shared();
+            var model = PlayerPersistentDatabase.Instance.Model;
+            EntityType first = model.SpellCards[0].Type, second = model.SpellCards[1].Type;
+            model.GetCardStatus(first).Level = model.GetCardStatus(second).Level = 1;
+            CombatInputScene.LoadPointer();
+            MenuManager.DirectAccessState = MenuStateType.Root;
+            var s = MenuFlowScene.Build();
+            bool swapped = false;
+            Assets.Game.Main.SystemEventDispatcher.Instance.OnSystemEvent += e => swapped |= e.evt == Assets.Game.Main.SystemEventType.MainMenu_Manage_SpellPieceSwapped;
+            EngineHost.Run(10);
+            Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame, 600));
+            EngineHost.Run(30);
+            s.Root.GetButton(RootMenuButtonType.Manage).Button.onClick();
+            Assert.True(EngineHost.RunUntil(() => s.Manager.CurrentState == MenuStateType.Manage, 600));
+            EngineHost.Step(1f);
+            var a = s.Manage.spellPieceGroup.GetPiece(first);
+
+            CombatInputScene.Aim(a.transform.position);
+            CombatInputScene.Hold(true);
+            EngineHost.Step(s.Manage.HoldTime + 0.1f);
+            CombatInputScene.Aim(s.Manage.spellPieceGroup.GetPiece(second).transform.position);
+            CombatInputScene.Hold(false);
+
+            Assert.True(swapped);
+            Assert.Equal(new[] { second, first }, new[] { model.SpellCards[0].Type, model.SpellCards[1].Type });
+            PlayerPersistentDatabase.Instance.Save(); // as the database facade does when the app pauses
+            PlayerPersistentDatabase.Instance.Load();
+            Assert.Equal(second, PlayerPersistentDatabase.Instance.Model.SpellCards[0].Type);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 

@@ -7,15 +7,18 @@ using Assets.Game.UI.Combat.Pieces;
 using Assets.Game.UI.Cursors;
 using Assets.QuaneRio.Utils;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Zenject;
 
 namespace Game.Tests
 {
     /// <summary>
     /// What the combat scene holds for the pointer: the crane floor, and the four input controllers, each with its
-    /// strategy and the submit device it reads; the troop and spell strategies sit with their piece installers, whose
-    /// prefabs carry what the pieces read (type, renderers, effects, guides) and, as the prefabs do, colliders on the UI
-    /// layer (the waiting piece's in front of the flat card's). The crane and pointer come from CombatScene.LoadSharedReplacer.
+    /// strategy and the submit device it reads; the troop and spell strategies sit with their piece installers (each pair
+    /// in a container of its own under the scene's, as both bind the deploy point markers), whose prefabs carry what the
+    /// pieces read (type, renderers, effects, guides) and, as the prefabs do, colliders on the UI layer (the waiting
+    /// piece's in front of the flat card's). The crane and pointer come from CombatScene.LoadSharedReplacer (or
+    /// LoadPointer); a test aims the camera, which the pointer follows, and holds the submit button.
     /// </summary>
     static class CombatInputScene
     {
@@ -60,6 +63,28 @@ namespace Game.Tests
             Controller<CombatInputStrategy_PickTroop>(board, scene.Container, Vector3.zero);
             Controller<CombatInputStrategy_UpgradeGear>(board, scene.Container, Vector3.zero);
             board.SetActive(true);
+        }
+
+        /// <summary>Shared_DontDestroy's pointer parts alone (the event system, the Gvr pointer module and the crane), for the menu scene,
+        /// loaded before it.</summary>
+        public static void LoadPointer()
+        {
+            EngineHost.SceneBuilders["Shared_DontDestroy"] = s =>
+            {
+                var gvr = new GameObject("EventSystem"); // with its pointer input module
+                gvr.SetActive(false);
+                gvr.AddComponent<UnityEngine.EventSystems.EventSystem>();
+                var cursor = new GameObject("GvrCursor");
+                cursor.SetActive(false);
+                cursor.transform.SetParent(gvr.transform);
+                EngineTestAccess.Set(gvr.AddComponent<CustomGvrPointerInputModule>(), "cursor", cursor);
+                new Assets.Game.Launcher.DeviceConnection_Daydream { gvr_laserPointer = MenuScene.Child<GvrLaserPointer>(gvr, "GvrLaserPointer") }.RegisterSingleton();
+                gvr.SetActive(true);
+                TutorialScene.Crane();
+            };
+            var load = SceneManager.LoadSceneAsync("Shared_DontDestroy", LoadSceneMode.Additive);
+            EngineHost.RunUntil(() => load.isDone, 10);
+            EngineHost.SceneBuilders.Remove("Shared_DontDestroy");
         }
 
         /// <summary>Turns the camera (which the pointer follows) from Eye to the point.</summary>

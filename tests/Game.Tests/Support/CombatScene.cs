@@ -99,11 +99,11 @@ namespace Game.Tests
                 Serialized(replacer, "settings", new Assets.Game.UI.Scenes.SceneReplaceSettings());
                 root.SetActive(true);
                 loading.Initialize(); // as the shared context's initializables run
+                TutorialScene.Crane();
             };
             var load = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Shared_DontDestroy", UnityEngine.SceneManagement.LoadSceneMode.Additive);
             EngineHost.RunUntil(() => load.isDone, 10);
             EngineHost.SceneBuilders.Remove("Shared_DontDestroy");
-            TutorialScene.Crane();
             return replacer;
         }
 

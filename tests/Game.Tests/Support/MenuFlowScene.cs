@@ -231,8 +231,10 @@ namespace Game.Tests
         static ManagePiece Piece(EntityType type)
         {
             var prefab = EngineHost.CreatePrefab("Piece_" + type);
+            prefab.layer = LayerMask.NameToLayer("UI"); // the pointer finds it there
             prefab.AddComponent<HoverableButton>();
-            prefab.AddComponent<BoxCollider>();
+            prefab.AddComponent<BoxCollider>().size = Vector3.one * 0.25f; // within its slot (the groups space them 0.3 apart)
+            MenuScene.Child<Transform>(prefab, "PinchedPos");
             var piece = prefab.AddComponent<ManagePiece>();
             piece.entityType = type;
             return piece;

@@ -87,7 +87,10 @@ namespace Game.Tests
             EngineTestAccess.Set(crane, "pointingDev", pointing);
             EngineTestAccess.Set(crane, "guidePrefab", CraneGuidePrefab());
             EngineTestAccess.Set(crane, "modelTransform", MenuScene.Child<Transform>(crane.gameObject, "Model"));
-            MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh");
+            var craneRenderer = craneRoot.AddComponent<CraneRenderer>();
+            EngineTestAccess.Set(craneRenderer, "smr", MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh"));
+            EngineTestAccess.Set(craneRenderer, "mtl_normal", new Material((Shader)null));
+            EngineTestAccess.Set(craneRenderer, "mtl_relocate", new Material((Shader)null));
             root.SetActive(true);
             crane.gameObject.SetActive(true);
             return crane;

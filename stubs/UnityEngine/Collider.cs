@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Collider and its shapes. There is no physics scene: the shape settings are
-// stored and read back (the game sizes its entities from them).
+// Stand-in for the Unity engine (UnityEngine): Collider and its shapes. The shape settings are stored and read back (the game
+// sizes its entities from them); Physics.Raycast casts against them (Physics.cs). No collision is simulated.
 namespace UnityEngine
 {
     public class Collider : Component

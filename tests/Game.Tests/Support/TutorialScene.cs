@@ -65,8 +65,9 @@ namespace Game.Tests
             return prefab.AddComponent<T>();
         }
 
-        /// <summary>Shared_DontDestroy's crane (with its pointing device), which the pause menu turns forward
-        /// (after the shared camera and platform config exist).</summary>
+        /// <summary>Shared_DontDestroy's crane (with its pointing device, the pointer's and crane's raycasts, its position
+        /// controller, renderer and guide), which the pause menu turns forward (after the shared camera and platform
+        /// config exist).</summary>
         public static CraneDevice Crane()
         {
             var root = new GameObject("Crane");

@@ -65,8 +65,9 @@ namespace Game.Tests
             return prefab.AddComponent<T>();
         }
 
-        /// <summary>Shared_DontDestroy's crane (with its pointing device), which the pause menu turns forward
-        /// (after the shared camera and platform config exist).</summary>
+        /// <summary>Shared_DontDestroy's crane (with its pointing device, the pointer's and crane's raycasts, its position
+        /// controller, renderer and guide), which the pause menu turns forward (after the shared camera and platform
+        /// config exist).</summary>
         public static CraneDevice Crane()
         {
             var root = new GameObject("Crane");
@@ -77,14 +78,38 @@ namespace Game.Tests
             MenuScene.Child<UnityEngine.UI.Image>(pointer, "Image");
             pointer.AddComponent<PointingRenderer>();
             pointer.AddComponent<SharedPointingRaycast>();
+            pointer.AddComponent<SharedCraneRaycast>();
             var pointing = pointer.AddComponent<PointingDevice>();
             EngineTestAccess.Set(pointing, "endTr", MenuScene.Child<Transform>(pointer, "End"));
-            var crane = MenuScene.Child<CraneDevice>(root, "CraneDevice");
+            var craneRoot = new GameObject("CraneDevice"); // a root, as its position controller wants
+            craneRoot.SetActive(false);
+            var crane = craneRoot.AddComponent<CraneDevice>();
+            craneRoot.AddComponent<CranePositionController>();
             EngineTestAccess.Set(crane, "pointingDev", pointing);
+            EngineTestAccess.Set(crane, "guidePrefab", CraneGuidePrefab());
             EngineTestAccess.Set(crane, "modelTransform", MenuScene.Child<Transform>(crane.gameObject, "Model"));
-            MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh");
+            var craneRenderer = craneRoot.AddComponent<CraneRenderer>();
+            EngineTestAccess.Set(craneRenderer, "smr", MenuScene.Child<SkinnedMeshRenderer>(crane.gameObject, "Mesh"));
+            EngineTestAccess.Set(craneRenderer, "mtl_normal", new Material((Shader)null));
+            EngineTestAccess.Set(craneRenderer, "mtl_relocate", new Material((Shader)null));
             root.SetActive(true);
+            crane.gameObject.SetActive(true);
             return crane;
+        }
+
+        /// <summary>The crane's guide: the aim images and the guide line with its sprites.</summary>
+        static GameObject CraneGuidePrefab()
+        {
+            var prefab = EngineHost.CreatePrefab("CraneGuide");
+            var aim = prefab.AddComponent<CraneGuideAim>();
+            foreach (var image in new[] { "img_available", "img_invalid", "img_pick" })
+                EngineTestAccess.Set(aim, image, MenuScene.Child<Image>(prefab, image));
+            var line = prefab.AddComponent<CraneGuideLine>();
+            EngineTestAccess.Set(line, "img_line", MenuScene.Child<Image>(prefab, "Line"));
+            foreach (var sprite in new[] { "sprite_available", "sprite_invalid", "sprite_relocate" })
+                EngineTestAccess.Set(line, sprite, new Sprite());
+            prefab.AddComponent<CraneGuide>().container = MenuScene.Child<Transform>(prefab, "Container");
+            return prefab;
         }
 
         /// <summary>

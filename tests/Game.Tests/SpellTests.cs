@@ -129,7 +129,7 @@ namespace Game.Tests
 
         /// <summary>J10 from the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
         /// puts it down where it is released in the relocate area (CombatInputStrategy_PickTroop → WorldModel.Pick and
-        /// Relocate), which tells Combat_Relocate_Success.</summary>
+        /// Relocate), which tells Combat_Relocate_Success; released outside it, the troop goes back and fights on.</summary>
         [Fact]
         public void TheCraneLiftsATroopAndPutsItDownElsewhere()
         {
@@ -140,6 +140,14 @@ namespace Game.Tests
             SystemEventDispatcher.Instance.OnSystemEvent += e => relocated |= e.evt == SystemEventType.Combat_Relocate_Success;
             var troop = scene.Troop(Team.Alpha, 0, -3f);
             Assert.True(EngineHost.RunUntil(() => !(troop.StateMachine.CurrentState is State_TroopDeploy), 60 * 5));
+
+            CombatInputScene.Aim(troop.transform.position);
+            CombatInputScene.Hold(true);
+            CombatInputScene.Aim(new Vector3(1f, 0f, 4f)); // outside the relocate area: put back where it was
+            CombatInputScene.Hold(false);
+            Assert.False(relocated);
+            Assert.False(troop.StateMachine.CurrentState is State_TroopPick || troop.StateMachine.CurrentState is State_TroopDeploy);
+            Assert.Equal(-3f, troop.transform.position.z, 0.01f);
 
             CombatInputScene.Aim(troop.transform.position);
             CombatInputScene.Hold(true);

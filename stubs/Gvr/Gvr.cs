@@ -1,6 +1,8 @@
 // Stand-in for the Google VR SDK for Unity (Gvr* in the global namespace, Gvr.Internal): no Daydream
 // controller or viewer is present, so the controller reads as disconnected with nothing pressed, and
-// GvrViewer.Instance is null unless a GvrViewer component exists.
+// GvrViewer.Instance is null unless a GvrViewer component exists. GvrViewer.BackButtonHeld (not Gvr API) is the hook
+// by which a run holds the viewer's back button down: it counts from the next frame, and UpdateState reports
+// BackButtonPressed in the frame it goes down.
 using UnityEngine;
 
 public enum GvrConnectionState
@@ -30,7 +32,16 @@ public class GvrViewer : MonoBehaviour
 {
     public static GvrViewer Instance { get; private set; }
 
-    /// <summary>True for the frame the viewer's back button was pressed (never: no viewer).</summary>
+    static int backButtonDownFrame = -1;
+
+    /// <summary>Not Gvr API: the viewer's back button held down (true) or let go (false), from the next frame.</summary>
+    public static bool BackButtonHeld
+    {
+        get { return backButtonDownFrame >= 0; }
+        set { if (value != BackButtonHeld) backButtonDownFrame = value ? Time.frameCount + 1 : -1; }
+    }
+
+    /// <summary>True, after UpdateState, in the frame the viewer's back button went down.</summary>
     public bool BackButtonPressed { get; private set; }
 
     void Awake()
@@ -45,7 +56,7 @@ public class GvrViewer : MonoBehaviour
 
     public void UpdateState()
     {
-        BackButtonPressed = false;
+        BackButtonPressed = backButtonDownFrame == Time.frameCount;
     }
 }
 

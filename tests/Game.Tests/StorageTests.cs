@@ -6,6 +6,7 @@ using Assets.Game.Tutorials;
 using Assets.Game.UI.Menus;
 using Assets.Game.Util;
 using Assets.QuaneRio.Storages;
+using Assets.QuaneRio.Utils;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -15,8 +16,12 @@ namespace Game.Tests
     /// <summary>J21: the game's databases saved to and loaded from the save folder (jobs.md §3), on pause and at quit.</summary>
     public class StorageTests : EngineTest
     {
+        PlatformType platform = PlatformConfig.Instance != null ? PlatformConfig.Instance.Platform : default(PlatformType);
+
         public override void Dispose()
         {
+            GvrViewer.BackButtonHeld = false;
+            if (PlatformConfig.Instance != null) PlatformConfig.Instance.Platform = platform;
             MenuManager.DirectAccessState = MenuManager.DefaultDirectAccessState;
             base.Dispose();
         }
@@ -70,8 +75,8 @@ namespace Game.Tests
         }
 
         /// <summary>After a troop upgrade in Manage, the app going to the background makes the player's facade save it;
-        /// after another, quitting saves it too (the shared scene's GameDatabaseSaver, as every object goes), and the
-        /// next run on the same folder loads both.</summary>
+        /// after another, quitting with the Daydream viewer's back button saves it too (the shared scene's
+        /// GameDatabaseSaver, as every object goes), and the next run on the same folder loads both.</summary>
         [Fact]
         public void PausingAndQuittingSaveTheManageUpgradesForTheNextRun()
         {
@@ -79,6 +84,8 @@ namespace Game.Tests
             TutorialConfig.Instance = new TutorialConfig(); // tutorial off: Manage is not feature-locked
             MenuManager.DirectAccessState = MenuStateType.Manage;
             MenuScene.Shared();
+            PlatformConfig.Instance.Platform = PlatformType.Daydream;
+            new GameObject("GvrViewer").AddComponent<GvrViewer>();
             new GameObject("GameDatabaseSaver").AddComponent<GameDatabaseSaver>();
             var s = MenuFlowScene.Build();
             var model = PlayerPersistentDatabase.Instance.Model;
@@ -101,9 +108,10 @@ namespace Game.Tests
 
             levelUp.onClick.Invoke();
             money = model.Money;
-            Application.Quit();
-            Assert.Equal(1, EngineHost.Run(10)); // the frame ends, then the app quits
+            GvrViewer.BackButtonHeld = true;
+            Assert.Equal(1, EngineHost.Run(10)); // the button goes down, the frame ends, then the app quits
             Assert.False(s.Manage);
+            GvrViewer.BackButtonHeld = false;
 
             EngineHost.Reset(); // a new run
             PlayerPersistentDatabase.Instance.Model = null;

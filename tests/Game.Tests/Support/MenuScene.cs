@@ -12,8 +12,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// The objects the shared and menu scenes hold for the menus: the option database loaded as its facade does, the
-    /// device buttons, the UI manager with its popup factory, the camera and the language selector. (The other saves
-    /// load through the menu scene's initializer: StageSelectScene.)
+    /// device buttons (with the predefined ones: the Daydream close and home buttons), the UI manager with its popup
+    /// factory, the camera and the language selector. (The other saves load through the menu scene's initializer:
+    /// StageSelectScene.)
     /// </summary>
     static class MenuScene
     {
@@ -40,6 +41,7 @@ namespace Game.Tests
             root.AddComponent<DeviceBackButton>();
             root.AddComponent<DevicePauseButton>();
             root.AddComponent<DeviceSubmitButton>();
+            root.AddComponent<DevicePredefinedButton>();
             var languages = root.AddComponent<LanguageSelector>();
             root.AddComponent<FontSelector>().langsel = languages;
             var factory = root.AddComponent<PopupFactory>();

@@ -84,7 +84,7 @@ namespace Assets.Game.AI.Actors
 
                 // Single-target knockback needs both a knockable projectile and a target that is
                 // not endurable. Splash knockback below checks only the projectile.
-                bool arActorEndurable = arActor.TroopEntryWrapper.endurable;
+                bool arActorEndurable = arActor != null && arActor.TroopEntryWrapper.endurable;
                 if (projectileKnockable && arActorEndurable == false) {
 
                     // Send knockback messsage to target.

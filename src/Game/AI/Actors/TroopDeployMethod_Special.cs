@@ -65,7 +65,7 @@ namespace Assets.Game.AI.Actors
             }
 
             // 끝나기전 마지막 좌표로 이동
-            ent.transform.position = endpos;
+            ent.transform.localPosition = endpos;
         }
 
         public void OnDeployComplete(Actor actor)

@@ -289,9 +289,9 @@ namespace Assets.Game.AI
 			// DispatchMessage와 CurrState에서의 OnMessage 값이 같이 TRUE라면 GlobalState로 가지 않는다.
 			if (CurrentState != null && CurrentState.OnMessage(owner, telegram))
 			{
-				// A message handled by the current state returns false and the global state never
-				// sees it; true is returned only when the global state handles it.
-				return false;
+				// A message handled by the current state returns true and the global state never
+				// sees it.
+				return true;
 			}
 
 			if (GlobalState != null && GlobalState.OnMessage(owner, telegram))
@@ -318,11 +318,12 @@ namespace Assets.Game.AI
 
 		public void OnDespawned()
 		{
-			// Exit runs but the current state is kept; OnSpawned then runs Exit on it again before
-			// entering the initial state.
+			// Exit runs and the current state is cleared, so OnSpawned only enters the initial
+			// state.
 			if (CurrentState != null)
 			{
 				CurrentState.Exit(this, owner);
+				currState = null;
 			}
 			runner.StopAllCoroutines();
 		}

@@ -77,7 +77,7 @@ namespace Assets.Game.AI.Utils
 
         /// <summary>
         /// Only suited to ordering targets from one origin: the origin's radius term is constant,
-        /// and the target's radius is added as a squared value rather than giving a true edge
+        /// and the target's radius is subtracted as a squared value rather than giving a true edge
         /// distance.
         /// </summary>
         public float GetRelativeValue(Entity a, Entity b)
@@ -91,7 +91,7 @@ namespace Assets.Game.AI.Utils
             float dist2 = (pos1 - pos2).sqrMagnitude;
 
             // omit sqrt op
-            return dist2 - (radius1 * radius1) + (radius2 * radius2);
+            return dist2 - (radius1 * radius1) - (radius2 * radius2);
         }
 
         public bool InRange(Entity a, Entity b, float limit)

@@ -24,10 +24,10 @@ namespace Assets.Game.AI.Utils
                 var troops = world.GetTroops(otherTeam);
                 for (int i = 0; i < troops.Count; ++i)
                 {
-                    // The 'as T' cast adds null when the type does not match, and a missing tower
-                    // is also added as null. The later filters then receive that entry.
+                    // The 'as T' cast yields null when the type does not match; such entries, and
+                    // a missing tower, are skipped so the later filters never receive null.
                     var item = troops[i] as T;
-                    founds.Add(item);
+                    if (item != null) founds.Add(item);
                 }
             }
 
@@ -38,12 +38,12 @@ namespace Assets.Game.AI.Utils
                     // Only the main tower of the other team is added; no other towers are
                     // included.
                     var item = world.KnownCache.TowerMainAlpha as T;
-                    founds.Add(item);
+                    if (item != null) founds.Add(item);
                 }
                 else if (otherTeam == Team.Bravo)
                 {
                     var item = world.KnownCache.TowerMainBravo as T;
-                    founds.Add(item);
+                    if (item != null) founds.Add(item);
                 }
             }
         }

@@ -51,8 +51,8 @@ namespace Assets.Game.Core
         private static readonly float[] constRatios = { 1f };
         private static readonly ILevelCalculator constCalc = CreateConst();
         /// <summary>
-        /// Shared by every calculator built through CreateExponential, so each call overwrites the
-        /// ratio seen by earlier ones.
+        /// Template that CreateExponential copies for each calculator, so each call keeps its own
+        /// ratio.
         /// </summary>
         private static float[] expRatioCache = { 1f, 2f, };
 
@@ -98,8 +98,9 @@ namespace Assets.Game.Core
 
         public static ILevelCalculator CreateExponential(float r)
         {
-            expRatioCache[1] = r;
-            return new RatioBasedLevelCalculator(expRatioCache);
+            var ratios = (float[])expRatioCache.Clone();
+            ratios[1] = r;
+            return new RatioBasedLevelCalculator(ratios);
         }
 
 

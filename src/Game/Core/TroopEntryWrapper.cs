@@ -71,7 +71,7 @@ namespace Assets.Game.Core
          Debug.Assert( troopDeployTypeTable.Count == EnumExtensions<TroopDeployType>.TotalCount );
 
          // The match is case-sensitive on the exact enum names.
-         if ( troopDeployTypeTable.TryGetValue(s, out t) )
+         if ( s != null && troopDeployTypeTable.TryGetValue(s, out t) )
          {
             return true;
          }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Renderer and its kinds, and MeshFilter. Nothing is drawn; settings are stored,
-// renderer.material instances the shared material on first use (as Unity does), bounds are the mesh bounds in world space.
+// Stand-in for the Unity engine (UnityEngine): Renderer and its kinds, and MeshFilter. Nothing is drawn; settings are
+// stored, renderer.material instances a material this renderer did not instance itself (as Unity does), bounds are the
+// mesh bounds in world space.
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -8,7 +9,7 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_SharedMaterial;
-        private bool m_MaterialInstanced;
+        private Material m_MaterialInstance;
         private MaterialPropertyBlock m_PropertyBlock;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
@@ -18,21 +19,21 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get => m_SharedMaterial;
-            set { m_SharedMaterial = value; m_MaterialInstanced = false; }
+            set => m_SharedMaterial = value;
         }
 
         public Material material
         {
             get
             {
-                if (!m_MaterialInstanced && m_SharedMaterial != null)
+                if (m_SharedMaterial != m_MaterialInstance && m_SharedMaterial != null)
                 {
                     m_SharedMaterial = new Material(m_SharedMaterial) { name = m_SharedMaterial.name + " (Instance)" };
-                    m_MaterialInstanced = true;
+                    m_MaterialInstance = m_SharedMaterial;
                 }
                 return m_SharedMaterial;
             }
-            set { m_SharedMaterial = value; m_MaterialInstanced = true; }
+            set => m_SharedMaterial = value;
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)

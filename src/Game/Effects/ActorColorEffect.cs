@@ -167,6 +167,8 @@ namespace Assets.Game.Effects
 				Debug.Assert(r != null, "actor blink renderer is null!");
 				// Renderer.material makes a per-renderer copy, so factor changes affect only this
 				// actor.
+				if (materials[i] != null)
+					Destroy(materials[i]);
 				var mtl = r.material;
 				materials[i] = mtl;
 

@@ -173,6 +173,7 @@ namespace Assets.Game.Effects
 			}
 
 			StopAllCoroutines();
+			particleSimulateCoroutine = null;
 		}
 
 		protected bool PlayClip(AudioClip clip, bool force, bool loop)

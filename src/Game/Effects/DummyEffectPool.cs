@@ -30,9 +30,8 @@ namespace Assets.Game.Effects
 
         public void ReturnToPool(BaseEffect obj)
         {
-            // Destroys only the component passed in; the rest of its GameObject stays in the
-            // scene.
-            Object.Destroy(obj);
+            // Destroys the whole GameObject the effect lives on.
+            Object.Destroy(obj.gameObject);
         }
 
         public BaseEffect Spawn()

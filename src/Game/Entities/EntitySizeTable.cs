@@ -44,10 +44,10 @@ namespace Assets.Game.Entities
             var box = collider as BoxCollider;
             if (box != null)
             {
-                // A box gives its full x-y diagonal, not half of it: size 3 by 4 returns 5.
+                // A box gives half of its x-y diagonal: size 3 by 4 returns 2.5.
                 var dist2 = box.size.x * box.size.x + box.size.y * box.size.y;
                 var dist = Mathf.Sqrt(dist2);
-                return dist;
+                return dist * 0.5f;
             }
             var cap = collider as CapsuleCollider;
             if (cap != null)

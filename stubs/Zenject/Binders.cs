@@ -1,6 +1,7 @@
 // Stand-in for the Zenject dependency-injection library (Zenject): the fluent binders returned by
-// DiContainer.Bind<T>() — To<C>, WithId, FromInstance, FromComponentInNewPrefab(Resource), AsSingle,
-// AsTransient, WhenInjectedInto<T> — each filling in the binding it was made for.
+// DiContainer.Bind<T>() — To<C>, WithId, FromInstance, FromComponentInNewPrefab(Resource), FromResolveGetter,
+// AsSingle, AsTransient, WhenInjectedInto<T> — each filling in the binding it was made for.
+using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -85,6 +86,14 @@ namespace Zenject
             Info.Kind = ProviderKind.Instance;
             Info.Instance = instance;
             if (instance != null) Info.Concrete = instance.GetType();
+            return this;
+        }
+
+        /// <summary>Resolves a TObj from the container and returns what the getter makes of it.</summary>
+        public ScopeArgConditionCopyNonLazyBinder FromResolveGetter<TObj>(Func<TObj, TContract> method)
+        {
+            Info.Kind = ProviderKind.ResolveGetter;
+            Info.Getter = container => method(container.Resolve<TObj>());
             return this;
         }
     }

@@ -2,7 +2,7 @@
 // container. Bindings are recorded by the fluent binders and finalized (IBindingFinalizer) on the first
 // resolve; instances are created lazily; AsSingle shares one instance per concrete type (FromNew), per
 // prefab or resource path (FromComponentInNewPrefab*); constructor, [Inject] method, field and property
-// injection; WhenInjectedInto conditions; a parent container that resolving falls back to.
+// injection; FromResolveGetter; WhenInjectedInto conditions; a parent container that resolving falls back to.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 namespace Zenject
 {
-    internal enum ProviderKind { New, Instance, Prefab, PrefabResource }
+    internal enum ProviderKind { New, Instance, Prefab, PrefabResource, ResolveGetter }
     internal enum ScopeKind { Unset, Single, Transient }
 
     /// <summary>One Bind statement; it enters the container's lookup when finalized.</summary>
@@ -27,6 +27,7 @@ namespace Zenject
         public object Instance;
         public Object Prefab;
         public string ResourcePath;
+        public Func<DiContainer, object> Getter;
         public ScopeKind Scope = ScopeKind.Unset;
         public BindingCondition Condition;
         public bool NonLazy;
@@ -249,6 +250,8 @@ namespace Zenject
             {
                 case ProviderKind.Instance:
                     return b.Instance;
+                case ProviderKind.ResolveGetter:
+                    return b.Getter(this);
                 case ProviderKind.New:
                 {
                     object obj;

@@ -14,9 +14,9 @@ namespace Assets.Game.Installers
         public override void InstallBindings()
         {
             Container.Bind<IEntityPool>().FromComponentInNewPrefab(entityPoolPrefab).AsSingle();
-            // No source is given for the facade binding, so it is resolved from this type on its
-            // own.
-            Container.Bind<EntityPoolFacade>().AsSingle();
+            // The facade binding is resolved from the pool bound to the interface, so both share
+            // one instance.
+            Container.Bind<EntityPoolFacade>().FromResolveGetter<IEntityPool>(pool => (EntityPoolFacade)pool).AsSingle();
         }
     }
 }

@@ -345,10 +345,9 @@ namespace Assets.Game.Options
 
             CustomLanguageAssigned = arg.CustomLanguageAssigned;
             CustomLanguage = arg.CustomLanguage;
-            // Copies the effective volumes, so a muted source writes 0 as the stored level here,
-            // losing the level kept behind the mute.
-            VolumeEffect = arg.VolumeEffect;
-            VolumeBgm = arg.VolumeBgm;
+            // Copies the stored levels, so the level kept behind a mute is preserved.
+            VolumeEffect = arg.RawVolumeEffect;
+            VolumeBgm = arg.RawVolumeBgm;
             ActiveVolumeBgm = arg.ActiveVolumeBgm;
             ActiveVolumeEffect = arg.ActiveVolumeEffect;
             return true;

@@ -246,7 +246,7 @@ namespace Assets.Game.Players
         /// </summary>
         public virtual void OnLoad()
         {
-            // Dev rows are not sorted here, so binary searches over them depend on the saved
+            // All three lists are sorted here, so binary searches do not depend on the saved
             // order.
             SortRows();
 
@@ -334,6 +334,7 @@ namespace Assets.Game.Players
             var cmp = GetNameComparer();
             worldStageRows.Sort(cmp);
             challengeStageRows.Sort(cmp);
+            devStageRows.Sort(cmp);
         }
 
 

@@ -28,6 +28,17 @@ namespace Assets.Game.Sounds
         [SerializeField]
         MusicType lastMusicType;
 
+        // The running fade coroutine of each source.
+        Dictionary<AudioSource, Coroutine> fadeRoutines = new Dictionary<AudioSource, Coroutine>();
+
+        private void StopFade(AudioSource source)
+        {
+            Coroutine running;
+            if (fadeRoutines.TryGetValue(source, out running) && running != null) {
+                StopCoroutine(running);
+            }
+        }
+
         public static MusicManager Instance {
             get; private set;
         }
@@ -69,7 +80,8 @@ namespace Assets.Game.Sounds
         {
             var source = sources[curr];
             if(source.clip != null) {
-                StartCoroutine(BeginFaceOut(source, duration, delay: fadeOutDelay));
+                StopFade(source);
+                fadeRoutines[source] = StartCoroutine(BeginFaceOut(source, duration, delay: fadeOutDelay));
             }
             if(debug_useDisplay) {
                 // The extra 0.1 s keeps the display sampling until just after the fade coroutine
@@ -93,7 +105,8 @@ namespace Assets.Game.Sounds
             if(source.clip == null || !source.isPlaying) {
                 delay = 0f;
             }
-            StartCoroutine(BeginFadeIn(nextSource, duration, delay: delay));
+            StopFade(nextSource);
+            fadeRoutines[nextSource] = StartCoroutine(BeginFadeIn(nextSource, duration, delay: delay));
 
             if(debug_useDisplay) {
                 StartCoroutine(BeginDisplayFadeInVolume(nextSource, duration: duration + delay + 0.1f));

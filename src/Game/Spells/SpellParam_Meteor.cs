@@ -76,7 +76,7 @@ namespace Assets.Game.Spells
             var baseStatus = entry.nParamA;
             var infectionDamage = calculator.CalcStatus(lv, baseStatus);
 
-            var areaDamage = baseStatus;
+            var areaDamage = (int)infectionDamage;
             // For example, area 300 with a splash factor of 0.5 gives tower damage of 150.
             var splashDamage = (int)(splashDamageFactor * areaDamage);
             float innerRadius = entry.nInnerRadius * 0.01f;

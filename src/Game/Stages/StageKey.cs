@@ -175,7 +175,7 @@ namespace Assets.Game.Stages
                 throw new InvalidStageNameException(name);
             }
             var ss = name.Split('_');
-            var numString = ss[1];
+            var numString = ss[ss.Length - 1];
             var num = Int32.Parse(numString);
             return FromChallengeNum(num);
         }

@@ -178,9 +178,9 @@ namespace Assets.Game.Towers
             {
                 this.tower.StartCoroutine( barrel.BeginFire() );
             }
-            // Returns false even when firing starts, so callers cannot use the result to detect a
+            // Returns true when firing starts, so callers can use the result to detect a
             // successful shot.
-            return false;
+            return true;
         }
     }
 

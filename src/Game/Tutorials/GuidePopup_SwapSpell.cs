@@ -40,10 +40,10 @@ namespace Assets.Game.Tutorials
 
         IEnumerator BeginUpdateCurve()
         {
-            // Waits only while the guide line is inactive and no menu manager exists; either
-            // condition alone ends the wait.
+            // Waits while the guide line is inactive or no menu manager exists; both
+            // conditions must hold to end the wait.
             while (!guideLine.activeSelf
-                && !MenuManager.Instance)
+                || !MenuManager.Instance)
             {
                 yield return null;
             }

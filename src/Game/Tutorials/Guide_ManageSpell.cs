@@ -87,7 +87,7 @@ namespace Assets.Game.Tutorials
             for (int i = 0; i < allPieces.Count; i++)
             {
                 allPieces[i].ShowDetailEnable = false;
-                // Input is turned off on every piece; OnTutorialFinish restores only
+                // Input is turned off on every piece; OnTutorialFinish restores it along with
                 // ShowDetailEnable.
                 allPieces[i].InputEnable(false);
             }
@@ -103,6 +103,7 @@ namespace Assets.Game.Tutorials
             for (int i = 0; i < allPieces.Count; i++)
             {
                 allPieces[i].ShowDetailEnable = true;
+                allPieces[i].InputEnable(true);
             }
             backButton.enabled = true;
             // Reads the current view again rather than a cached one; it assumes the manage menu is

@@ -170,14 +170,16 @@ namespace Assets.Game.Tutorials
         
         protected override void OnTutorialFinish() 
         {
-            // Other pieces get details back, but their input was turned off and is not restored
-            // here.
+            // Other pieces get details and input back.
             closeButton.interactable = true;
+            upgradeHoverButton.enabled = true;
+            upgradeButton.enabled = true;
 
             backButton.enabled = true;
             for (int i = 0; i < allPieces.Count; i++)
             {
                 allPieces[i].ShowDetailEnable = true;
+                allPieces[i].InputEnable(true);
             }
             menuView.UpdatePieceGroupVisual();
         }

@@ -82,15 +82,15 @@ namespace Assets.Game.Tutorials
             ComputerPlayer player  = ComputerPlayer.Instance;
             WorldModel     scene = WorldModel.Instance;
 
+            int index = 0;
             foreach (Transform tr in transList)
             {
                 EntityType typeOfTroop = EntityType.TroopOpponentBoss01;
                 Vector3 pos = tr.position;
                 player.PlaceTroopImmediate(typeOfTroop, pos.x, pos.z, 1);
 
-                // Takes the first Bravo troop. With more than one spawn point, every pass changes
-                // that same troop, not the one just placed.
-                Entity e = scene.GetTroops(Team.Bravo)[0];
+                // Takes the Bravo troop placed in this pass, in placement order.
+                Entity e = scene.GetTroops(Team.Bravo)[index++];
                 Actor a = e as Actor;
 
                 // Gives the troop a fixed opponent state machine and restarts it through

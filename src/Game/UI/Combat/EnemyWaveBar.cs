@@ -66,6 +66,14 @@ namespace Assets.Game.UI.Combat
             tickCoroutine = StartCoroutine(BeginTick());
         }
 
+        private void OnDisable()
+        {
+            if (SystemEventDispatcher.Instance != null)
+            {
+                SystemEventDispatcher.Instance.OnSystemEvent -= OnSystemEvent;
+            }
+        }
+
         private void Start()
         {
             if (spawnPoint != null)

@@ -381,7 +381,10 @@ namespace Assets.Game.UI.Combat.Pieces
             if (ballSimulationCoroutine != null)
             {
                 StopCoroutine(ballSimulationCoroutine);
-                ballParticle.Play();
+                if (ballParticle != null)
+                {
+                    ballParticle.Play();
+                }
             }
         }
     }

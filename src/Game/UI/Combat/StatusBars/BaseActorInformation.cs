@@ -12,6 +12,7 @@ namespace Assets.Game.UI.Combat.StatusBars
         private TMP_Text levelTextMesh;
         [SerializeField]
         private Transform levelBackground;
+        private Vector3? levelBackgroundBaseScale;
         [SerializeField]
         private Transform barTr; //Reference to this bar itself
         [SerializeField]
@@ -61,7 +62,11 @@ namespace Assets.Game.UI.Combat.StatusBars
 
                         if (levelBackground)
                         {
-                            levelBackground.localScale *= 1.2f;
+                            if (levelBackgroundBaseScale == null)
+                            {
+                                levelBackgroundBaseScale = levelBackground.localScale;
+                            }
+                            levelBackground.localScale = levelBackgroundBaseScale.Value * 1.2f;
                         }
                     }
                 }

@@ -243,9 +243,9 @@ namespace Assets.Game.UI.Cursors
             if (pinchedTransform != null)
             {
                 // The held piece is moved so that its pinch-offset point lands on the crane
-                // position. This works from the offset expressed in the piece's local space.
+                // position. This works from the offset expressed in world space.
                 var COPInPinchedTr = pinchOffsetTr.position;
-                var offsetInPinchedTr = pinchedTransform.InverseTransformPoint(COPInPinchedTr);
+                var offsetInPinchedTr = COPInPinchedTr - pinchedTransform.position;
                 var currCOP = transform.position;
                 var finalToCOP = currCOP - offsetInPinchedTr;
                 pinchedTransform.position = finalToCOP;

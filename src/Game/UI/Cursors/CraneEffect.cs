@@ -153,7 +153,7 @@ namespace Assets.Game.UI.Cursors
         /// </summary>
         IEnumerator BeginRefreshCraneAnimEventReceiver()
         {
-            while (!CheckTickCoroutineCondition())
+            while (!CheckTickCoroutineCondition() || uiRaycast == null)
             {
                 yield return null;
             }

@@ -83,7 +83,7 @@ namespace Assets.Game.UI.Cursors {
             tr.position = cursorPos;
             tr.rotation = cursorRot;
             if (showDebugRay) {
-                Debug.DrawRay(camPos, camPos + camToGoalDir * 100, null, 0, depthTest: true);
+                Debug.DrawRay(camPos, camPos + camToGoalDir * 100, Color.white, 0, depthTest: true);
             }
         }
     }

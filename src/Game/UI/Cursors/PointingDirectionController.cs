@@ -34,7 +34,7 @@ namespace Assets.Game.UI.Cursors {
 
         public void ApplyOnGUI(Transform tr)
         {
-            tr.rotation = tr.rotation;
+            this.tr.rotation = tr.rotation;
         }
 
         void OnRaycast(RaycastHit hit)

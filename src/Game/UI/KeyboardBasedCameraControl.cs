@@ -38,6 +38,7 @@ namespace Assets.Game.UI {
 
         public void Tick()
         {
+            if (!this.enabled) { return; }
             ApplyInput();
         }
 

@@ -21,7 +21,7 @@ namespace Assets.Game.UI.Menus.Extra
 
             foreach (var button in buttons)
             {
-                var text = button.GetComponentInChildren<Text>();
+                var text = button.GetComponentInChildren<Text>(true);
                 var name = text.text;
                 // The label text must be a valid stage name; the key is parsed once here and
                 // captured by the click handler.

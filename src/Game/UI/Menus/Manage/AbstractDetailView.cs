@@ -378,8 +378,8 @@ namespace Assets.Game.UI.Menus.Manage
         }
 
         /// <summary>
-        /// The cost shown is for upgrading from the current level. Sets the text colour before the
-        /// null check on text, so a button with no text child throws here.
+        /// The cost shown is for upgrading from the current level. A button with no active text
+        /// child only has its sprite and interactable state set.
         /// </summary>
         public void SetLevelUpButtonAsUpgradeCost(Button btn, EntityType type)
         {
@@ -392,12 +392,14 @@ namespace Assets.Game.UI.Menus.Manage
             if (entityVal.IsUpgradable(type))
             {
                 btnImg.sprite = Parent.UpgradeButton_Enable;
-                text.color = manageViewSettings.upgradeButton_Active_FontColor;
+                if (text)
+                    text.color = manageViewSettings.upgradeButton_Active_FontColor;
             }
             else
             {
                 btnImg.sprite = Parent.UpgradeButton_Disable;
-                text.color = manageViewSettings.upgradeButton_Inactive_FontColor;
+                if (text)
+                    text.color = manageViewSettings.upgradeButton_Inactive_FontColor;
             }
 
             if (text)

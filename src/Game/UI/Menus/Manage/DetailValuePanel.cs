@@ -11,6 +11,7 @@ namespace Assets.Game.UI.Menus.Manage
 
         int _maxValue;
         int _currentValue;
+        float _fullWidth = -1f;
 
         void Awake()
         {
@@ -46,7 +47,8 @@ namespace Assets.Game.UI.Menus.Manage
                 return;
             }
 
-            rectTransform.sizeDelta = new Vector2(_currentValue / _maxValue, rectTransform.sizeDelta.y);
+            if (_fullWidth < 0f) _fullWidth = rectTransform.sizeDelta.x;
+            rectTransform.sizeDelta = new Vector2((float)_currentValue / _maxValue * _fullWidth, rectTransform.sizeDelta.y);
         }
     }
 }

@@ -145,8 +145,8 @@ namespace Assets.Game.UI.Menus.Manage
                 modelAnimatorBinder = new AnimatorBinder(modelAnimator);
             }
 
-            // Property blocks exist only when a spell image is wired, so PlayTwinkleAnim needs
-            // spellImage set for both the piece and the image writes.
+            // Property blocks are created here only when a spell image is wired; PlayTwinkleAnim
+            // writes the image only when spellImage is set.
             if (spellImage)
             {
                 spellImage_propBlock = new MaterialPropertyBlock();
@@ -526,8 +526,8 @@ namespace Assets.Game.UI.Menus.Manage
         }
 
         /// <summary>
-        /// Input stays off while moving and comes back once within 0.01 units. EaseIn moves
-        /// nothing, so with it the loop never ends and input stays off.
+        /// Input stays off while moving and comes back once within 0.01 units. EaseIn has no
+        /// easing and places the piece at the target at once.
         /// </summary>
         IEnumerator GoToTargetPos(TransformEaseType type = TransformEaseType.Linear, float speed = 1.0f)
         {
@@ -544,6 +544,10 @@ namespace Assets.Game.UI.Menus.Manage
                 else if (type == TransformEaseType.EaseOut)
                 {
                     SetTransformEaseOut(speed);
+                }
+                else
+                {
+                    this.transform.position = targetPos;
                 }
 
                 yield return null;
@@ -615,6 +619,7 @@ namespace Assets.Game.UI.Menus.Manage
             NeedTwinkleAnim = false;
 
             var pieceRenderer = pieceBase.GetComponent<Renderer>();
+            if (spellPiece_propBlock == null) spellPiece_propBlock = new MaterialPropertyBlock();
             float timer = 0.0f;
             while (timer < twinklingTime)
             {

@@ -140,6 +140,8 @@ namespace Assets.Game.UI.Menus.Title
             gameStartButton.gameObject.SetActive(false);
 
             titleCoroutine = StartCoroutine(BeginShowIntro());
+            // The intro may have finished within StartCoroutine when there is nothing to wait for.
+            if (this.logo.activeSelf) titleCoroutine = null;
         }
         void StopOpeningAnim()
         {
@@ -189,6 +191,7 @@ namespace Assets.Game.UI.Menus.Title
             }
             // wait trigger anim finish
             
+            titleCoroutine = null;
             SetAsAnimFinishState();
         }
         #endregion

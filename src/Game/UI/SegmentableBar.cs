@@ -196,7 +196,7 @@ namespace Assets.Game.UI
             // The quotient is integer, so the ceiling does nothing. For example, Value 35 with
             // unit 10 gives index 3, which makes three units full and unit 3 half full.
             int indexUnit = Mathf.CeilToInt (Value / unitValue);
-            for(int idx = 0 ; idx < BarNum ; idx++)
+            for(int idx = 0 ; idx < unitBars.Length ; idx++)
             {
                 if (idx < indexUnit) {
                     unitBars [idx].Value = 1f;

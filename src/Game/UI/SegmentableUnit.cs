@@ -84,6 +84,9 @@ namespace Assets.Game.UI
 
         void SetValue_Slider(float val)
         {
+            if (slider == null) {
+                slider = GetComponent<Slider> ();
+            }
             // Maps 0..1 onto the slider range; for example, 0.5 on a 0..10 slider gives 5.
             float newval = val * (slider.maxValue - slider.minValue) + slider.minValue;
             slider.value = newval;

@@ -79,9 +79,9 @@ namespace Assets.QuaneRio.FixedPoint
             // run 20 times through the approximation function
             for (int i = 0; i < 20; ++i)
             {
-                // Newton step: guess = guess - (guess² - v) / (2·guess). It is run a fixed 20
+                // Newton step: guess = guess - (guess - v / guess) / 2. It is run a fixed 20
                 // times, with no early exit on convergence.
-                guess -= (guess * guess - v) / (guess * 2);
+                guess -= (guess - v / guess) * Fixed32.Half;
             }
 
             return guess;

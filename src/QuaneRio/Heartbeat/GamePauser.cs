@@ -31,9 +31,10 @@ namespace Assets.QuaneRio.Heartbeat
         public void Pause()
         {
             timer.Pause();
-            // The scale is saved so Resume can restore it. Calling Pause twice in a row saves 0,
-            // and Resume then leaves time stopped.
-            prevTimeScale = Time.timeScale;
+            // The scale is saved so Resume can restore it. Calling Pause twice in a row keeps
+            // the scale saved by the first call.
+            if (Time.timeScale != 0)
+                prevTimeScale = Time.timeScale;
             Time.timeScale = 0;
 
             // Skill cooldowns are paused as well, because they may not follow Time.timeScale. This

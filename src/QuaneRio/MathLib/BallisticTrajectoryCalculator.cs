@@ -72,7 +72,7 @@ namespace Assets.QuaneRio.MathLib
             var untilT = elapsedTime + dt;
 
             // Once arrived, the target is returned exactly.
-            if (IsArrive)
+            if (untilT >= floatingDuration)
                 return dst;
 
             // velocity

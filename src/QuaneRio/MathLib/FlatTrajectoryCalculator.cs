@@ -51,13 +51,12 @@ namespace Assets.QuaneRio.MathLib
         }
 
         /// <summary>
-        /// IsArrive reads elapsedTime from before dt is added, so one step may go past dst. The
-        /// ratio is not clamped.
+        /// Once newTime reaches the flight time dst is returned exactly. The ratio is not clamped.
         /// </summary>
         public Vector3 Predict(Vector3 dst, float dt)
         {
             float newTime = elapsedTime + dt;
-            if (IsArrive)
+            if (newTime >= floatingDuration)
             {
                 return dst;
             }

@@ -48,7 +48,7 @@ namespace Assets.QuaneRio.MathLib
         public Vector3 Predict( Vector3 dst, float dt )
         {
             float newTime = elapsedTime + dt;
-            if (IsArrive)
+            if (newTime >= floatingDuration)
             {
                 return dst;
             }

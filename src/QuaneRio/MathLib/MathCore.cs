@@ -111,10 +111,10 @@ namespace Assets.QuaneRio.MathLib
             // Stored even when dt is non-positive, so Predict uses the newest target.
             lastTargetPos = targetPos;
 
-            // A non-positive dt returns zero, not the current position.
+            // A non-positive dt returns the current position without moving.
             if (dt <= 0.0f)
             {
-                return Vector3.zero;
+                return tr.localPosition;
             }
 
             Vector3 currPosition = calc.Update(targetPos, dt);
@@ -125,10 +125,9 @@ namespace Assets.QuaneRio.MathLib
                 return targetPos;
             }
 
-            Vector3 oldPos = tr.localPosition;
             tr.localPosition = currPosition;
-            // The cached value is the position from before this step.
-            cachedCurrPosition = oldPos;
+            // The cached value is the position after this step.
+            cachedCurrPosition = currPosition;
 
             return currPosition;
         }

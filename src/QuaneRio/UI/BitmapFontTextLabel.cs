@@ -144,6 +144,7 @@ namespace Assets.QuaneRio.UI
 
         private bool dirty = true;
         private MeshFilter meshfilter;
+        private Mesh createdMesh;
         private BitmapFont font;
 
         private BitmapFont Font
@@ -217,7 +218,12 @@ namespace Assets.QuaneRio.UI
             // triggers another rebuild.
             dirty = false;
             Mesh mesh = CreateMesh(text, fontWidth, fontHeight);
-            // A new Mesh is created on every update and the previous one is not destroyed here.
+            // A new Mesh is created on every update and the previous one created here is destroyed.
+            if (createdMesh != null)
+            {
+                Destroy(createdMesh);
+            }
+            createdMesh = mesh;
             meshfilter.sharedMesh = mesh;
 
         }

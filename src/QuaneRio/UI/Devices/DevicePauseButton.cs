@@ -23,6 +23,9 @@ namespace Assets.QuaneRio.UI.Devices
 		{
 			Debug.Assert(Instance == this);
 			Instance = null;
+			InputManager.OnDeviceAttached -= InputManager_OnDeviceAttached;
+			InputManager.OnDeviceDetached -= InputManager_OnDeviceDetached;
+			InputManager.OnActiveDeviceChanged -= InputManager_OnActiveDeviceChanged;
 		}
 
 		/// <summary>

@@ -31,6 +31,7 @@ class DeviceSwipe : BaseBehaviour, IInitializable
     {
         Debug.Assert(Instance == this);
         Instance = null;
+        OVRTouchpad.TouchHandler -= OVRTouchpad_TouchHandler;
     }
 
     public event SwipeHandler OnSwipe;

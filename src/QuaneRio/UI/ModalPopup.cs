@@ -101,8 +101,8 @@ namespace Assets.QuaneRio.UI
             // Returning false while animating lets the manager try no other handler, because
             // modals are checked first.
             if (!interactable) return false;
-            // Assumes closeButton is assigned, although Awake treats it as optional.
-            OnCloseClicked(closeButton.transform);
+            // closeButton is optional, as in Awake; fall back to the popup's own transform.
+            OnCloseClicked(closeButton != null ? closeButton.transform : transform);
             return true;
         }
 

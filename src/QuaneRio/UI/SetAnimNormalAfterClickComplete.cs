@@ -72,8 +72,8 @@ namespace Assets.QuaneRio.UI
 
         void CheckAnimState()
         {
-            // Returns early when the Animator has no avatar, so no raycast is done in that case.
-            if (anim.avatar == null) return;
+            // Returns early when the Animator has no controller, so no raycast is done in that case.
+            if (anim.runtimeAnimatorController == null) return;
             if (!anim.GetCurrentAnimatorStateInfo(0).IsName(highlightedStateName))
                 return;
 

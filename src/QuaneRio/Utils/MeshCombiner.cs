@@ -41,7 +41,10 @@ namespace Assets.QuaneRio.Utils
 
             // The temporary object built by the combiner is only a carrier; its mesh and settings
             // were copied above, so it is dropped.
-            Destroy(result);
+            if (Application.isPlaying)
+                Destroy(result);
+            else
+                DestroyImmediate(result);
         }
 
         [Show]

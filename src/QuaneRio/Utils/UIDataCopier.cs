@@ -102,7 +102,7 @@ namespace Assets.QuaneRio.Utils
             transform.pivot = td.pivot;
 
             Text t = transform.GetComponent<Text>();
-            if (t)
+            if (t && td.text != null)
             {
                 t.font = td.text.font;
                 t.lineSpacing = td.text.lineSpacing;
@@ -119,7 +119,7 @@ namespace Assets.QuaneRio.Utils
             }
 
             Image image = transform.GetComponent<Image>();
-            if (image)
+            if (image && td.image != null)
             {
                 image.color = td.image.color;
                 image.preserveAspect = td.image.preserveAspect;

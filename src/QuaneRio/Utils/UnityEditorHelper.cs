@@ -13,7 +13,7 @@ namespace Assets.QuaneRio.Utils
         public static void SetDirtyIfGuiChanged(UnityEngine.Object obj)
         {
 #if UNITY_EDITOR
-            if (GUI.changed && UnityEditor.PrefabUtility.GetPrefabType(obj) == UnityEditor.PrefabType.ModelPrefab)
+            if (GUI.changed && UnityEditor.PrefabUtility.GetPrefabType(obj) != UnityEditor.PrefabType.ModelPrefab)
             {
                 UnityEditor.EditorUtility.SetDirty(obj);
             }
@@ -23,7 +23,7 @@ namespace Assets.QuaneRio.Utils
         public static void SetDirty(UnityEngine.Object obj)
         {
 #if UNITY_EDITOR
-            if (UnityEditor.PrefabUtility.GetPrefabType(obj) == UnityEditor.PrefabType.ModelPrefab)
+            if (UnityEditor.PrefabUtility.GetPrefabType(obj) != UnityEditor.PrefabType.ModelPrefab)
             {
                 UnityEditor.EditorUtility.SetDirty(obj);
             }

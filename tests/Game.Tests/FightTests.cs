@@ -66,6 +66,43 @@ namespace Game.Tests
             }, 60 * 40), string.Join(",", fired));
             var names = NameEntityTypeTable.Instance;
             Assert.Equal(new[] { names["TowerPlayerCannon"], names["TowerPlayerMissile"], names["TowerPlayerCannon"] }, fired.Take(3));
+
+            // a minion that leaves the world while a missile flies at it: the missile still lands and goes back to its pool
+            var gone = Place(scene, scene.Computer, EntityType.TroopOpponentMinion01, 0f, -2f);
+            Actor missile = null;
+            Assert.True(EngineHost.RunUntil(() => (missile = Object.FindObjectsOfType<Actor>().FirstOrDefault(a => a.EntityType == names["TowerPlayerMissile"]
+                && a.targetEnt == gone && a.StateMachineHolder.CurrentStateName == "State_ProjectileMove")) != null, 60 * 20));
+            scene.World.Remove(gone);
+            EngineHost.Step(2f);
+            Assert.False(missile.gameObject.activeInHierarchy);
+            Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        [Fact]
+        public void ARagedMinionKilledByMeteorsComesBackFromThePoolAtItsSheetSpeed()
+        {
+            InstallDataSheets();
+            var scene = SpellScene.Load();
+            var minion = scene.Troop(Team.Bravo, 0f, 0f);
+            Assert.True(EngineHost.RunUntil(() => minion.StateMachineHolder.CurrentStateName != "State_TroopDeploy", 60 * 5));
+            int speed = minion.SpeedScaled;
+            scene.Cast(EntityType.Spell05, Team.Bravo, 0f, 0f); // rage
+            Assert.True(EngineHost.RunUntil(() => minion.Rage.Activated, 60 * 5));
+            Assert.True(minion.SpeedScaled > speed);
+
+            // two meteors: the second kills it while raged, and knocks the body back
+            for (int i = 0; i < 2; i++)
+            {
+                float hp = minion.Health.Value;
+                scene.Cast(EntityType.Spell01, Team.Alpha, minion.transform.position.x, minion.transform.position.z);
+                Assert.True(EngineHost.RunUntil(() => minion.Health.Value < hp, 60 * 5));
+            }
+            Assert.True(EngineHost.RunUntil(() => !scene.World.GetTroops(Team.Bravo).Contains(minion), 60 * 10));
+            Assert.True(EngineHost.RunUntil(() => scene.World.GetSpellCount() == 0, 60 * 30));
+
+            var again = scene.Troop(Team.Bravo, 0f, 2f);
+            Assert.Same(minion, again);
+            Assert.Equal(speed, again.SpeedScaled);
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 
@@ -83,6 +120,12 @@ namespace Game.Tests
             EngineHost.Step(0.5f);
             Assert.True(Vector3.Distance(rascal.transform.position, tower.transform.position) < before - 0.2f);
             Assert.True(Vector3.Dot(rascal.PhysicsComponent.velocity, tower.transform.position - rascal.transform.position) > 0f);
+
+            // with no enemy main tower known (the standalone developer world registers none), its next think finds
+            // no enemy and it walks on
+            scene.World.KnownCache.UnRegister(tower);
+            rascal.StateMachine.Update(0.1f);
+            Assert.Equal("State_MoveThroughArc", rascal.StateMachineHolder.CurrentStateName);
         }
     }
 }

@@ -149,7 +149,24 @@ namespace Game.Tests
                 Assert.True(UnlockInfo.Create(key).Value);
             }
             Assert.Equal(StageKeyList.WorldStage.Keys.Last(), history.LastClearedWorldStageKey);
+
+            // once open, the back button dismisses the topmost popup
+            EngineHost.Step(2f);
+            Assert.Equal(3, Object.FindObjectsOfType<ModalPopup>().Length);
+            PressBack();
+            EngineHost.Step(2f);
+            Assert.Equal(2, Object.FindObjectsOfType<ModalPopup>().Length);
+            Assert.Equal(4, ui.ModalCount);
             Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        /// <summary>Presses and releases the headset's back button ("Cancel").</summary>
+        static void PressBack()
+        {
+            EngineHost.PressedButtons.Add("Cancel");
+            EngineHost.Frame();
+            EngineHost.PressedButtons.Remove("Cancel");
+            EngineHost.Frame();
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using Assets.Game.Main;
 using Assets.Game.Players;
 using Assets.Game.UI.Combat.Panels;
+using Assets.QuaneRio.Heartbeat;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,7 @@ namespace Game.Tests
             EngineHost.Step(1f);
             Assert.Equal(paused, timer.Elapsed);
             Assert.Equal(GameStates.Playing, scene.Main.settings.State);
+            GamePauser.Instance.Pause(); // a second pause source on top, as a guide that requires a pause does
 
             // pressed again: the menu closes back to the combat view, time runs again
             TutorialScene.PressBack();

@@ -5,6 +5,7 @@ using Assets.Game.Entities;
 using Assets.Game.Main;
 using Assets.Game.Spells;
 using Assets.Game.UI.Combat.Pieces;
+using Assets.QuaneRio.Heartbeat;
 using UnityEngine;
 using Xunit;
 
@@ -66,7 +67,17 @@ namespace Game.Tests
             var piece = SpellPieceFacade.Find(EntityType.Spell02).WaitingPiece;
             Assert.True(EngineHost.RunUntil(() => piece.Draggable, 60 * 60)); // its cooldown
 
-            CombatInputScene.Drag(piece, new Vector3(1f, 0f, 2f));
+            // held out (its ball prefab unset), while a guide that requires a pause pauses the game and resumes it
+            CombatInputScene.Aim(piece.transform.position);
+            CombatInputScene.Hold(true);
+            Assert.True(SpellPieceFacade.Find(EntityType.Spell02).DeployPiece.gameObject.activeSelf);
+            GamePauser.Instance.Pause();
+            EngineHost.Frame();
+            GamePauser.Instance.Resume();
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(EngineHost.LoggedExceptions);
+            CombatInputScene.Aim(new Vector3(1f, 0f, 2f));
+            CombatInputScene.Hold(false);
 
             var spells = new List<Entity>();
             scene.World.GetEntities(EntityCategory.Spell, ref spells);

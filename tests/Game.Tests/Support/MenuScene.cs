@@ -26,7 +26,7 @@ namespace Game.Tests
             OptionDatabase.Instance.Load();
         }
 
-        /// <summary>Device buttons, UIManager (+ PopupFactory with a modal popup prefab), main camera, language selector.</summary>
+        /// <summary>Device buttons, UIManager (+ PopupFactory with a modal popup prefab: message and OK button), main camera, language selector.</summary>
         public static UIManager Shared()
         {
             OptionDatabase.Instance.Load();
@@ -56,9 +56,10 @@ namespace Game.Tests
             var prefab = EngineHost.CreatePrefab("ModalPopup");
             prefab.AddComponent<Animator>(); // its open and close animations
             var popup = prefab.AddComponent<ModalPopup>();
-            EngineTestAccess.Set(popup, "buttonText", Child<Text>(prefab, "ButtonText"));
+            var ok = Child<Button>(prefab, "OkButton"); // a message with one OK button, no close button: back dismisses it
+            EngineTestAccess.Set(popup, "okButton", ok);
+            EngineTestAccess.Set(popup, "buttonText", Child<Text>(ok.gameObject, "ButtonText"));
             EngineTestAccess.Set(popup, "messageText", Child<Text>(prefab, "MessageText"));
-            EngineTestAccess.Set(popup, "closeButton", Child<Button>(prefab, "CloseButton"));
             return prefab;
         }
 

@@ -56,6 +56,9 @@ namespace Game.Tests
             Assert.False(s.Root.gameObject.activeSelf);
 
             s.StartButton.onClick();
+            CombatInputScene.Hold(true); // the submit press that clicked start, seen by the title while it exits
+            CombatInputScene.Hold(false);
+            Assert.False(s.StartButton.gameObject.activeSelf);
             Assert.True(EngineHost.RunUntil(() => s.StageSelect.PanelGroup.SelectedType == RootMenuButtonType.PlayGame
                                                   && s.Root.GetButton(RootMenuButtonType.Credit).Button.enabled, 600));
             Assert.Equal(MenuStateType.Root, s.Manager.CurrentState);

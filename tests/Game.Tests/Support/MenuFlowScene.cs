@@ -163,8 +163,8 @@ namespace Game.Tests
             installer.spellDetailViewRagePrefab = DetailPrefab<SpellDetailView_Rage>("Manage_Detail_Spell_Rage");
         }
 
-        /// <summary>A detail view prefab: header and info texts, a level bar, level buttons (image, hover, cost label)
-        /// and a row for each of the view's serialized field rows.</summary>
+        /// <summary>A detail view prefab: its raycaster, header and info texts, a level bar, close and level buttons
+        /// (image, hover, cost label) and a row for each of the view's serialized field rows.</summary>
         public static T DetailPrefab<T>(string name) where T : AbstractDetailView
         {
             var prefab = EngineHost.CreatePrefab(name);
@@ -174,9 +174,12 @@ namespace Game.Tests
             var bar = MenuScene.Child<Assets.Game.UI.SegmentableBar>(prefab, "LevelBar");
             bar.unitBarPrefab = EngineHost.CreatePrefab("SegmentableUnit_Level");
             bar.unitBarPrefab.AddComponent<RectTransform>();
-            var unit = bar.unitBarPrefab.AddComponent<Assets.Game.UI.SegmentableUnit>();
-            EngineTestAccess.Set(unit, "slider", bar.unitBarPrefab.AddComponent<Slider>());
+            bar.unitBarPrefab.AddComponent<Assets.Game.UI.SegmentableUnit>(); // its slider left unassigned: found on the unit
+            bar.unitBarPrefab.AddComponent<Slider>();
             EngineTestAccess.Set(view, "levelBar", bar.gameObject.AddComponent<LevelBar>());
+            prefab.AddComponent<GraphicRaycaster>();
+            view.closeButton = MenuScene.Child<Button>(prefab, "CloseButton");
+            view.closeButton.gameObject.AddComponent<HoverableButton>();
             view.levelUpButton = LevelButton(prefab, "LevelUpButton");
             view.levelDownButton = LevelButton(prefab, "LevelDownButton");
             for (var t = typeof(T); t != typeof(AbstractDetailView); t = t.BaseType)
@@ -217,7 +220,7 @@ namespace Game.Tests
             var go = view.gameObject;
             view.CurrentMoney = MenuScene.Child<TextMeshPro>(go, "CurrentMoney").gameObject;
             view.CurrentGear = MenuScene.Child<TextMeshPro>(go, "CurrentGear").gameObject;
-            view.backButton = MenuScene.Child<HoverableButton>(go, "BackButton");
+            view.backButton = MenuScene.Child<HoverableButton>(go, "BackButtonModel");
             view.towerPieceGroup = Group(go, EntityCategory.Tower, EntityTypeExtensions.PlayerTowerUnitTypes);
             view.troopPieceGroup = Group(go, EntityCategory.Troop, EntityTypeExtensions.PlayerTroopUnitTypes);
             view.spellPieceGroup = Group(go, EntityCategory.Spell, EntityTypeExtensions.SpellUnitTypes);

@@ -1,4 +1,5 @@
 using Assets.Game.Installers.Tutorials;
+using Assets.Game.Main;
 using Assets.Game.Tutorials;
 using Assets.Game.UI.Cameras;
 using Assets.Game.UI.Combat;
@@ -55,14 +56,59 @@ namespace Game.Tests
             return flow;
         }
 
-        /// <summary>A guide prefab with its popup chain of one popup (a GuidePopup_Dummy that waits for ever).</summary>
-        static T Guide<T>() where T : AbstractGuide
+        /// <summary>Loads Mobile_MainMenu_Tutorial additively (beside the menu scene, as the scene replacer does): its
+        /// installer with the manage guide prefabs and the troop flow. The troop guide's chain: a message, the troop
+        /// piece clicked, a message, the troop upgraded, then two messages (each message moves on after a second).</summary>
+        public static TutorialFlow_ManageTroop LoadManageTroop()
+        {
+            TutorialFlow_ManageTroop flow = null;
+            EngineHost.SceneBuilders["Mobile_MainMenu_Tutorial"] = scene =>
+            {
+                var go = new GameObject("Tutorial");
+                go.SetActive(false);
+                var installer = go.AddComponent<Tutorial_MainMenu_Installer>();
+                installer.manageTroopGuidePrefabs = new ManageTroopGuidePrefabs
+                {
+                    manageTroop = Guide<Guide_ManageTroop>(Message, p => WaitFor(p, SystemEventType.MainMenu_Manage_PieceClicked), Message,
+                                                           p => WaitFor(p, SystemEventType.MainMenu_Manage_TroopUpgraded), Message, Message),
+                };
+                installer.manageSpellGuidePrefabs = new ManageSpellGuidePrefabs { manageSpell = Guide<Guide_ManageSpell>() };
+                installer.settings = new TutorialSettings();
+                flow = MenuScene.Child<TutorialFlow_ManageTroop>(go, "TutorialFlow_ManageTroop");
+                go.AddComponent<SceneContext>().Installers.Add(installer);
+                go.SetActive(true);
+            };
+            var load = SceneManager.LoadSceneAsync("Mobile_MainMenu_Tutorial", LoadSceneMode.Additive);
+            EngineHost.RunUntil(() => load.isDone, 10);
+            EngineHost.SceneBuilders.Remove("Mobile_MainMenu_Tutorial");
+            Xunit.Assert.NotNull(flow);
+            return flow;
+        }
+
+        /// <summary>A guide prefab with its popup chain, one popup per step (by default a GuidePopup_Dummy that waits
+        /// for ever).</summary>
+        static T Guide<T>(params System.Func<GameObject, AbstractTutorialPopup>[] steps) where T : AbstractGuide
         {
             var prefab = EngineHost.CreatePrefab(typeof(T).Name);
-            var popup = MenuScene.Child<GuidePopup_Dummy>(prefab, "Popup");
-            EngineTestAccess.Set(popup, "delay", 1e6f);
-            prefab.AddComponent<TutorialPopupChain>().popups = new AbstractTutorialPopup[] { popup };
+            if (steps.Length == 0) steps = new System.Func<GameObject, AbstractTutorialPopup>[] { p => Message(p, 1e6f) };
+            prefab.AddComponent<TutorialPopupChain>().popups = System.Array.ConvertAll(steps, step => step(prefab));
             return prefab.AddComponent<T>();
+        }
+
+        static AbstractTutorialPopup Message(GameObject guide) { return Message(guide, 1f); }
+
+        static AbstractTutorialPopup Message(GameObject guide, float seconds)
+        {
+            var popup = MenuScene.Child<GuidePopup_Dummy>(guide, "Popup");
+            EngineTestAccess.Set(popup, "delay", seconds);
+            return popup;
+        }
+
+        static AbstractTutorialPopup WaitFor(GameObject guide, SystemEventType evt)
+        {
+            var popup = MenuScene.Child<GuidePopup_EventReceiver>(guide, "Popup_" + evt);
+            popup.eventToGoNext = new SystemEvent { evt = evt };
+            return popup;
         }
 
         /// <summary>Shared_DontDestroy's crane (with its pointing device, the pointer's and crane's raycasts, its position

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J2: from the launcher, Shared_DontDestroy's SceneReplacer boots into the main menu's scenes, whose
+    /// <summary>From the launcher, Shared_DontDestroy's SceneReplacer boots into the main menu's scenes, whose
     /// initializer loads the saves.</summary>
     public class BootTests : EngineTest
     {

@@ -13,7 +13,7 @@ using Zenject;
 
 namespace Game.Tests
 {
-    /// <summary>J7, J11, J13: the combat scene set up by its installers and a combat played by MainController.</summary>
+    /// <summary>The combat scene set up by its installers and a combat played by MainController.</summary>
     public class CombatTests : EngineTest
     {
         internal static CombatScene Start(PlayerType computer = PlayerType.Bot, string stage = "w1/Normal_0101")

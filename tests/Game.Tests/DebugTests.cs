@@ -6,7 +6,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// J22: the keyboard camera of the development scenes, ticked by its scene context. (DebugCardDeployer and
+    /// The keyboard camera of the development scenes, ticked by its scene context. (DebugCardDeployer and
     /// LanguageSelector's keys run only in the editor: AbstractPlayer.DebugTick is [Conditional("UNITY_EDITOR")].)
     /// </summary>
     public class DebugTests : EngineTest

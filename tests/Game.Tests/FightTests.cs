@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J12: troops move and fight, towers attack, through the combat scene's own entities.</summary>
+    /// <summary>Troops move and fight, towers attack, through the combat scene's own entities.</summary>
     public class FightTests : EngineTest
     {
         static Actor Place(CombatScene scene, AbstractPlayer player, EntityType type, float x, float z)

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J13: the results screen after the finish, and its way out of the combat.</summary>
+    /// <summary>The results screen after the finish, and its way out of the combat.</summary>
     public class FinishTests : EngineTest
     {
         readonly TutorialConfig previousConfig = TutorialConfig.Instance;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J1: the launcher scene picks the platform from the loaded VR device and cleans up unused devices.</summary>
+    /// <summary>The launcher scene picks the platform from the loaded VR device and cleans up unused devices.</summary>
     public class LauncherTests : EngineTest
     {
         [Theory]

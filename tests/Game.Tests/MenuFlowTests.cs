@@ -16,8 +16,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J3/J4: MenuManager moving the main menu from the title to the root menu, between the root's panels, into the
-    /// manage menu and back; J15/J17: the manage menu's detail views spending money on upgrades, and its spell pieces
+    /// MenuManager moving the main menu from the title to the root menu, between the root's panels, into the
+    /// manage menu and back; the manage menu's detail views spending money on upgrades, and its spell pieces
     /// swapped from the pointer.
     /// </summary>
     public class MenuFlowTests : EngineTest
@@ -67,7 +67,7 @@ namespace Game.Tests
             Assert.True(s.Root.gameObject.activeSelf);
             Assert.True(s.StageSelect.gameObject.activeSelf); // the root opens stage select by itself
             Assert.False(s.Root.GetButton(RootMenuButtonType.PlayGame).Button.enabled);
-            Assert.False(s.DevButton.gameObject.activeSelf); // J19: a release build hides the developer menu's button
+            Assert.False(s.DevButton.gameObject.activeSelf); // a release build hides the developer menu's button
 
             EngineHost.Run(30); // clicks are ignored until the stage select panel has finished opening
             s.Root.GetButton(RootMenuButtonType.Credit).Button.onClick();
@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 
-        /// <summary>J4/J15: the root's manage button enters Manage once its delayed construction has built a detail view
+        /// <summary>The root's manage button enters Manage once its delayed construction has built a detail view
         /// and a piece per type; clicking an unlocked troop's piece opens its TroopDetailView, whose level-up button
         /// upgrades it for money; the tower's piece opens TowerDetailView, which levels it up for money and down for a
         /// refund; a locked troop's piece opens the unlock view with the stars it needs; back closes the detail, then pops
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 
-        /// <summary>J17 from the pointer: in Manage, a spell piece held past HoldTime is taken by the crane, and dragged
+        /// <summary>From the pointer: in Manage, a spell piece held past HoldTime is taken by the crane, and dragged
         /// onto another unlocked one swaps the two (PlayerSpellFacade.Swap, MainMenu_Manage_SpellPieceSwapped); the new
         /// order is what the database saves.</summary>
         [Fact]
@@ -198,7 +198,7 @@ namespace Game.Tests
             Assert.Empty(EngineHost.LoggedExceptions);
         }
 
-        /// <summary>J17: the Pick spell's detail view (resolved from MainMenuInstaller's prefab as ManageMenuView does)
+        /// <summary>The Pick spell's detail view (resolved from MainMenuInstaller's prefab as ManageMenuView does)
         /// upgrades it for money and refunds on level down; the manage view's money display follows.</summary>
         [Fact]
         public void SpellDetailViewUpgradesForMoneyAndRefundsOnLevelDown()

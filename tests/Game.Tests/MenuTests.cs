@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J18, J19: the option, credit and cheat panels of the main menu.</summary>
+    /// <summary>The option, credit and cheat panels of the main menu.</summary>
     public class MenuTests : EngineTest
     {
         public override void Dispose()
@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.Equal(LanguageType.Korean, model.ActiveLanguage);
         }
 
-        /// <summary>J19: in a development build with the debug config on, the root menu's dev button opens the developer
+        /// <summary>In a development build with the debug config on, the root menu's dev button opens the developer
         /// menu, whose cheat view changes money (never below zero, each change reported in a popup) and unlocks every
         /// stage.</summary>
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J14: the pause menu in combat, opened and closed by the device button through UIManager (GamePauser stops and restarts time).</summary>
+    /// <summary>The pause menu in combat, opened and closed by the device button through UIManager (GamePauser stops and restarts time).</summary>
     public class PauseTests : EngineTest
     {
         [Fact]

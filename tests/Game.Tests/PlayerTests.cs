@@ -13,7 +13,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// J8/J10: the human player's troop deck on stage 1-1 (its _Player override: Rascal unlocked, 3 food at level 1), played
+    /// The human player's troop deck on stage 1-1 (its _Player override: Rascal unlocked, 3 food at level 1), played
     /// through a MainController that queues its commands.
     /// </summary>
     public class PlayerTests : EngineTest
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>J8 from the pointer, in the combat scene: the troop card's piece picked with the crane and dropped on the
+    /// <summary>From the pointer, in the combat scene: the troop card's piece picked with the crane and dropped on the
     /// player's spawn region stands there, food paid; dropped outside every region, nothing is placed.</summary>
     public class PlayerCombatTests : EngineTest
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J15/J16/J18/J21: the Manage menu's upgrades and unlocks, and the options, through the saved models and the
+    /// The Manage menu's upgrades and unlocks, and the options, through the saved models and the
     /// database facades that load them (Awake) and save them.
     /// </summary>
     public class ProgressionTests : EngineTest
@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J13: a finished combat on 1-1 (player tower of 2000 HP), as the world submits it: the first clear pays
+        /// A finished combat on 1-1 (player tower of 2000 HP), as the world submits it: the first clear pays
         /// WorldStageReward's first gold, later ones the repeat gold; stars for the win, the tower at full health and a
         /// clear under 121 s; a loss pays nothing.
         /// </summary>

@@ -11,9 +11,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J9: each spell kind cast through its combat command (WorldModel.CreateSpell → Spell.Cast), its logic
+    /// <summary>Each spell kind cast through its combat command (WorldModel.CreateSpell → Spell.Cast), its logic
     /// picked by the sheet's sSpellType, working on the world until it removes itself; a spell piece cast from the
-    /// pointer. J10: a troop relocated from the pointer.</summary>
+    /// pointer. A troop relocated from the pointer.</summary>
     public class SpellTests : EngineTest
     {
         SpellScene scene;
@@ -138,7 +138,7 @@ namespace Game.Tests
             Assert.Equal(1f, deck.TimeScale);
         }
 
-        /// <summary>J10 from the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
+        /// <summary>From the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
         /// puts it down where it is released in the relocate area (CombatInputStrategy_PickTroop → WorldModel.Pick and
         /// Relocate), which tells Combat_Relocate_Success; released outside it, the troop goes back and fights on.</summary>
         [Fact]

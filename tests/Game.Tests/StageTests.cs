@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J6: a stage key loads its shipped stage assets and registers the stage; the stage list gives the next stage.</summary>
+    /// <summary>A stage key loads its shipped stage assets and registers the stage; the stage list gives the next stage.</summary>
     public class StageTests : EngineTest
     {
         [Fact]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J21: the game's databases saved to and loaded from the save folder (jobs.md §3), on pause and at quit.</summary>
+    /// <summary>The game's databases saved to and loaded from the save folder, on pause and at quit.</summary>
     public class StorageTests : EngineTest
     {
         PlatformType platform = PlatformConfig.Instance != null ? PlatformConfig.Instance.Platform : default(PlatformType);

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J7 (towers): the combat start builds both teams' towers through TowerFactory at their
+    /// <summary>The combat start builds both teams' towers through TowerFactory at their
     /// SpawnRegionGroup places, the player's with the stats of its upgraded level, the opponent's of the kind the
     /// stage background picks with the stage's tower stats.</summary>
     public class TowerTests : EngineTest

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J20: a combat tutorial flow (Mobile_Combat_Tutorial's gear upgrade guides) recording its phase.</summary>
+    /// <summary>A combat tutorial flow (Mobile_Combat_Tutorial's gear upgrade guides) recording its phase.</summary>
     public class TutorialTests : EngineTest
     {
         [Theory]

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J18, J19: the option, credit and cheat panels of the main menu.</summary>
+    /// <summary>The option, credit and cheat panels of the main menu.</summary>
     public class MenuTests : EngineTest
     {
         public override void Dispose()
@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.Equal(LanguageType.Korean, model.ActiveLanguage);
         }
 
-        /// <summary>J19: in a development build with the debug config on, the root menu's dev button opens the developer
+        /// <summary>In a development build with the debug config on, the root menu's dev button opens the developer
         /// menu, whose cheat view changes money (never below zero, each change reported in a popup) and unlocks every
         /// stage.</summary>
         [Fact]
@@ -149,7 +149,24 @@ namespace Game.Tests
                 Assert.True(UnlockInfo.Create(key).Value);
             }
             Assert.Equal(StageKeyList.WorldStage.Keys.Last(), history.LastClearedWorldStageKey);
+
+            // once open, the back button dismisses the topmost popup
+            EngineHost.Step(2f);
+            Assert.Equal(3, Object.FindObjectsOfType<ModalPopup>().Length);
+            PressBack();
+            EngineHost.Step(2f);
+            Assert.Equal(2, Object.FindObjectsOfType<ModalPopup>().Length);
+            Assert.Equal(4, ui.ModalCount);
             Assert.Empty(EngineHost.LoggedExceptions);
+        }
+
+        /// <summary>Presses and releases the headset's back button ("Cancel").</summary>
+        static void PressBack()
+        {
+            EngineHost.PressedButtons.Add("Cancel");
+            EngineHost.Frame();
+            EngineHost.PressedButtons.Remove("Cancel");
+            EngineHost.Frame();
         }
 
         [Fact]

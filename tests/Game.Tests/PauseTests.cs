@@ -1,12 +1,13 @@
 using Assets.Game.Main;
 using Assets.Game.Players;
 using Assets.Game.UI.Combat.Panels;
+using Assets.QuaneRio.Heartbeat;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J14: the pause menu in combat, opened and closed by the device button through UIManager (GamePauser stops and restarts time).</summary>
+    /// <summary>The pause menu in combat, opened and closed by the device button through UIManager (GamePauser stops and restarts time).</summary>
     public class PauseTests : EngineTest
     {
         [Fact]
@@ -34,6 +35,7 @@ namespace Game.Tests
             EngineHost.Step(1f);
             Assert.Equal(paused, timer.Elapsed);
             Assert.Equal(GameStates.Playing, scene.Main.settings.State);
+            GamePauser.Instance.Pause(); // a second pause source on top, as a guide that requires a pause does
 
             // pressed again: the menu closes back to the combat view, time runs again
             TutorialScene.PressBack();

@@ -5,14 +5,15 @@ using Assets.Game.Entities;
 using Assets.Game.Main;
 using Assets.Game.Spells;
 using Assets.Game.UI.Combat.Pieces;
+using Assets.QuaneRio.Heartbeat;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J9: each spell kind cast through its combat command (WorldModel.CreateSpell → Spell.Cast), its logic
+    /// <summary>Each spell kind cast through its combat command (WorldModel.CreateSpell → Spell.Cast), its logic
     /// picked by the sheet's sSpellType, working on the world until it removes itself; a spell piece cast from the
-    /// pointer. J10: a troop relocated from the pointer.</summary>
+    /// pointer. A troop relocated from the pointer.</summary>
     public class SpellTests : EngineTest
     {
         SpellScene scene;
@@ -66,7 +67,17 @@ namespace Game.Tests
             var piece = SpellPieceFacade.Find(EntityType.Spell02).WaitingPiece;
             Assert.True(EngineHost.RunUntil(() => piece.Draggable, 60 * 60)); // its cooldown
 
-            CombatInputScene.Drag(piece, new Vector3(1f, 0f, 2f));
+            // held out (its ball prefab unset), while a guide that requires a pause pauses the game and resumes it
+            CombatInputScene.Aim(piece.transform.position);
+            CombatInputScene.Hold(true);
+            Assert.True(SpellPieceFacade.Find(EntityType.Spell02).DeployPiece.gameObject.activeSelf);
+            GamePauser.Instance.Pause();
+            EngineHost.Frame();
+            GamePauser.Instance.Resume();
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(EngineHost.LoggedExceptions);
+            CombatInputScene.Aim(new Vector3(1f, 0f, 2f));
+            CombatInputScene.Hold(false);
 
             var spells = new List<Entity>();
             scene.World.GetEntities(EntityCategory.Spell, ref spells);
@@ -127,7 +138,7 @@ namespace Game.Tests
             Assert.Equal(1f, deck.TimeScale);
         }
 
-        /// <summary>J10 from the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
+        /// <summary>From the pointer: with the Pick spell in hand, the crane lifts the player's troop it points at and
         /// puts it down where it is released in the relocate area (CombatInputStrategy_PickTroop → WorldModel.Pick and
         /// Relocate), which tells Combat_Relocate_Success; released outside it, the troop goes back and fights on.</summary>
         [Fact]

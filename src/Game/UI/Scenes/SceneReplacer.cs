@@ -1,366 +1,475 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Assets.QuaneRio.UI;
+using Assets.QuaneRio.UI.Devices;
+using Assets.QuaneRio.Utils;
+using Assets.Game.Sounds;
+using Assets.Game.Stages;
+using Assets.Game.Tutorials;
+using Assets.Game.UI.Cursors;
+using Assets.Game.UI.Loadings;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VRStandardAssets.Utils;
-using Assets.QuaneRio;
-using Assets.Game.Stages;
 
-//NOTE - namespace is intended to be changed from root in the future.
 namespace Assets.Game.UI.Scenes
 {
-    [Serializable]
-    public struct SceneNameGroup
+    /// <summary>
+    /// Scene-loading singleton that drives fades, the loading view and async loads; Awake asserts
+    /// only one instance exists at a time.
+    /// </summary>
+    public class SceneReplacer : MonoBehaviour
     {
         /// <summary>
-        /// Default names for the shared logo and persistent scenes.
+        /// Set in Awake and cleared in OnDestroy, so it is null before Awake and after the replacer
+        /// is destroyed.
         /// </summary>
-        public const string DefaultLogo = "Shared_Logo";
-        public const string DefaultDontDestroy = "Shared_DontDestroy";
+        public static SceneReplacer Instance { get; private set; }
+        public InitialSceneType initialScene;
+
+        [SerializeField]
+        private SceneReplaceSettings settings;
+
+        [Header("Auto-connected Scene names")]
+        [SerializeField]
+        private SceneNameGroup group;
 
         /// <summary>
-        /// Common scenes that have no meaning in this specific class.
+        /// Always returned by GetDeviceScenes regardless of platform, and cloned into group at
+        /// Awake.
         /// </summary>
-        public string logo;
-        public string dontDestroy;
+        public SceneNameGroup scenesForGearVR = SceneNameGroupFactory.ForGearVR();
 
-        /// <summary>
-        /// Scenes for uniquely creatable scenes.
-        /// </summary>
-        public string[] background_combat_list;
-        public string background_menu;
-        public string mainMenu;
-        public string mainMenu_tutorial;
-        public string combat;
-        public string combat_tutorial;
-        //... and so on
+        [Header("Debug")]
+        private float debug_waitingDelay = 0f;
 
-        public SceneNameGroup Clone()
+        [SerializeField]
+        private float delay_startup = 0.3f;
+
+        [ShowOnly]
+        private bool _isCompleted = true;
+
+        private bool loadSceneAvailable = true;
+
+        public SceneReplaceFacade CreateFacade()
         {
-            SceneNameGroup g = new SceneNameGroup();
-            g.background_combat_list = this.background_combat_list;
-            g.background_menu = this.background_menu;
-            g.mainMenu = this.mainMenu;
-            g.mainMenu_tutorial = this.mainMenu_tutorial;
-            g.combat = this.combat;
-            g.combat_tutorial = this.combat_tutorial;
-            g.logo = this.logo;
-            g.dontDestroy = this.dontDestroy;
-
-            return g;
+            return new SceneReplaceFacade(this, settings);
         }
 
-        /// <summary>
-        /// Every scene name, with the combat backgrounds first; null entries are kept as they are.
-        /// </summary>
-        public string[] GetAllSceneNames()
+        public SceneNameGroup GetDeviceScenes(PlatformType platform)
         {
-            // NOTE : don't ever use StandardShowSceneManager --> SceneManage.GetAllScene would include that !
-            // And, picky about Symmetry
-
-            List<string> names = new List<string>();
-            names.AddRange(this.background_combat_list);
-            names.AddRange(
-                new string[] {
-                this.logo, this.dontDestroy,
-                this.background_menu, this.mainMenu, this.mainMenu_tutorial,
-                this.combat, this.combat_tutorial,
-                });
-
-            return names.ToArray();
+            return scenesForGearVR;
         }
 
-        private ReplaceSubCommand[] CreateSubCommands(string[] names)
+        public SceneNameGroup Group
         {
-            ReplaceSubCommand[] subs = new ReplaceSubCommand[names.Length];
-            for (int i = 0; i < names.Length; i++)
+            get
             {
-                ReplaceSubCommand sub = new ReplaceSubCommand();
-                sub.sceneName = names[i];
+                return group;
+            }
+        }
+        
 
-                subs[i] = sub;
+        private PointingDevice Pointing { get { return PointingDevice.Instance; } }
+        private CraneDevice Crane { get { return CraneDevice.Instance; } }
+
+        
+        public bool IsCompleted
+        {
+            get { return _isCompleted; }
+            private set { _isCompleted = value; }
+        }
+
+        public void UpdateConnectSceneNames(PlatformType platform)
+        {
+            SceneNameGroup devGroup = GetDeviceScenes(platform);
+            // Cloned so that edits to the active group do not change the per-device template.
+            group = devGroup.Clone();
+        }
+
+        void Awake()
+        {
+            Debug.Assert(Instance == null);
+            Instance = this;
+            PlatformType platform = PlatformConfig.Instance.Platform;
+            UpdateConnectSceneNames(platform);
+        }
+
+        void Start()
+        {
+            IsCompleted = true;
+            LoadInitialScene();
+        }
+
+        private void LoadInitialScene()
+        {
+            // A single loaded scene means the game started from this bootstrap scene; more scenes
+            // means an editor or bootstrap setup that is already populated.
+            if(SceneManager.sceneCount == 1)
+            {
+                // Marked incomplete before the first transit so WaitForSceneReplace keeps waiting
+                // until loading finishes.
+                IsCompleted = false;
+                Crane.SetVisible(false);
+                Pointing.Renderer.SetVisible(false);
+                var fade = VRCameraFade.Instance;
+                // Start fully faded so the cursor and crane stay unseen until the first scene
+                // fades in.
+                fade.SetAlphaImmediate(1f);
+            
+                // Registration must come before the first Single-mode load, which would otherwise
+                // unload this object along with the bootstrap scene.
+                PersistentGameObjectRegister.Instance.RegisterPersistObject(PersistentGameObjectFilterType.NoFilter);
+            
+                var facade = new SceneReplaceFacade(this, settings);
+                facade.TransitFirstScene(initialScene, true);
+            }
+            else
+            {
+                IsCompleted = true;
+                //for editor or bootstrap
+                SceneManager.SetActiveScene (SceneManager.GetSceneAt(0));
+            }
+        }
+
+        void OnDestroy()
+        {
+            Instance = null;
+        }
+
+        public static void DisableDeviceInput()
+        {
+            // Only the back button is asserted; a missing pause button would throw on the next
+            // line instead.
+            Debug.Assert(DeviceBackButton.Instance != null);
+            DeviceBackButton.Instance.ClickEnabled = false;
+            DevicePauseButton.Instance.ClickEnabled = false;
+        }
+
+        void EnableDeviceInput()
+        {
+            DeviceBackButton.Instance.ClickEnabled = true;
+            DevicePauseButton.Instance.ClickEnabled = true;
+        }
+
+        public static void DisableUIInput()
+        {
+            if (UIManager.Instance != null) {
+                UIManager.Instance.SetEnableInput(false);
+            }
+        }
+
+
+        /// <summary>
+        /// Drops any transit requested while one is already running, so two loads never overlap;
+        /// the request is ignored rather than queued.
+        /// </summary>
+        IEnumerator StartLoadingSceneWithCheck (ReplaceCommand cmd, ISceneReplaceHandler handler)
+        {
+            if (!loadSceneAvailable) yield break;
+
+            loadSceneAvailable = false;
+
+            var startTime = Time.unscaledTime;
+
+            yield return StartLoadingScene (cmd, handler);
+
+            var endTime = Time.unscaledTime;
+            var duration = endTime - startTime;
+
+            Debug.LogFormat ("Loading Duration : {0}", endTime - startTime);
+
+            loadSceneAvailable = true;
+        }
+
+        /// <summary>
+        /// Order matters: input off, fade in, show loading, let the handler pick scenes, load,
+        /// activate, then fade out. IsCompleted turns true before the exit fade, so waiters resume
+        /// while the screen is still fading.
+        /// </summary>
+        IEnumerator StartLoadingScene(ReplaceCommand cmd, ISceneReplaceHandler handler)
+        {
+            IsCompleted = false;
+            var loadingView = LoadingView.Instance;
+            var fade = VRCameraFade.Instance;
+
+            DisableDeviceInput();
+            DisableUIInput();
+            Pointing.Renderer.SetVisible(false);
+            Crane.SetVisible(false);
+            
+            yield return BeginFade_EnterTransition(cmd, fade);
+            loadingView.Begin (0.1f);
+
+            // One frame lets the loading view render before OnFadeOut, which may block while it
+            // loads stage data.
+            yield return null; // wait for one frame for showing Loading view
+            //for updating progressbar
+            handler.OnFadeOut();
+
+            // The handler's scenes replace those in the command, so GetNextScenes runs after
+            // OnFadeOut has registered the stage.
+            if (handler.NextScenesDefined)
+            {
+                cmd.scenes = handler.GetNextScenes();
             }
 
-            return subs;
+            // Two phases per scene, load and activate, mapped onto the 0.1 to 0.9 range of the
+            // bar.
+            var progressCalculator = new ProgressCalculator(cmd.SceneCount, 2, 0.1f, 0.9f );
+
+            // Restores normal time in case the previous scene was paused, since WaitForSeconds
+            // below depends on scaled time.
+            Time.timeScale = 1f;
+
+            List<AsyncOperation> asyncloads = new List<AsyncOperation>();
+
+            yield return BeginAsyncSceneLoad(asyncloads, cmd, progressCalculator);
+            yield return BeginAllowSceneActivation (asyncloads, cmd, progressCalculator);
+
+            loadingView.Progress = 1f;
+            
+            EnableDeviceInput();
+            
+            // Scaled-time wait; it relies on timeScale being reset to 1 above.
+            yield return new WaitForSeconds (delay_startup);
+            loadingView.Finish(true);
+
+            IsCompleted = true;
+            
+            yield return BeginFade_ExitTransition(cmd, fade);
         }
 
-        /// <summary>
-        /// Menu background first, then the main menu, then the tutorial overlay when that is on.
-        /// </summary>
-        public ReplaceSubCommand[] CreateMainMenuSubCommands(bool tutorial)
+        IEnumerator BeginFade_EnterTransition(ReplaceCommand cmd, VRCameraFade fade)
         {
-            string[] names = new string[] { background_menu, mainMenu };
-            List<string> list = new List<string>(names);
-
-            if (tutorial)
-            {
-                list.Add(mainMenu_tutorial);
+            if (cmd.beforeTransit_duration > 0f) {
+                yield return StartCoroutine (
+                    fade.BeginFade (cmd.alpha_before, cmd.alpha_doing, cmd.beforeTransit_duration)
+                );
             }
-
-            return CreateSubCommands(list.ToArray());
-        }
-
-        /// <summary>
-        /// BackgroundType values index this array directly, so enum order must match
-        /// background_combat_list; an unmapped value throws or returns null.
-        /// </summary>
-        private string ConvertBackgroundToSceneName(BackgroundType bgtype)
-        {
-            // NOTE : index-based. background (index) and scene array correspond to same one
-            return this.background_combat_list[(int)bgtype];
-        }
-
-        public ReplaceSubCommand[] CreateCombatSubCommands(BackgroundType bgtype, bool tutorial)
-        {
-            string backgroundSceneName = ConvertBackgroundToSceneName(bgtype);
-
-            string[] names = new string[] { backgroundSceneName, combat };
-            List<string> list = new List<string>(names);
-            if (tutorial)
-            {
-                list.Add(combat_tutorial);
+            else {
+                fade.SetAlphaImmediate (cmd.alpha_doing);
             }
+        }
 
-            return CreateSubCommands(list.ToArray());
+        IEnumerator BeginFade_ExitTransition(ReplaceCommand cmd, VRCameraFade fade)
+        {
+            if (cmd.afterTransit_duration > 0f)
+                yield return StartCoroutine (
+                    fade.BeginFade(cmd.alpha_doing, cmd.alpha_after, cmd.afterTransit_duration)
+                );
+            else 
+                fade.SetAlphaImmediate (cmd.alpha_after);
+        }
+
+
+        IEnumerator BeginAllowSceneActivation(List<AsyncOperation> asyncloads, ReplaceCommand cmd, ProgressCalculator progressCalculator)
+        {
+            var loadingView = LoadingView.Instance;
+
+            for(int i = 0; i < asyncloads.Count; i++)
+            {
+                // Phase index 1 is activation, so the bar moves on from the loading phase for
+                // scene i.
+                loadingView.Progress = progressCalculator.Calc(i, 1, 0);
+                
+                // Activation is allowed in load order, and the loop waits for each scene to finish
+                // before the next one starts.
+                asyncloads[i].allowSceneActivation = true;
+                
+                int framecount = 0; // need for progress bar refresh
+                while (asyncloads[i].progress < 1f)
+                {
+                    // need for LoadingVideo rendering refresh
+                    yield return null;
+
+                    float progress = progressCalculator.Calc(i, 1, framecount);
+                    loadingView.Progress = progress;
+
+                    // Editor-only artificial slowdown for watching the bar; debug_waitingDelay is
+                    // 0 by default, so it is off unless changed.
+                    if (Application.isEditor && debug_waitingDelay > 0f)
+                    {
+                        yield return new WaitForSecondsRealtime(debug_waitingDelay);
+                    }
+                    
+                    framecount++;
+                }
+            }
+        }
+
+        IEnumerator BeginSceneLoad_Additive(List<AsyncOperation> asyncloads, string sceneName, int sceneIdx,  ProgressCalculator progressCalculator)
+        {
+            AsyncOperation asyncload = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            asyncloads.Add(asyncload);
+            
+            // Held back from activating so all scenes can load before any of them becomes active.
+            asyncload.allowSceneActivation = false;
+            
+            yield return BeginWaitUntilDone(asyncload, sceneIdx, progressCalculator);
+        }
+
+        IEnumerator BeginSceneLoad_Single(List<AsyncOperation> asyncloads, string sceneName, int sceneIdx, ProgressCalculator progressCalculator)
+        {
+            // The Single load is not held back, so the first scene activates as soon as it is
+            // ready and unloads everything not persisted.
+            var asyncload = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Single);
+            asyncloads.Add(asyncload);
+
+            //비동기로 로딩되었을 때, judge2 스테이지는 에셋번들에서 로드하는 텍스쳐 때문에 context가 멈추는 현상이 있다. 쉐이더 변경해도 마찬가지
+            yield return BeginWaitUntilDone(asyncload, sceneIdx, progressCalculator);
+        }
+
+        IEnumerator BeginWaitUntilDone(AsyncOperation asyncload, int sceneIdx,  ProgressCalculator progressCalculator)
+        {
+            var loadingView = LoadingView.Instance;
+            int framecount = 0;
+            // 1f로 하면 무한정 늘어진다. 뭔가 잘못됨.. Surface Unity 5.3bug(서페이스 갈아엎어야)
+            while (!asyncload.isDone)
+            {
+                // With activation held back, Unity's progress stops at 0.9 and isDone stays false,
+                // so 0.9 is the "loaded" mark.
+                if (asyncload.progress >= 0.9f) break;
+
+                float progress = progressCalculator.Calc(sceneIdx, 0, framecount);
+                loadingView.Progress = progress;
+                
+                yield return null;
+                
+                framecount++;
+            }
+        }
+
+        IEnumerator BeginAsyncSceneLoad(List<AsyncOperation> asyncloads, ReplaceCommand cmd,  ProgressCalculator progressCalculator)
+        {
+            Application.backgroundLoadingPriority = ThreadPriority.Normal;
+            var loadingView = LoadingView.Instance;
+            
+            // Scene 0 replaces the current scenes, and every later scene is added on top of it.
+            for(int sceneIdx = 0; sceneIdx < cmd.scenes.Length; sceneIdx++)
+            {
+                var sceneName = cmd.scenes[sceneIdx].sceneName;
+                
+                if (sceneIdx == 0)
+                {
+                    yield return BeginSceneLoad_Single(asyncloads, sceneName, sceneIdx, progressCalculator);
+                }
+                else
+                {
+                    yield return BeginSceneLoad_Additive(asyncloads, sceneName, sceneIdx, progressCalculator);
+                }
+            }
+        }
+
+        internal void TransitScene(ReplaceCommand cmd, ISceneReplaceHandler handler)
+        {
+            if (MusicManager.Instance != null)
+            {
+                // Music fading starts before the coroutine, so it runs alongside the enter fade.
+                MusicManager.Instance.FadeOut(settings.fadeOutDuration);
+            }
+            DisableDeviceInput();
+            DisableUIInput();
+
+            StartCoroutine(StartLoadingSceneWithCheck(cmd, handler));
         }
     }
 
-    public class SceneNameGroupFactory
+    
+    /// <summary>
+    /// Transit handler for combat: it loads and registers the chosen stage while the screen is
+    /// faded, then picks scenes from that stage's config.
+    /// </summary>
+    class SceneReplacerHandler_Combat : ISceneReplaceHandler 
     {
-        
-        //NOTE - Provide real scene name.
-        public static SceneNameGroup ForGearVR()
+        public bool NextScenesDefined
         {
-            // Sized to the enum count; any BackgroundType not assigned below stays null.
-            string[] backgrounds = new string[EnumExtensions<BackgroundType>.TotalCount];
-            backgrounds[(int)BackgroundType.Basic] = "Mobile_Background_Combat_Basic";
-            backgrounds[(int)BackgroundType.Castle] = "Mobile_Background_Combat_Castle";
-            backgrounds[(int)BackgroundType.Volcano] = "Mobile_Background_Combat_Volcano";
+            get { return true; }
+        }
 
-            SceneNameGroup g = new SceneNameGroup()
-            {
-                background_menu = "Mobile_Background_Menu",
-                background_combat_list = backgrounds,
+        private readonly StageKey key;
+        private readonly SceneNameGroup group;
 
-                mainMenu = "Mobile_MainMenu",
-                mainMenu_tutorial = "Mobile_MainMenu_Tutorial",
-                combat = "Mobile_Combat",
-                combat_tutorial = "Mobile_Combat_Tutorial",
+        public SceneReplacerHandler_Combat(StageKey key, SceneNameGroup group)
+        {
+            this.key = key;
+            this.group = group;
+        }
 
-                logo = SceneNameGroup.DefaultLogo,
-                dontDestroy = SceneNameGroup.DefaultDontDestroy,
-            };
+        public void OnFadeOut ()
+        {
+            StageModel model;
+            OverrideConfig over;
+            ConfigModel config;
+            string filepath;
+            var succ = key.LoadModel (out model, out config, out over, out filepath);
+            // When loading fails, only the file path is logged and nothing is registered, so
+            // GetNextScenes then reads whatever stage LaunchableStageRegistry.Current already
+            // holds.
+            if (!succ) {
+                Debug.LogError (filepath);
+                return;
+            }
 
-            return g;
+
+            var launchableStage = 
+                new LaunchableStage (model, key, over, config);
+            LaunchableStageRegistry.Register (launchableStage);
+        }
+
+        public ReplaceSubCommand[] GetNextScenes()
+        {
+            BackgroundType background = LaunchableStageRegistry.Current.Config.background;
+            bool tutorialActive = TutorialConfig.Instance.Active;
+            ReplaceSubCommand[] scenes = group.CreateCombatSubCommands(background, tutorialActive);
+            return scenes;
         }
     }
 
     /// <summary>
-    /// High-level module for Scene Transition.
-    /// All functions in this class DO NOT depend on replace framework.
-    /// 
-    /// Care about referencing.
-    /// Every reference to another existing things MUST be encapuslated in factory.
+    /// Handler that keeps the command's own scenes and does nothing on fade-out.
     /// </summary>
-    public class SceneReplaceFacade
+    class SceneReplacerHandler_Dummy : ISceneReplaceHandler 
     {
-        readonly SceneReplacer replacer;
-        readonly SceneReplaceSettings settings;
+        public static readonly ISceneReplaceHandler Instance = new SceneReplacerHandler_Dummy();
 
-        float fadeOutDuration { get { return settings.fadeOutDuration; } }
-        float fadeInDuration { get { return settings.fadeInDuration; } }
-        float alphaVisible { get { return settings.alphaVisible; } }
-        float alphaHidden { get { return settings.alphaHidden; }}
-
-        //
-        // execute
-        //
-
-        public SceneReplaceFacade(SceneReplacer replacer, SceneReplaceSettings settings)
+        public bool NextScenesDefined
         {
-            this.replacer = replacer;
-            this.settings = settings;
+            get { return false; }
         }
 
-        /// <summary>
-        /// Initial launcher of whole scene transition.
-        /// This might be inappropriate and no reuse class in other games.
-        /// </summary>
-        /// <param name="firstTime"></param>
-        public void TransitFirstScene(bool firstTime)
+        public ReplaceSubCommand[] GetNextScenes()
         {
-            TransitFirstScene(replacer.initialScene, firstTime);
+            return null;
         }
 
-        /// <summary>
-        /// firstTime false loads the history, player and tutorial databases before the first
-        /// transition.
-        /// </summary>
-        public void TransitFirstScene(InitialSceneType initialScene, bool firstTime)
+        public void OnFadeOut ()
         {
-            if (firstTime == false)
-            {
-                // NOTE : Initial load only ( unload is not neccessary )
-                Game.Players.HistoryDatabase.Instance.Load();
-                Game.Players.PlayerPersistentDatabase.Instance.Load();
-                Game.Tutorials.TutorialDatabase.Instance.Load();
-            }
-
-            switch (initialScene)
-            {
-                case InitialSceneType.MainMenu_Title:
-                    TransitMainMenu(Game.UI.Menus.MenuStateType.Title);
-                    break;
-                case InitialSceneType.MainMenu_Manage:
-                    TransitMainMenu(Game.UI.Menus.MenuStateType.Manage);
-                    break;
-                // The loading case transits nothing; it cycles the progress bar and clears the
-                // fade at once.
-                case InitialSceneType.Loading:
-                    Game.UI.Loadings.LoadingView v = Game.UI.Loadings.LoadingView.Instance;
-                    //NOTE - will be unload
-                    v.StartCoroutine( this.BeginFillLoadingProgress() );
-
-                    VRCameraFade fade = VRCameraFade.Instance;
-                    fade.SetAlphaImmediate(0f);
-                    break;
-                default:
-                    Debug.Assert(false, "invalid initial scene type");
-                    TransitMainMenu(Game.UI.Menus.MenuStateType.Title);
-                    break;
-            }
-        }
-
-        /// <summary>
-        /// Loops with no end: progress goes 0.00 to 1.00 and wraps, e.g. i = 150 gives 0.49; it
-        /// stops only when LoadingView is destroyed.
-        /// </summary>
-        IEnumerator BeginFillLoadingProgress()
-        {
-            for (int i = 0; ; i++)
-            {
-                int progressInt = i % 101;
-                float progress = progressInt * 0.01f;
-                Game.UI.Loadings.LoadingView.Instance.Begin(progress);
-                yield return null;
-            }
-        }
-
-        public void TransitIntro()
-        {
-            TransitIntroShared(fadeOutDuration, alphaVisible);
-        }
-
-        /// <summary>
-        /// Stops fades in progress and starts from the current alpha, so the screen does not jump.
-        /// </summary>
-        public void TransitIntroFast()
-        {
-            VRCameraFade fade = VRCameraFade.Instance;
-            fade.StopAllCoroutines();
-
-            TransitIntroShared(fadeOutDuration, fade.CurrentAlpha);
-        }
-        
-
-        void TransitIntroShared(float fadeOutDuration, float startAlpha)
-        {
-            // Static state read by the next scene, so it must be set before TransitScene.
-            Game.UI.Menus.MenuManager.DirectAccessState = Game.UI.Menus.MenuStateType.Title;
-
-            Game.UI.Backgrounds.MenuSceneBackground.UseIntroAnim = true;
-            bool useTutorial = Game.Tutorials.TutorialConfig.Instance.Active;
-
-            ReplaceCommand cmd;
-            cmd = new ReplaceCommand()
-            {
-                scenes = replacer.Group.CreateMainMenuSubCommands(useTutorial),
-                beforeTransit_duration = fadeOutDuration,
-                afterTransit_duration = 0f,    // NOTE - instead of fadeout anim, start with directional anim to title
-
-                alpha_before = startAlpha,
-                alpha_doing = alphaHidden,
-                alpha_after = alphaVisible,
-            };
-            replacer.TransitScene(cmd, SceneReplacerHandler_Dummy.Instance);
-        }
-
-        public void TransitMainMenu(Game.UI.Menus.MenuStateType state = Game.UI.Menus.MenuStateType.Title)
-        {
-            Game.UI.Menus.MenuManager.DirectAccessState = state;
-
-            if(state == Game.UI.Menus.MenuStateType.Title)
-            {
-                // The intro animation plays only when entering at the title.
-                Game.UI.Backgrounds.MenuSceneBackground.UseIntroAnim = true;
-            }
-            else
-            {
-                // NOTE : transition from other class scene
-                Game.UI.Backgrounds.MenuSceneBackground.UseIntroAnim = false;
-            }
-
-            bool useTutorial = Game.Tutorials.TutorialConfig.Instance.Active;
-
-            ReplaceCommand cmd;
-            cmd = new ReplaceCommand()
-            {
-                scenes = replacer.Group.CreateMainMenuSubCommands(useTutorial),
-                beforeTransit_duration = fadeOutDuration,
-                afterTransit_duration = fadeInDuration,
-                alpha_before = alphaVisible,
-                alpha_doing = alphaHidden,
-                alpha_after = alphaVisible,
-            };
-            replacer.TransitScene(cmd, SceneReplacerHandler_Dummy.Instance);
-        }
-        
-        /// <summary>
-        /// Scene choice is left to the combat handler, so cmd.scenes stays unset here; always
-        /// returns true.
-        /// </summary>
-        public bool TransitCombat(Game.Stages.StageKey key)
-        {
-            SceneReplacerHandler_Combat handler = new SceneReplacerHandler_Combat(key, replacer.Group);
-
-            ReplaceCommand cmd = new ReplaceCommand()
-            {
-                beforeTransit_duration = fadeOutDuration,
-                afterTransit_duration = fadeInDuration,
-                alpha_before = alphaVisible,
-                alpha_doing = alphaHidden,
-                alpha_after = alphaVisible,
-            };
-
-            replacer.TransitScene(cmd, handler);
-            return true;
-        }
-
-        /// <summary>
-        /// Retry with current state of LaunchableStageRegistry.
-        /// </summary>
-        public void TransitCombatRetry()
-        {
-            // Replays the stage that was last registered as launchable.
-            Game.Stages.StageKey key = Game.Stages.LaunchableStageRegistry.Current.StageKey;
-            // NOTE - quick transit
-            this.TransitCombat(key);
         }
     }
 
-    [System.Serializable]
-    public class SceneReplaceSettings
-    {
-        public float fadeOutDuration = 0.3f;
-        public float fadeInDuration = 0.15f;
 
-        /// <summary>
-        /// Alphas are limited to 0 to 1; visible defaults to 0 (clear) and hidden to 1 (opaque).
-        /// </summary>
-        [Range(0f,1f)]
-        public float alphaVisible;
-        [Range(0f,1f)]
-        public float alphaHidden = 1f;
+
+
+
+    /// <summary>
+    /// Yield instruction that finishes when no replacer exists or the current transit has
+    /// completed.
+    /// </summary>
+    class WaitForSceneReplace : CustomYieldInstruction
+    {
+        public override bool keepWaiting
+        {
+            get
+            {
+                var replacer = SceneReplacer.Instance;
+                if (replacer == null) return false;
+                if (replacer.IsCompleted) return false;
+                return true;
+            }
+        }
     }
+
+    
 }

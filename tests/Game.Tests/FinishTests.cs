@@ -55,6 +55,29 @@ namespace Game.Tests
             Assert.Equal(MenuStateType.Root, MenuManager.DirectAccessState);
         }
 
+        /// <summary>On the first defeat after the troop guide, three unlocked spells start the spell guide: only the
+        /// manage button can be pressed and the result screen tells the guide it is done.</summary>
+        [Fact]
+        public void AFirstDefeatWithThreeSpellsUnlockedLeavesOnlyTheManageButtonForTheSpellGuide()
+        {
+            var scene = CombatTests.Start(PlayerType.Dummy);
+            TutorialConfig.Instance = new TutorialConfig();
+            TutorialDatabase.Instance.Model.AddPhase(PhaseKeys.ManageTroopInCombat);
+            foreach (var card in PlayerPersistentDatabase.Instance.Model.SpellCards.Take(3))
+                card.Level = 1;
+            var ui = CombatUIManager.Instance;
+            var lose = (CombatLoseView)ui.Views[(int)CombatUIStateType.Finish_Lose];
+            bool guideTold = false;
+            SystemEventDispatcher.Instance.OnSystemEvent += e => guideTold |= e.evt == SystemEventType.Combat_ResultAnimDone;
+
+            scene.World.KnownCache.TowerMainAlpha.Health.Value = 0;
+            Assert.True(scene.RunUntilState(GameStates.GameFinish, 10));
+            Assert.True(EngineHost.RunUntil(() => guideTold, 60 * 10));
+            Assert.True(lose.goToManageButton.enabled);
+            Assert.False(lose.goToWorldMapButton.enabled);
+            Assert.False(lose.retryButton.enabled);
+        }
+
         [Fact]
         public void AWonCombatShowsTheStarsAndNextUnlockAndTheNextButtonStartsTheNextStage()
         {

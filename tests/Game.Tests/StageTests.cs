@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>A stage key loads its shipped stage assets and registers the stage; the stage list gives the next stage.</summary>
+    /// <summary>A stage key loads its shipped stage assets and registers the stage (the default one when it has none); the stage list gives the next stage.</summary>
     public class StageTests : EngineTest
     {
         [Fact]
@@ -23,6 +23,12 @@ namespace Game.Tests
             Assert.Equal(BackgroundType.Castle, stage.Config.background);
             Assert.Equal(new[] { "Mobile_Background_Combat_Castle", "Mobile_Combat" },
                 handler.GetNextScenes().Select(s => s.sceneName));
+
+            // a stage with no model launches the default stage, not the one registered before
+            var missing = new SceneReplacerHandler_Combat(StageKey.FromName("Normal_0104"), SceneNameGroupFactory.ForGearVR());
+            missing.OnFadeOut();
+            Assert.Equal(StageKey.None, LaunchableStageRegistry.Current.StageKey);
+            Assert.NotEmpty(missing.GetNextScenes());
         }
 
         /// <summary>

@@ -287,11 +287,11 @@ namespace Assets.QuaneRio.MathLib
         // Point에 변환행렬을 적용하여 변환된 Point를 반환한다
         static public V2 PointToWorldSpace(V2 point, V2 heading, V2 side, V2 center)
         {
-            // R*T applies the translation before the rotation, so center is moved along heading
-            // and side.
+            // T*R rotates the point first and then moves it by center, the inverse of
+            // PointToLocalSpace.
             Mat3Core<T,V2,V3> matTransform = Mat3Core<T,V2,V3>.Identity;
-            matTransform.ApplyRotate( heading, side);
             matTransform.ApplyTranslate( center.x, center.y );
+            matTransform.ApplyRotate( heading, side);
             V2 transPoint = matTransform * point;
 
             return transPoint;

@@ -404,11 +404,11 @@ namespace Assets.Game.UI.Scenes
             ConfigModel config;
             string filepath;
             var succ = key.LoadModel (out model, out config, out over, out filepath);
-            // When loading fails, only the file path is logged and nothing is registered, so
-            // GetNextScenes then reads whatever stage LaunchableStageRegistry.Current already
-            // holds.
+            // When loading fails, the error is logged and the default stage is registered, as
+            // the combat scene does for a missing stage, so no earlier stage is launched.
             if (!succ) {
                 Debug.LogError (filepath);
+                LaunchableStageRegistry.Register (LaunchableStage.DefaultValue);
                 return;
             }
 

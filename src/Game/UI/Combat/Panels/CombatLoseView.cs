@@ -129,9 +129,6 @@ namespace Assets.Game.UI.Combat.Panels
             // 패배메세지
             yield return StartCoroutine(base.BeginEnter(mgr));
 
-            //Tutorial Check and treat in case of LoseView activated.
-            yield return StartCoroutine(InitializeForTutorial());
-
             #region Cache 몇가지 DB.
 
             // The database model is fetched only once; if the database instance is missing,
@@ -151,6 +148,9 @@ namespace Assets.Game.UI.Combat.Panels
             playerCards.AddRange(troopCards);
             playerCards.AddRange(spellCards);
             #endregion
+
+            //Tutorial Check and treat in case of LoseView activated.
+            yield return StartCoroutine(InitializeForTutorial());
 
             // Sets the text a second time, after the base enter has run.
             var result = WorldModel.Instance.Result;
@@ -328,9 +328,7 @@ namespace Assets.Game.UI.Combat.Panels
                     }
                     else if (phase.priority == PhaseKeys.ManageSpellInCombat.priority)
                     {
-                        // This counts playerCards, which BeginEnter fills only after this
-                        // coroutine runs, so it sees the list from the previous defeat or none at
-                        // all.
+                        // Counts playerCards, which BeginEnter fills before this coroutine runs.
                         int unlockedSpellCount = 0;
                         foreach (var it in playerCards)
                         {
